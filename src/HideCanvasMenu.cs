@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class HideCanvasMenu : MonoBehaviour
+{
+    Animator menuContentPanel;          // Need this to get at the "opening" object
+    GameObject go;
+    // Use this for initialization
+    void Start()
+    {
+        // Hides the menu and its mask at start. The animator's GameObject is the panel that opens
+        // later.
+        menuContentPanel = MyGameObjectManagement.GetMenuAnimator();        // Animation controlles
+        menuContentPanel.gameObject.SetActive(false);
+
+        go = MyGameObjectManagement.GetMenuPanelMask();
+        go.SetActive(false);
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Exit when "esc" key is hit
+        if (Input.GetKeyUp(KeyCode.Escape))
+        {
+            // This local go is separate from the field go, which holds the menu mask.
+            GameObject go = GameObject.Find("Tree");
+            TreeCreate tc = go.GetComponent<TreeCreate>();
+            tc.ExitTheApp();
+        }
+
+    }
+
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using HtmlAgilityPack;
+
+public class SkipTutorial : MonoBehaviour {
+    private bool skipTutorialVideo = false;
+
+    private void OnSkipTutorial() {
+    }
+}
