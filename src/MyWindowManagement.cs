@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TUIOsharp;
-using TUIOsharp.Entities;
-using EasyAR;
 using Facebook.Unity;
 
 /// <summary>
