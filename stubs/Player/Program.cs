@@ -42,12 +42,14 @@ static class Program
                 default: scene = args[i]; break;
             }
         }
+        // Loads the game's scripts, whose classes the scene descriptions name.
+        typeof(GlobalControl).Assembly.GetTypes();
         Facebook.Unity.FB.SetAccount(fbName, fbEmail);
         Engine.SceneLoaded = name => Console.WriteLine("== scene " + name);
         Engine.Reset(data, width, height);
         Console.WriteLine("data folder " + data + ", screen " + width + "x" + height + "; type help for the commands");
         Engine.Start(scene);
-        Engine.Frame();
+        Engine.Settle();
         string line;
         while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
         {

@@ -323,10 +323,11 @@ namespace UnityEngine
             SceneLoaded(name);
         }
 
-        /// <summary>One frame: Start, Update, coroutines, end of frame, destruction, scene load, time.</summary>
-        public static void Frame()
+        /// <summary>One frame: Start, Update, coroutines, end of frame, destruction, scene load, time.
+        /// True when a new scene was loaded at its end.</summary>
+        public static bool Frame()
         {
-            if (HasQuit) return;
+            if (HasQuit) return false;
             Time.frameCount++;
             keysUp = keysPending;
             keysPending = new HashSet<KeyCode>();
@@ -345,11 +346,19 @@ namespace UnityEngine
             if (quitRequested)
             {
                 Quit();
-                return;
+                return false;
             }
-            if (pendingScene != null) SwitchScene();
+            bool loaded = pendingScene != null;
+            if (loaded) SwitchScene();
             keysUp.Clear();
             Time.Advance();
+            return loaded;
+        }
+
+        /// <summary>Runs frames until a newly loaded scene has had its first frame, as a player sees it ready.</summary>
+        public static void Settle()
+        {
+            for (int i = 0; i < 10 && Frame(); i++) { }
         }
 
         public static void Frames(int n)

@@ -30,11 +30,11 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>Each input is followed by one frame, as the player's next frame would run.</summary>
+        /// <summary>Each input is followed by the player's next frame, and by the first frame of a scene it loads.</summary>
         static void Then(Action input)
         {
             input();
-            Engine.Frame();
+            Engine.Settle();
         }
 
         public static void Click(string path) { Button b = Control<Button>(path); Then(() => b.onClick.Invoke()); }
@@ -55,7 +55,7 @@ namespace UnityEngine
         {
             KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
             Engine.keysPending.Add(key);
-            Engine.Frame();
+            Engine.Settle();
         }
 
         /// <summary>A click on a 3D object: OnMouseDown on its scripts; it needs a collider.</summary>
