@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh engine and data folder for each test, the game's log kept, and the game's static state
+/// that the tests rely on set back to its start.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    protected readonly List<string> log = new List<string>();
+
+    protected GameTest()
+    {
+        typeof(GlobalControl).Assembly.GetTypes();
+        Engine.Log = log.Add;
+        Engine.Reset(data);
+        GlobalControl.Instance = null;
+        DataActions.DeleteAllDataToFix();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset(Path.Combine(data, "after"));
+        try { Directory.Delete(data, true); } catch (IOException) { }
+    }
+
+    /// <summary>Starts a scene as the Player does, ready for input.</summary>
+    protected void Start(string scene)
+    {
+        Engine.Start(scene);
+        Engine.Settle();
+    }
+
+    protected static GameObject Find(string path) { return GameObject.Find(path); }
+    protected static string TextOf(string path) { return Find(path).GetComponent<Text>().text; }
+    protected static float AlphaOf(string path) { return Find(path).GetComponent<CanvasRenderer>().GetAlpha(); }
+    protected string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+    protected string DataFile(string name) { return Path.Combine(data, name); }
+}
