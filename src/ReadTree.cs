@@ -422,6 +422,7 @@ public class ReadTree
             created[index] = "true";
             treeType[index] = tType;
             random[index] = randomFloat;                    // Random effects for variants
+            dataSource[index] = string.Empty;               // No location until one is picked
 
             nTrees++;
             return true;

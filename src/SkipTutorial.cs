@@ -6,6 +6,7 @@ using HtmlAgilityPack;
 public class SkipTutorial : MonoBehaviour {
     private bool skipTutorialVideo = false;
 
-    private void OnSkipTutorial() {
+    public void OnSkipTutorial() {
+        SceneManager.LoadScene("GetInternetData", LoadSceneMode.Single);
     }
 }

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Servers;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,6 +19,20 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     protected readonly List<string> log = new List<string>();
+
+    static WebHostStandIn web;
+
+    /// <summary>The web host stand-in, one for the whole run, that every web request reaches through the proxy setting.</summary>
+    protected static WebHostStandIn Web
+    {
+        get
+        {
+            if (web != null) return web;
+            web = WebHostStandIn.Start(Path.Combine(Engine.Root, "stubs", "Servers", "web"), Path.Combine(Path.GetTempPath(), "game-tests-uploads"), 0);
+            HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy(web.ProxyAddress);
+            return web;
+        }
+    }
 
     protected GameTest()
     {

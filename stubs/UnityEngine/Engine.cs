@@ -166,15 +166,17 @@ namespace UnityEngine
             if (c is Behaviour b) Wake(b);
         }
 
-        /// <summary>Sends Awake and OnEnable to a new hierarchy once it is in the scene.</summary>
-        internal static void Materialize(GameObject root)
+        /// <summary>Puts new hierarchies in the scene, then sends Awake and OnEnable to their active objects.</summary>
+        internal static void Materialize(params GameObject[] roots)
         {
-            foreach (GameObject g in root.SelfAndDescendants(true))
-            {
-                g.isAsset = false;
-                Register(g);
-            }
-            if (root.activeInHierarchy) HierarchyActivationChanged(root, true);
+            foreach (GameObject root in roots)
+                foreach (GameObject g in root.SelfAndDescendants(true))
+                {
+                    g.isAsset = false;
+                    Register(g);
+                }
+            foreach (GameObject root in roots)
+                if (root.activeInHierarchy) HierarchyActivationChanged(root, true);
         }
 
         // ---------------------------------------------------------------- coroutines
@@ -316,8 +318,7 @@ namespace UnityEngine
             foreach (GameObject g in LiveObjects())
                 if (g.transform.parent == null && !g.persistent) DestroyNow(g);
             SceneManager.active = new Scene { name = name, isLoaded = true };
-            List<GameObject> roots = SceneFiles.Build(file, false);
-            foreach (GameObject r in roots) Materialize(r);
+            Materialize(SceneFiles.Build(file, false).ToArray());
             foreach (AsyncOperation op in pendingOperations) op.isDone = true;
             pendingOperations.Clear();
             SceneLoaded(name);

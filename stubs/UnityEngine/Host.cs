@@ -99,15 +99,14 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>The gestures that get a touch: those on what was hit and its parents, else the
+        /// <summary>The gestures that get a touch: those on what was hit and its parents, and the
         /// full-screen ones on the main camera and its parents.</summary>
-        static List<T> GesturesFor<T>(GameObject hit, out bool onTarget) where T : Gesture
+        static List<T> GesturesFor<T>(GameObject hit) where T : Gesture
         {
             List<T> found = new List<T>();
-            for (Transform t = hit?.transform; t != null; t = t.parent) found.AddRange(t.GetComponents<T>().Where(g => g.isActiveAndEnabled));
-            onTarget = found.Count > 0;
-            if (onTarget || Camera.main == null) return found;
-            for (Transform t = Camera.main.transform; t != null; t = t.parent) found.AddRange(t.GetComponents<T>().Where(g => g.isActiveAndEnabled));
+            foreach (Transform start in new[] { hit?.transform, Camera.main?.transform })
+                for (Transform t = start; t != null; t = t.parent)
+                    found.AddRange(t.GetComponents<T>().Where(g => g.isActiveAndEnabled && !found.Contains(g)));
             return found;
         }
 
@@ -115,13 +114,12 @@ namespace UnityEngine
         {
             Vector3 world;
             GameObject hit = HitAt(point, out world);
-            bool onTarget;
-            List<T> gestures = GesturesFor<T>(hit, out onTarget);
+            List<T> gestures = GesturesFor<T>(hit);
             Then(() =>
             {
                 foreach (T g in gestures)
                 {
-                    g.Touch(point, onTarget ? hit.transform : g.transform, world);
+                    g.Touch(point, hit != null ? hit.transform : g.transform, world);
                     action(g);
                 }
             });
