@@ -928,8 +928,8 @@ public class ReadTree
 
         if (string.IsNullOrEmpty(email))
         {
-            // With no address, the line is the bare key with no value.
-            dataToWrite[stringsToWrite] = listComponents[24];           // "email" will show up          
+            // With no address, the key is written with an empty value, as LoadTreeList reads it.
+            dataToWrite[stringsToWrite] = listComponents[24] + " ";           // "email " will show up          
         }
         else
         {
@@ -977,7 +977,7 @@ public class ReadTree
 
     public void SetCurrentEntry(int index)
     {
-        if (index >= 0 || index < maxTrees)
+        if (index >= 0 && index < maxTrees)
             currentEntry = index;
     }
 
