@@ -19,9 +19,9 @@ public class MendBadWeatherData : MonoBehaviour {
 
 	public void OnPressButton(){
 		if(iconToChange.Equals("AirQuality")){
-
+			OpenAQIComponentPanel();
 		} else if(iconToChange.Equals("AirQualityIndex")){
-
+			CloseAQIComponentPanel();
 		}
 	}
 

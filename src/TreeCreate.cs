@@ -603,6 +603,7 @@ public class TreeCreate : MonoBehaviour {
 		SetWeatherIconsToDisplay(true);
 		
 		SetTopAndBottomBarTransparency();
+		previousHealthIndex = -1;
 		SetHealthBar(currentHealth);
 		SetToolData();
 		SetMessageBox();
@@ -1728,7 +1729,7 @@ public class TreeCreate : MonoBehaviour {
 		}
 
 		// previousHealthIndex is static, so the sprite is only reloaded when the index changes.
-		// That static value persists across scene loads.
+		// Start sets it back to -1, so each visit to the scene loads the sprite once.
 		if (previousHealthIndex == index)
 			return;
 		else {

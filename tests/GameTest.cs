@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using Servers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,10 +38,23 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         typeof(GlobalControl).Assembly.GetTypes();
+        _ = Web;
         Engine.Log = log.Add;
         Engine.Reset(data);
         GlobalControl.Instance = null;
         DataActions.DeleteAllDataToFix();
+        // What the scenes keep in statics outlives a scene and a test: no tree picked, no page open.
+        SetStatic(typeof(PickTree), "lastIndex", -1);
+        SetStatic(typeof(DeleteTree), "lastIndex", -1);
+        foreach (var page in new[] { (typeof(OpenPurchase), "purchaseIsOpen"), (typeof(OpenSettings), "settingsAreOpen"),
+            (typeof(OpenJournal), "journalOpen"), (typeof(OpenSurvey), "surveyOpen"), (typeof(ShowScreenshots), "albumIsOpen") })
+            SetStatic(page.Item1, page.Item2, false);
+        MyWindowManagement.liveDataOpen = false;
+    }
+
+    protected static void SetStatic(Type type, string field, object value)
+    {
+        type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).SetValue(null, value);
     }
 
     public void Dispose()

@@ -9,8 +9,6 @@ using Xunit;
 /// <summary>Location pins, planting, the tutorial and today's weather through the web host stand-in.</summary>
 public class PlantingTests : GameTest
 {
-    public PlantingTests() { _ = Web; }
-
     /// <summary>A new oak named Fred, through the NewTree screen, on to PickLocation.</summary>
     void NewTreeToPickLocation()
     {

@@ -136,9 +136,10 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        /// <summary>The object itself is always searched, active or not; its children only while active unless asked.</summary>
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            return SelfAndDescendants(includeInactive || isAsset).SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
+            return GetComponents<T>().Concat(SelfAndDescendants(includeInactive || isAsset).SelectMany(g => g.GetComponents<T>())).FirstOrDefault();
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
