@@ -51,6 +51,7 @@ public class FertilizerEffect : MonoBehaviour
                 {
                     fertilizing = false;
                     totalAmountOfFertilizer += amountOfFertilizer;
+                    amountOfFertilizer = 0;
                     fertilizerModel.SetActive(true);
                     spreadingFertilizer.SetActive(false);
                 }

@@ -89,6 +89,7 @@ public class FertilizerMode : MonoBehaviour
         }
         else
         {
+            FertilizerEffect.updateFertilizerData();
             CloseFertilizer();
             TreeCreate.currentTool = TreeCreate.Tools.NoTool;
         }

@@ -53,6 +53,9 @@ public class GreenhouseEffect : MonoBehaviour
                     totalAmountOfTime += amountOfTime;
                     totalAmountOfTemperature += amountOfTemperature;
                     totalAmountOfHumidity += amountOfHumidity;
+                    amountOfTime = 0;
+                    amountOfTemperature = 0;
+                    amountOfHumidity = 0;
                     greenhouseModel.SetActive(true);
                     greenhouseOn.SetActive(false);
                 }

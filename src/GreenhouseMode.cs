@@ -113,6 +113,7 @@ public class GreenhouseMode : MonoBehaviour
         }
         else
         {
+            GreenhouseEffect.updateGreenhouseData();
             CloseGreenhouse();
             TreeCreate.currentTool = TreeCreate.Tools.NoTool;
         }

@@ -46,9 +46,10 @@ public class LightBulbEffect : MonoBehaviour
                 if (lighting == true)
                 {
                     lighting = false;
-                    // Stopping banks the current run into the session total; starting a new run
-                    // resets amountOfLight.
+                    // Stopping banks the current run into the session total and clears it, so a
+                    // later fold-in by updateLightBulbData cannot count it again.
                     totalAmountOfLight += amountOfLight;
+                    amountOfLight = 0;
 
                     lightBulbModel.SetActive(true);
                     lightBulbOn.SetActive(false);

@@ -107,6 +107,7 @@ public class LightBulbMode : MonoBehaviour
         }
         else
         {
+            LightBulbEffect.updateLightBulbData();
             CloseLightBulb();
             TreeCreate.currentTool = TreeCreate.Tools.NoTool;
         }

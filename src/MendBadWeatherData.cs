@@ -77,6 +77,7 @@ public class MendBadWeatherData : MonoBehaviour {
 		// method.
 		TreeCreate.UpdateGrowthFactorWithNewWeatherData();
 		TreeCreate.SetSunshineIconIndex ();
+		TreeCreate.sunshineIconIndex = TreeCreate.currSunshineIconIndex;
 		TreeCreate.SetSunshineIconToDisplay (false);
 
 		//Set weather button text
@@ -112,6 +113,7 @@ public class MendBadWeatherData : MonoBehaviour {
 
 		TreeCreate.UpdateGrowthFactorWithNewWeatherData();
 		TreeCreate.SetAQIIconIndex ();
+		TreeCreate.airIconIndex = TreeCreate.currAirIconIndex;
 		TreeCreate.SetAQIIconToDisplay (false);
 
 		//Set weather button text
@@ -141,6 +143,7 @@ public class MendBadWeatherData : MonoBehaviour {
 
 		TreeCreate.UpdateGrowthFactorWithNewWeatherData();
 		TreeCreate.SetHumidityIconIndex ();
+		TreeCreate.humidityIconIndex = TreeCreate.currHumidityIconIndex;
 		TreeCreate.SetHumidityIconToDisplay (false);
 
 		//Set weather button text
@@ -159,6 +162,7 @@ public class MendBadWeatherData : MonoBehaviour {
 
 		TreeCreate.UpdateGrowthFactorWithNewWeatherData();
 		TreeCreate.SetRainfallIconIndex ();
+		TreeCreate.rainIconIndex = TreeCreate.currRainIconIndex;
 		TreeCreate.SetRainfallIconToDisplay (false);
 
 		//Set weather button text
@@ -186,6 +190,7 @@ public class MendBadWeatherData : MonoBehaviour {
 
 		TreeCreate.UpdateGrowthFactorWithNewWeatherData();
 		TreeCreate.SetTemperatureIconIndex ();
+		TreeCreate.tempIconIndex = TreeCreate.currTempIconIndex;
 		TreeCreate.SetTemperatureIconToDisplay (false);
 
 		//Set weather button text

@@ -203,9 +203,9 @@ public static class MyUIUtils {
 	}
 
 	public static void HideMessageBox() {
-		// The icon is hidden while the box is still active. Once the parent is inactive, Find can
-		// no longer locate "MessageBox/Icon".
-		MyUIUtils.HideImage( "MessageBox/Icon" );
+		// The icon is reached through the box, which finds it even when another script's timer has
+		// already hidden the box; GameObject.Find would not.
+		MyUIUtils.HideImage( MyGameObjectManagement.GetMessageBox().transform.Find( "Icon" ).GetComponent<UnityEngine.UI.Image>() );
 		UnityEngine.UI.Button messageBox = MyGameObjectManagement.GetMessageBox();
 		messageBox.gameObject.SetActive(false);
 	}

@@ -35,7 +35,7 @@ public class ShareScreenshot : MonoBehaviour {
 		{
 			onPostPress();
 			// The gallery closes straight after publishing starts, and this also resets posting.
-			OnCloseButtonPress();
+			GameObject.Find("ScreenshotPlaceholder").GetComponent<ShowScreenshots>().OnCloseButtonPress();
 		}
 		else
 		{

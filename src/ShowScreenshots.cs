@@ -90,6 +90,7 @@ public class ShowScreenshots : MonoBehaviour
         }
         
         MyGameObjectManagement.GetScreenshotGallery().SetActive(true);
+        MyUIUtils.ShowRawImage("ScreenshotGalleryImage");
         MyUIUtils.ShowButton("CloseScreenshotGallery", Color.black);
 
         Button tmp = MyUIUtils.ShowButton("ShareScreenshotGallery", Color.black);
@@ -257,11 +258,13 @@ public class ShowScreenshots : MonoBehaviour
 
                 fbLikes.gameObject.SetActive(true);
                 fbLikes.enabled = true;
+                fbLikes.GetComponentInChildren<CanvasRenderer>().SetAlpha(1f);
                 fbLikes.text = "Likes : " +  likes[currentFileIndex] ;
                 fbLikes.GetComponentInChildren<Text>().color = Color.white;
             
                 fbComments.gameObject.SetActive(true);
                 fbComments.enabled = true;
+                fbComments.GetComponentInChildren<CanvasRenderer>().SetAlpha(1f);
                 fbComments.text = "Comments : " + comments[currentFileIndex];
                 fbComments.GetComponentInChildren<Text>().color = Color.white;
 
@@ -580,7 +583,7 @@ public class ShowScreenshots : MonoBehaviour
             DisplayScreenshot();
             if (fileCount <= 0)
             {
-                MyUIUtils.HideButton("ScreenshotImageLeftt");
+                MyUIUtils.HideButton("ScreenshotImageLeft");
                 MyUIUtils.HideButton("ScreenshotImageRight");
             } else
             {

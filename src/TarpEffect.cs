@@ -50,6 +50,8 @@ public class TarpEffect : MonoBehaviour
 
                     totalAmountOfShade += amountOfShade;
                     totalAmountOfTemperature += amountOfTemperature;
+                    amountOfShade = 0;
+                    amountOfTemperature = 0;
 
                     tarpModel.SetActive(true);
                     tarpOn.SetActive(false);
@@ -122,8 +124,8 @@ public class TarpEffect : MonoBehaviour
     }
 
     /// <summary>
-    /// Folds the running amounts into the totals and stops shading. Used when another tool forces
-    /// the shield closed.
+    /// Folds the running amounts into the totals and stops shading. Used whenever the shield is
+    /// closed, by its own button or by another tool.
     /// </summary>
     public static void updateTarpData()
     {

@@ -107,6 +107,7 @@ public class TarpMode : MonoBehaviour
         }
         else
         {
+            TarpEffect.updateTarpData();
             CloseTarp();
             TreeCreate.currentTool = TreeCreate.Tools.NoTool;
         }

@@ -114,6 +114,7 @@ public class WateringCanMode : MonoBehaviour {
 		}
 		else
 		{
+			WateringCanEffect.updateWateringCanpData();
 			CloseWateringCan();
 			TreeCreate.currentTool = TreeCreate.Tools.NoTool;
 		}

@@ -20,6 +20,7 @@ static class Program
   tap PATH | press PATH | longpress PATH    a touch at the object's place on screen
   drag DX DY | pinch SCALE                  a one-finger drag, a two-finger pinch
   show [PATH]             what the screen holds under PATH
+                          (copies of one name in a PATH: NAME#N, the Nth from 1)
   fb react POST LIKES COMMENTS              other users like and comment on a shared post
   quit                    leave, as the player closing the game";
 

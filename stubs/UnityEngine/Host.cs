@@ -16,9 +16,22 @@ namespace UnityEngine
     {
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
+        /// <summary>An active object by path. Copies that Instantiate names alike are told apart as
+        /// NAME#N, the Nth (from 1) of that name under its parent: Content/SurveyEntry(Clone)#2/Answer0.</summary>
         static GameObject Active(string path)
         {
             GameObject g = GameObject.Find(path);
+            int hash = path.IndexOf('#'), parent = path.LastIndexOf('/', Math.Max(hash, 0));
+            if (g == null && hash > 0 && parent > 0)
+            {
+                int slash = path.IndexOf('/', hash);
+                string name = path.Substring(parent + 1, hash - parent - 1);
+                int n = int.Parse(path.Substring(hash + 1, (slash < 0 ? path.Length : slash) - hash - 1), Inv);
+                g = Active(path.Substring(0, parent)).transform.children.Select(c => c.gameObject)
+                    .Where(c => c.name == name && c.activeInHierarchy).ElementAtOrDefault(n - 1);
+                if (g != null && slash > 0) g = g.transform.Find(path.Substring(slash + 1))?.gameObject;
+                if (g != null && !g.activeInHierarchy) g = null;
+            }
             if (g == null) throw new ArgumentException("no active object " + path);
             return g;
         }
