@@ -2,7 +2,8 @@
 # Starts the game as a player would: builds what it needs, starts the stand-in servers (web data
 # host on 127.0.0.1:${WEB_PORT:-8080}, SMTP on 127.0.0.1:2525 with a certificate for localhost made
 # trusted through SSL_CERT_FILE), points HTTP_PROXY at the web host and runs the Player, which reads
-# commands from standard input. Extra arguments go to the Player (a scene name, --data DIR, ...).
+# commands from standard input. Extra arguments go to the Player (a scene name, --data DIR, ...);
+# SMTP_OPTIONS go to the SMTP stand-in (--busy-once ADDRESS, --refuse ADDRESS).
 set -e
 root="$(cd "$(dirname "$0")/.." && pwd)"
 cd "$root"
@@ -14,7 +15,7 @@ dotnet build stubs/Player -v q -nologo >/dev/null
 export SSL_CERT_FILE="$data/cert/trust.pem"
 dotnet stubs/Servers/bin/Debug/net10.0/Servers.dll --web-port "$port" --smtp-port 2525 \
   --upload-dir "$data/uploads" --mail-dir "$data/mail" \
-  --cert "$data/cert/localhost.crt" --key "$data/cert/localhost.key" > "$data/servers.log" 2>&1 &
+  --cert "$data/cert/localhost.crt" --key "$data/cert/localhost.key" ${SMTP_OPTIONS:-} > "$data/servers.log" 2>&1 &
 servers=$!
 trap 'kill $servers 2>/dev/null' EXIT
 for _ in $(seq 50); do grep -q "^smtp on" "$data/servers.log" 2>/dev/null && break; sleep 0.2; done

@@ -190,11 +190,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in coroutines) if (c.owner == (Object)owner || ReferenceEquals(c.owner, owner)) c.done = true;
-        }
-
         static void Step(Coroutine c)
         {
             while (!c.done)
@@ -234,7 +229,7 @@ namespace UnityEngine
             if (w is WaitForSeconds s) return Time.time >= c.yieldTime + s.seconds - 1e-5f;
             if (w is WaitUntil u) return u.predicate();
             if (w is AsyncOperation op) return op.isDone;
-            if (w is WWW www) return www.isDone;
+            if (w is WWW www) return www.Finish();
             if (w is Coroutine other) return other.done;
             return true;
         }
@@ -317,7 +312,7 @@ namespace UnityEngine
             }
             foreach (GameObject g in LiveObjects())
                 if (g.transform.parent == null && !g.persistent) DestroyNow(g);
-            SceneManager.active = new Scene { name = name, isLoaded = true };
+            SceneManager.active = new Scene { name = name };
             Materialize(SceneFiles.Build(file, false).ToArray());
             foreach (AsyncOperation op in pendingOperations) op.isDone = true;
             pendingOperations.Clear();
@@ -409,7 +404,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public static class Time

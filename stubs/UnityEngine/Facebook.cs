@@ -105,7 +105,7 @@ namespace Facebook.Unity
                 r.ResultDictionary["email"] = email;
                 r.ResultDictionary["id"] = "1";
             }
-            else if (parts[0] == "me" && parts[1] == "picture") r.Texture = new Texture2D(128, 128);
+            else if (parts[0] == "me" && parts[1] == "picture") r.Texture = new Texture2D(128, 128) { name = firstName + " picture" };
             else if (post != null && parts.Length == 2 && (parts[1] == "likes" || parts[1] == "comments"))
             {
                 int count = parts[1] == "likes" ? post.Likes : post.Comments;

@@ -67,6 +67,9 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return request.IsCompleted; } }
+        /// <summary>A coroutine waiting on the request resumes once it is done: the frame waits for it,
+        /// so a run of frames repeats exactly whatever the network's speed.</summary>
+        internal bool Finish() { request.Wait(); return true; }
         public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? request.Result.error : null; } }
         public string text { get { return isDone ? Encoding.UTF8.GetString(request.Result.data) : string.Empty; } }

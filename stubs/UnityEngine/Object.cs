@@ -36,7 +36,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
         public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -44,20 +43,6 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) { return Instantiator.Copy(original, null); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiator.Copy(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiator.Copy(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Instantiator.Copy(original, null);
-            Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-        }
     }
 
     public sealed class GameObject : Object
@@ -68,14 +53,9 @@ namespace UnityEngine
         internal bool isAsset;
         internal int order;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] types) : this(name, false)
-        {
-            foreach (Type t in types) AddComponent(t);
-        }
         internal GameObject(string name, bool asset, bool rect = false)
         {
             this.name = name;
@@ -107,8 +87,6 @@ namespace UnityEngine
             active = value;
             if (was != activeInHierarchy) Engine.HierarchyActivationChanged(this, !was);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public Component AddComponent(Type type)
         {
@@ -167,12 +145,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return Engine.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        }
     }
 
     public class Component : Object
@@ -180,7 +152,6 @@ namespace UnityEngine
         [NonSerialized] internal GameObject owner;
         public GameObject gameObject { get { return owner; } internal set { owner = value; } }
         public Transform transform { get { return owner.transform; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
@@ -190,7 +161,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return owner.tag == t; }
     }
 
     public class Behaviour : Component
@@ -213,9 +183,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -287,13 +254,9 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public void Translate(Vector3 translation) { position += rotation * translation; }
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-        public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 
         /// <summary>Finds a child by name, or by a path of children; inactive ones included.</summary>
         public Transform Find(string path)
@@ -313,7 +276,5 @@ namespace UnityEngine
         /// <summary>The rectangle on screen, in pixels from the bottom left, as the scene lays it out.</summary>
         public Rect screenRect;
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
-        public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
     }
 }

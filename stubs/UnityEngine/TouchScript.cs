@@ -20,12 +20,7 @@ namespace TouchScript.Gestures
     public class GestureStateChangeEventArgs : EventArgs
     {
         public Gesture.GestureState State { get; private set; }
-        public Gesture.GestureState PreviousState { get; private set; }
-        public GestureStateChangeEventArgs(Gesture.GestureState state, Gesture.GestureState previousState)
-        {
-            State = state;
-            PreviousState = previousState;
-        }
+        public GestureStateChangeEventArgs(Gesture.GestureState state) { State = state; }
     }
 
     public abstract class Gesture : Behaviour
@@ -33,7 +28,6 @@ namespace TouchScript.Gestures
         public enum GestureState { Idle, Possible, Began, Changed, Ended, Cancelled, Failed, Recognized = Ended }
 
         public event EventHandler<GestureStateChangeEventArgs> StateChanged;
-        public GestureState State { get; private set; }
         public Vector2 ScreenPosition { get; private set; }
         public Vector2 NormalizedScreenPosition { get { return new Vector2(ScreenPosition.x / Screen.width, ScreenPosition.y / Screen.height); } }
         TouchHit hit;
@@ -53,10 +47,8 @@ namespace TouchScript.Gestures
 
         internal void SetState(GestureState state)
         {
-            GestureState previous = State;
-            State = state;
             EventHandler<GestureStateChangeEventArgs> handler = StateChanged;
-            if (handler != null) Engine.Guard(() => handler(this, new GestureStateChangeEventArgs(state, previous)));
+            if (handler != null) Engine.Guard(() => handler(this, new GestureStateChangeEventArgs(state)));
         }
     }
 

@@ -38,15 +38,11 @@ namespace UnityEngine.UI
 
     public class Canvas : Behaviour { }
 
-    public struct ColorBlock
-    {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-    }
+    public struct ColorBlock { }
 
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, disabledColor = Color.white };
         public Image image { get { return GetComponent<Image>(); } }
         /// <summary>What a finger's press needs: active, enabled and interactable.</summary>
         internal bool Usable { get { return isActiveAndEnabled && interactable; } }
