@@ -98,12 +98,14 @@ public class PlantingTests : GameTest
     }
 
     [Fact]
-    public void BackFromPickLocationShowsLoadingThenTheList()
+    public void LoadingLabelCountsFramesUntilTheSceneLoads()
     {
         NewTreeToPickLocation();
-        Find("Canvas").GetComponent<LoadNextScene>().LoadNewSceneWithName("NewOrOld");
+        Find("Canvas").GetComponent<LoadNextScene>().LoadNewSceneWithName("Nowhere");
         Assert.Equal("Loading", TextOf("Canvas/Loading"));
-        Engine.Frames(1);
+        Engine.Frames(12);
+        Assert.Equal("Loading...", TextOf("Canvas/Loading"));
+        Host.Click("Canvas/Back");
         Assert.Equal("NewOrOld", Scene);
     }
 

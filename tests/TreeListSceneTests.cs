@@ -85,7 +85,7 @@ public class TreeListSceneTests : GameTest
         Host.Press(Host.ScreenPoint("Canvas/DeleteTree0"));
         Assert.Equal("", TextOf("Canvas/Tree0/TextName"));
         Assert.False(Enabled("Canvas/Tree0"));
-        Assert.Empty(Directory.GetFiles(DataFile("Trees")).Where(f => !f.EndsWith("list.txt")));
+        Assert.Equal(new[] { DataFile("Trees/list.txt") }, Directory.GetFiles(DataFile("Trees")));
         ReadTree saved = new ReadTree();
         saved.LoadTreeList();
         Assert.Equal("false", saved.created[0]);
