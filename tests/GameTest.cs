@@ -75,4 +75,48 @@ public abstract class GameTest : IDisposable
     protected static float AlphaOf(string path) { return Find(path).GetComponent<CanvasRenderer>().GetAlpha(); }
     protected string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
     protected string DataFile(string name) { return Path.Combine(data, name); }
+
+    /// <summary>A fine day's readings: minTemp maxTemp minHumidity maxHumidity minAQI maxAQI rain sunshine PM25 PM10 O3 SO2 NO2 CO.</summary>
+    protected const string FineWeather = "10 20 50 70 20 40 8 6 10 12 20 3 15 0.4";
+
+    /// <summary>Plants Fern the oak in slot 0 at Dublin with 100 seeds, last used the given days ago, with a
+    /// data line for each of the last days (today's last, as GetInternetData leaves it), the given pruned parts
+    /// and the planting in its journal; setup changes the list before it is saved. Then opens it as ReopenTree
+    /// does. Today's data is on file, so GetInternetData would only pass through.</summary>
+    protected void OpenTree(Action<ReadTree> setup = null, string weather = FineWeather, int days = 1, int lastUsed = 0, string pruned = "")
+    {
+        ReadTree r = new ReadTree();
+        r.LoadTreeList();
+        r.SetTreeListEntry(0, "Fern", "oak", 0.5f);
+        r.SetDataSource(0, "Dublin");
+        r.SetSeeds(100, 0);
+        r.SetLastAppUseDate(DateTime.Now.AddDays(-lastUsed), 0);
+        setup?.Invoke(r);
+        r.ComposeAndSaveTreeListUpdate();
+        string line = " 0.3 " + weather + " 90.00 18 18 18 18 18";
+        File.WriteAllLines(DataFile("Trees/Tree0.txt"), Enumerable.Range(0, days).Reverse()
+            .Select(d => DateTime.Now.AddDays(-d).ToString("yyyy-MM-dd") + line + line));
+        File.WriteAllText(DataFile("Trees/Prune0.txt"), pruned + "\n");
+        File.WriteAllText(DataFile("Trees/Journal0.txt"), "2024-01-01-10:00:00;Planted;Health: 100% (+0%);100(+0);0;1\n");
+        ReopenTree();
+    }
+
+    /// <summary>Opens tree 0 from the tree list as OK does, starting Main unless the list is showing, and
+    /// loads the tree scene straight after.</summary>
+    protected void ReopenTree()
+    {
+        if (Scene != "NewOrOld") Start("Main");
+        PickTree pick = Find("Canvas/Tree0").GetComponent<PickTree>();
+        pick.PickSelectedTree(0);
+        pick.NextScene();
+        SetStatic(typeof(PickTree), "lastIndex", -1);   // the tests that follow start with no tree picked
+        UnityEngine.SceneManagement.SceneManager.LoadScene("LSystemTree");
+        Engine.Settle();
+    }
+
+    /// <summary>Tree 0's journal lines.</summary>
+    protected string[] Journal() { return File.ReadAllLines(DataFile("Trees/Journal0.txt")); }
+    protected static string SpriteOf(string path) { return Find(path).GetComponent<Image>().sprite.name; }
+    /// <summary>Fails on the first logged line that tells of an exception.</summary>
+    protected void NoExceptions() { foreach (string l in log) if (l.Contains("Exception")) Assert.Fail(l); }
 }

@@ -19,7 +19,6 @@ public class PlantingTests : GameTest
         Host.Click("Canvas/OKButton");
     }
 
-    string[] Journal() { return File.ReadAllLines(DataFile("Trees/" + GlobalControl.Instance.currentJournal)); }
     string TreeFile() { return DataFile("Trees/" + GlobalControl.Instance.currentFile); }
 
     /// <summary>Plants at a location with the tutorial skipped, so the next scene fetches today's data.</summary>

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Facebook.Unity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -22,43 +21,27 @@ public class ScreenshotShareTests : GameTest
         SeedUtils.lastSeedIncrement = 0;
     }
 
-    /// <summary>Fern the oak in slot 0 with 100 seeds, used today, today's data on file, the given
-    /// captures ("name postId likes comments") on disk and in its screenshots file; opened from the list.</summary>
+    /// <summary>Fern, used today, with today's data on file and the given captures ("name postId likes comments")
+    /// on disk and in its screenshots file; opened from the list.</summary>
     void Open(bool hideIcons = false, params string[] captures)
     {
-        ReadTree r = new ReadTree();
-        r.LoadTreeList();
-        r.SetTreeListEntry(0, "Fern", "oak", 0.5f);
-        r.SetDataSource(0, "Dublin");
-        r.SetSeeds(100, 0);
-        r.SetLastAppUseDate(DateTime.Now, 0);
-        r.SetHideIcons(hideIcons);
-        r.ComposeAndSaveTreeListUpdate();
-        string line = " 0.3 10 20 50 70 20 40 8 6 10 12 20 3 15 0.4 90.00 18 18 18 18 18";
-        File.WriteAllText(DataFile("Trees/Tree0.txt"), DateTime.Now.ToString("yyyy-MM-dd") + line + line + "\n");
-        File.WriteAllText(DataFile("Trees/Prune0.txt"), "\n");
-        File.WriteAllText(DataFile("Trees/Journal0.txt"), "2024-01-01-10:00:00;Planted;Health: 100% (+0%);100(+0);0;1\n");
-        Directory.CreateDirectory(DataFile("screenshots"));
-        foreach (string c in captures)
+        OpenTree(r =>
         {
-            File.WriteAllBytes(DataFile("screenshots/" + c.Split(' ')[0]), new Texture2D(108, 192).EncodeToPNG());
-            File.AppendAllText(DataFile("Trees/Screenshots0.txt"), c + " 0 0 0 0\n");
-        }
-        Start("Main");
-        PickTree pick = Find("Canvas/Tree0").GetComponent<PickTree>();
-        pick.PickSelectedTree(0);
-        pick.NextScene();
-        SetStatic(typeof(PickTree), "lastIndex", -1);
-        SceneManager.LoadScene("LSystemTree");
-        Engine.Settle();
+            r.SetHideIcons(hideIcons);
+            Directory.CreateDirectory(DataFile("screenshots"));
+            foreach (string c in captures)
+            {
+                File.WriteAllBytes(DataFile("screenshots/" + c.Split(' ')[0]), new Texture2D(108, 192).EncodeToPNG());
+                File.AppendAllText(DataFile("Trees/Screenshots0.txt"), c + " 0 0 0 0\n");
+            }
+        });
     }
 
     string[] Shots() { return File.ReadAllLines(DataFile("Trees/Screenshots0.txt")); }
     /// <summary>The journal's lines without their time.</summary>
-    string[] Journal() { return File.ReadAllLines(DataFile("Trees/Journal0.txt")).Select(l => l.Substring(l.IndexOf(';') + 1)).ToArray(); }
+    string[] Entries() { return Journal().Select(l => l.Substring(l.IndexOf(';') + 1)).ToArray(); }
     static string Shown() { return Find("ScreenshotGallery/ScreenshotGalleryImage").GetComponent<RawImage>().texture.name; }
     static bool On(string path) { return Find(path).GetComponent<Button>().enabled; }
-    void NoExceptions() { foreach (string l in log) if (l.Contains("Exception")) Assert.Fail(l); }
 
     void LogIn()
     {
@@ -88,7 +71,7 @@ public class ScreenshotShareTests : GameTest
         Assert.Matches(@"^screenshot\d+\.png$", name);
         Assert.InRange(long.Parse(name.Substring(10, name.Length - 14)), before, after);
         Assert.Equal(new[] { name + " 0 0 0 0 0 0 0" }, Shots());
-        Assert.Equal("Take screenshot;Health: " + GrowthUtils.GetCurrentHealthValue() + "% (+0%);100(+0);14;1", Journal().Last());
+        Assert.Equal("Take screenshot;Health: " + GrowthUtils.GetCurrentHealthValue() + "% (+0%);100(+0);14;1", Entries().Last());
         Assert.Equal(new[] { "camera-shutter" }, AudioSource.played);
         Sprite thumb = Find("Canvas/ScreenshotImage").GetComponent<Image>().sprite;
         Assert.Equal((1080, 1920), (thumb.texture.width, thumb.texture.height));
@@ -220,7 +203,7 @@ public class ScreenshotShareTests : GameTest
         Assert.Equal(new[] { name + " 1_1 0 0 0 0 0 0" }, Shots());
         Assert.Equal(150, SeedUtils.GetSeedCount());
         string health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (+0%);";
-        Assert.Equal(new[] { "Seed bonus for FB post;Health: 100% (+0%);150 (+50);1;1", "Successfully posted to Facebook;" + health + "150(+50);5;1" }, Journal().TakeLast(2));
+        Assert.Equal(new[] { "Seed bonus for FB post;Health: 100% (+0%);150 (+50);1;1", "Successfully posted to Facebook;" + health + "150(+50);5;1" }, Entries().TakeLast(2));
         Assert.Equal("Screenshot posted to Facebook", TextOf("Canvas/MessageBox/Text"));
         Engine.Frames(300);
         Assert.Null(Find("Canvas/MessageBox"));
@@ -256,7 +239,7 @@ public class ScreenshotShareTests : GameTest
         Assert.Equal(("Likes : 3", "Comments : 2"), (TextOf("ScreenshotGallery/FBLikes"), TextOf("ScreenshotGallery/FBComments")));
         Assert.Equal((1f, 1f), (AlphaOf("ScreenshotGallery/FBLikes"), AlphaOf("ScreenshotGallery/FBComments")));
         Assert.Equal(500, SeedUtils.GetSeedCount());
-        Assert.Equal(new[] { "Seed bonus for FB likes 200;Health: 100% (+0%);300 (+100);1;1", "Seed bonus for FB comments 200;Health: 100% (+0%);500 (+100);1;1" }, Journal().TakeLast(2));
+        Assert.Equal(new[] { "Seed bonus for FB likes 200;Health: 100% (+0%);300 (+100);1;1", "Seed bonus for FB comments 200;Health: 100% (+0%);500 (+100);1;1" }, Entries().TakeLast(2));
         Assert.Equal(new[] { Old + " 1_7 3 2 0 0 0 0", New + " 0 0 0 0 0 0 0" }, Shots());
         NoExceptions();
     }
@@ -270,7 +253,7 @@ public class ScreenshotShareTests : GameTest
         Host.Click("Canvas/ScreenshotImage");
         Assert.Equal("Likes : 3", TextOf("ScreenshotGallery/FBLikes"));
         Assert.Equal(100, SeedUtils.GetSeedCount());
-        Assert.Equal("Planted;Health: 100% (+0%);100(+0);0;1", Journal().Last());
+        Assert.Equal("Planted;Health: 100% (+0%);100(+0);0;1", Entries().Last());
         Assert.Equal(new[] { New + " 1_7 3 2 0 0 0 0" }, Shots());
         NoExceptions();
     }

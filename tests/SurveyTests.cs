@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using Facebook.Unity;
 using Servers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -35,34 +34,19 @@ public class SurveyTests : GameTest
         foreach (string f in Directory.GetFiles(Smtp.MailFolder)) File.Delete(f);
     }
 
-    /// <summary>Fern the oak in slot 0 with 100 seeds, used today; the survey and email settings as
-    /// given, and Ash in slot 1 with its seeds. Opened from the tree list, the survey pointed at the stand-in.</summary>
+    /// <summary>Fern, used today; the survey and email settings as given, and Ash in slot 1 with its seeds.
+    /// Opened from the tree list, the survey pointed at the stand-in.</summary>
     void Open(int whichEmail = 0, string email = "", bool surveyComplete = false, int otherSeeds = 0)
     {
-        ReadTree r = new ReadTree();
-        r.LoadTreeList();
-        r.SetTreeListEntry(0, "Fern", "oak", 0.5f);
-        r.SetDataSource(0, "Dublin");
-        r.SetSeeds(100, 0);
-        r.SetLastAppUseDate(DateTime.Now, 0);
-        r.SetTreeListEntry(1, "Ash", "cherry", 0.2f);
-        r.SetDataSource(1, "Sydney");
-        r.SetSeeds(otherSeeds, 1);
-        r.SetWhichEmail(whichEmail);
-        r.SetEmail(email);
-        r.SetSurveyComplete(surveyComplete);
-        r.ComposeAndSaveTreeListUpdate();
-        string line = " 0.3 10 20 50 70 20 40 8 6 10 12 20 3 15 0.4 90.00 18 18 18 18 18";
-        File.WriteAllText(DataFile("Trees/Tree0.txt"), DateTime.Now.ToString("yyyy-MM-dd") + line + line + "\n");
-        File.WriteAllText(DataFile("Trees/Prune0.txt"), "\n");
-        File.WriteAllText(DataFile("Trees/Journal0.txt"), "2024-01-01-10:00:00;Planted;Health: 100% (+0%);100(+0);0;1\n");
-        Start("Main");
-        PickTree pick = Find("Canvas/Tree0").GetComponent<PickTree>();
-        pick.PickSelectedTree(0);
-        pick.NextScene();
-        SetStatic(typeof(PickTree), "lastIndex", -1);
-        SceneManager.LoadScene("LSystemTree");
-        Engine.Settle();
+        OpenTree(r =>
+        {
+            r.SetTreeListEntry(1, "Ash", "cherry", 0.2f);
+            r.SetDataSource(1, "Sydney");
+            r.SetSeeds(otherSeeds, 1);
+            r.SetWhichEmail(whichEmail);
+            r.SetEmail(email);
+            r.SetSurveyComplete(surveyComplete);
+        });
         Find("SurveyPlaceHolder").GetComponent<OpenSurvey>().port = Smtp.Port;
     }
 
@@ -93,7 +77,6 @@ public class SurveyTests : GameTest
 
     static string Box { get { return TextOf("Canvas/MessageBox/Text"); } }
     int Exceptions { get { return log.Count(l => l.Contains("Exception")); } }
-    void NoExceptions() { foreach (string l in log) if (l.Contains("Exception")) Assert.Fail(l); }
 
     [Fact]
     public void SurveyFromTheSettingsAddressIsMailedRewardedAndJournalled()

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,8 +10,6 @@ using Xunit;
 /// from the toolbox, click its object over frames, close it.</summary>
 public class ToolTests : GameTest
 {
-    // minTemp maxTemp minHumidity maxHumidity minAQI maxAQI rain sunshine PM25 PM10 O3 SO2 NO2 CO
-    const string Fine = "10 20 50 70 20 40 8 6 10 12 20 3 15 0.4";
     const string Panel = "Canvas/ToolBoxPanelContent/";
 
     public ToolTests()
@@ -26,45 +23,17 @@ public class ToolTests : GameTest
         AudioSource.played.Clear();
     }
 
-    /// <summary>Plants an oak in slot 0, used today, with a data line for each of the last days, and
-    /// opens it from the tree list; every tool's stock is 10.</summary>
-    void Open(string weather = Fine, int days = 1)
-    {
-        ReadTree r = new ReadTree();
-        r.LoadTreeList();
-        r.SetTreeListEntry(0, "Fern", "oak", 0.5f);
-        r.SetDataSource(0, "Dublin");
-        r.SetSeeds(100, 0);
-        r.SetLastAppUseDate(DateTime.Now, 0);
-        r.ComposeAndSaveTreeListUpdate();
-        string line = " 0.3 " + weather + " 90.00 18 18 18 18 18";
-        File.WriteAllLines(DataFile("Trees/Tree0.txt"), Enumerable.Range(0, days).Reverse()
-            .Select(d => DateTime.Now.AddDays(-d).ToString("yyyy-MM-dd") + line + line));
-        File.WriteAllText(DataFile("Trees/Prune0.txt"), "\n");
-        File.WriteAllText(DataFile("Trees/Journal0.txt"), "2024-01-01-10:00:00;Planted;Health: 100% (+0%);100(+0);0;1\n");
-        Start("Main");
-        PickTree pick = Find("Canvas/Tree0").GetComponent<PickTree>();
-        pick.PickSelectedTree(0);
-        pick.NextScene();
-        SetStatic(typeof(PickTree), "lastIndex", -1);
-        SceneManager.LoadScene("LSystemTree");
-        Engine.Settle();
-    }
-
     /// <summary>Opens the toolbox and presses a tool's button, which opens or closes that tool.</summary>
     static void Tool(string name) { Host.Click("Canvas/ToolBox"); Host.Click(Panel + name + "Button"); }
     /// <summary>A click on a tool's object, the given number of frames of use, and a click that stops it.</summary>
     static void Use(string obj, int frames) { Host.Mouse(obj); Engine.Frames(frames - 1); Host.Mouse(obj); }
-    static string SpriteOf(string path) { return Find(path).GetComponent<Image>().sprite.name; }
     static int Active(string name) { return Find("Tree").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf && t.name.StartsWith(name)); }
-    string[] Journal() { return File.ReadAllLines(DataFile("Trees/Journal0.txt")); }
     string Last() { string l = Journal().Last(); return l.Substring(l.IndexOf(';') + 1); }
-    void NoExceptions() { foreach (string l in log) if (l.Contains("Exception")) Assert.Fail(l); }
 
     [Fact]
     public void ToolboxShowsTheStockAndClosesTheOtherPanelsAndTools()
     {
-        Open();
+        OpenTree();
         ToolUtils.water.SetLevel(7);
         ToolUtils.lightbulb.SetLevel(3);
         ToolUtils.fertilizer.SetLevel(2);
@@ -93,7 +62,7 @@ public class ToolTests : GameTest
     [Fact]
     public void WateringCanPoursUntilClickedAndClosingAppliesAndChargesIt()
     {
-        Open(weather: "10 20 50 70 20 40 0 6 10 12 20 3 15 0.4");
+        OpenTree(weather: "10 20 50 70 20 40 0 6 10 12 20 3 15 0.4");
         Assert.Equal("NORedrainfall", SpriteOf("Canvas/DataPanelContent/Rain"));
         Tool("WateringCan");
         Assert.Equal("WateringCanPouring", SpriteOf(Panel + "WateringCanButton"));
@@ -113,7 +82,7 @@ public class ToolTests : GameTest
     [Fact]
     public void LightBulbRaisesSunshineAndTakesWholeHours()
     {
-        Open(weather: "10 20 50 70 20 40 8 0 10 12 20 3 15 0.4");
+        OpenTree(weather: "10 20 50 70 20 40 8 0 10 12 20 3 15 0.4");
         Assert.Equal("NORedsunshine", SpriteOf("Canvas/DataPanelContent/Sunshine"));
         Tool("LightBulb");
         Host.Mouse("LightBulb");
@@ -132,7 +101,7 @@ public class ToolTests : GameTest
     [Fact]
     public void FertilizerLowersTheAqiAndThePollutantsToTheirBand()
     {
-        Open(weather: "10 20 50 70 133 145 8 6 50 300 160 150 300 12");
+        OpenTree(weather: "10 20 50 70 133 145 8 6 50 300 160 150 300 12");
         Tool("Fertilizer");
         Use("Fertilizer", 400);
         Assert.Equal("126 AQI (0 to 101)", TextOf("Canvas/CurrentToolData"));
@@ -148,7 +117,7 @@ public class ToolTests : GameTest
     [Fact]
     public void GreenhouseWarmsAndDriesTheAirAndTakesItsTime()
     {
-        Open(weather: "3 6 80 90 20 40 8 6 10 12 20 3 15 0.4");
+        OpenTree(weather: "3 6 80 90 20 40 8 6 10 12 20 3 15 0.4");
         Assert.Equal("NORedtemperature", SpriteOf("Canvas/DataPanelContent/Temperature"));
         Tool("Greenhouse");
         Use("Greenhouse", 620);
@@ -165,7 +134,7 @@ public class ToolTests : GameTest
     [Fact]
     public void ShieldShadesWithTheBackgroundLightOnAndCoolsTheTree()
     {
-        Open();
+        OpenTree();
         Tool("Tarp");
         Host.Mouse("Tarp");
         Engine.Frames(1298);
@@ -184,7 +153,7 @@ public class ToolTests : GameTest
     [Fact]
     public void TimescaleDialSpeedsGrowthAndIsJournalled()
     {
-        Open();
+        OpenTree();
         Engine.Frames(20);
         Tool("Timescale");
         for (int i = 0; i < 4; i++)
@@ -204,7 +173,7 @@ public class ToolTests : GameTest
     [Fact]
     public void ShearsPruneABranchWithAllThatGrowsFromItAndTheCutIsSaved()
     {
-        Open(days: 20);
+        OpenTree(days: 20);
         Engine.Frames(200);
         int parts = Active("");
         Tool("Prune");
@@ -226,7 +195,7 @@ public class ToolTests : GameTest
     public void MicroscopeOpensASlideForALeafOrTheTrunkAndIsJournalledOnce()
     {
         GrowthUtils.SetCurrentHealthValue(0);   // leaves take their colour when health changes
-        Open();
+        OpenTree();
         Engine.Frames(100);
         Tool("Microscope");
         Host.Mouse("Tree/Leaf(Clone)");
@@ -251,7 +220,7 @@ public class ToolTests : GameTest
     [Fact]
     public void ToolsOpenedAndClosedUnusedWriteNothingAndTakeNoStock()
     {
-        Open();
+        OpenTree();
         int lines = Journal().Length;
         foreach (string tool in new[] { "WateringCan", "LightBulb", "Fertilizer", "Greenhouse", "Tarp", "Prune", "Timescale", "Microscope" })
         {
@@ -267,7 +236,7 @@ public class ToolTests : GameTest
     [Fact]
     public void WithNoWaterTheCanSaysSoForThreeSeconds()
     {
-        Open();
+        OpenTree();
         ToolUtils.water.SetLevel(0);
         Tool("WateringCan");
         Assert.Equal("Watering Can not available. Buy more water", TextOf("Canvas/MessageBox/Text"));
@@ -282,7 +251,7 @@ public class ToolTests : GameTest
     [Fact]
     public void APourStillRunningWhenAnotherToolOpensIsCounted()
     {
-        Open();
+        OpenTree();
         Tool("WateringCan");
         Host.Mouse("WateringCan");
         Engine.Frames(119);
@@ -296,7 +265,7 @@ public class ToolTests : GameTest
     [Fact]
     public void AStoppedRunIsAppliedOnceNotAgainWhenAnotherToolOpens()
     {
-        Open();
+        OpenTree();
         Tool("Greenhouse");
         Use("Greenhouse", 310);
         Tool("Greenhouse");
@@ -311,7 +280,7 @@ public class ToolTests : GameTest
     [Fact]
     public void ClosingAToolWhileItRunsAppliesTheRunAndStopsIt()
     {
-        Open();
+        OpenTree();
         Tool("WateringCan");
         Host.Mouse("WateringCan");
         Engine.Frames(119);
@@ -329,7 +298,7 @@ public class ToolTests : GameTest
     [Fact]
     public void FertilizerStopsAtItsStockInAqiPointsAndTheRunIsStillCharged()
     {
-        Open();
+        OpenTree();
         ToolUtils.fertilizer.SetLevel(1);
         Tool("Fertilizer");
         Host.Mouse("Fertilizer");
@@ -345,7 +314,7 @@ public class ToolTests : GameTest
     [Fact]
     public void LeavesCannotBePruned()
     {
-        Open(days: 20);
+        OpenTree(days: 20);
         Engine.Frames(200);
         int leaves = Active("Leaf");
         Tool("Prune");
@@ -361,7 +330,7 @@ public class ToolTests : GameTest
     [Fact]
     public void TheFifthClickOnTheDialStopsGrowthAndTheSixthStartsAgainAtOne()
     {
-        Open();
+        OpenTree();
         Engine.Frames(20);
         Tool("Timescale");
         for (int i = 0; i < 5; i++) Host.Mouse("TimeScale");

@@ -1,53 +1,21 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The tree scene: growth, leaving, the menu, settings, journal, purchases, live data and its windows.</summary>
 public class TreeSceneTests : GameTest
 {
-    // minTemp maxTemp minHumidity maxHumidity minAQI maxAQI rain sunshine PM25 PM10 O3 SO2 NO2 CO
-    const string Fine = "10 20 50 70 20 40 8 6 10 12 20 3 15 0.4";
-
-    /// <summary>Plants an oak in slot 0 with a data line for each of the last days (today's last, as
-    /// GetInternetData leaves it), then opens it from the tree list as OK does. Today's data is on
-    /// file, so GetInternetData would only pass through; the scene is loaded straight after.</summary>
-    void Open(int days = 1, string weather = Fine, int seeds = 100, int lastUsed = 1, string pruned = "")
+    /// <summary>Fern with the given seeds, last used the given days ago, with a data line for each of the last
+    /// days, opened from the tree list as OK does.</summary>
+    void Open(int days = 1, string weather = FineWeather, int seeds = 100, int lastUsed = 1, string pruned = "")
     {
-        ReadTree r = new ReadTree();
-        r.LoadTreeList();
-        r.SetTreeListEntry(0, "Fern", "oak", 0.5f);
-        r.SetDataSource(0, "Dublin");
-        r.SetSeeds(seeds, 0);
-        r.SetLastAppUseDate(DateTime.Now.AddDays(-lastUsed), 0);
-        r.ComposeAndSaveTreeListUpdate();
-        string line = " 0.3 " + weather + " 90.00 18 18 18 18 18";
-        File.WriteAllLines(DataFile("Trees/Tree0.txt"), Enumerable.Range(0, days).Reverse()
-            .Select(d => DateTime.Now.AddDays(-d).ToString("yyyy-MM-dd") + line + line));
-        File.WriteAllText(DataFile("Trees/Prune0.txt"), pruned + "\n");
-        File.WriteAllText(DataFile("Trees/Journal0.txt"), "2024-01-01-10:00:00;Planted;Health: 100% (+0%);100(+0);0;1\n");
-        Reopen();
+        OpenTree(r => r.SetSeeds(seeds, 0), weather, days, lastUsed, pruned);
     }
 
-    void Reopen()
-    {
-        if (Scene != "NewOrOld") Start("Main");
-        PickTree pick = Find("Canvas/Tree0").GetComponent<PickTree>();
-        pick.PickSelectedTree(0);
-        pick.NextScene();
-        SetStatic(typeof(PickTree), "lastIndex", -1);   // the tests that follow start with no tree picked
-        SceneManager.LoadScene("LSystemTree");
-        Engine.Settle();
-    }
-
-    static string SpriteOf(string path) { return Find(path).GetComponent<Image>().sprite.name; }
     static bool Hidden(string path, string flag) { return Find(path).GetComponent<Animator>().GetBool(flag); }
-    string[] Journal() { return File.ReadAllLines(DataFile("Trees/Journal0.txt")); }
-    void NoExceptions() { foreach (string l in log) if (l.Contains("Exception")) Assert.Fail(l); }
 
     [Fact]
     public void TreeGrowsFromItsHistoryWithTheDaysBonusesAndTodaysWeather()
@@ -123,7 +91,7 @@ public class TreeSceneTests : GameTest
         Assert.Equal(new[] { health, 200, 3, 7 }, new[] { saved.GetHealth(0), saved.GetSeeds(0), saved.GetWater(0), saved.GetGreenhouse(0) });
         Assert.Equal(DateTime.Now.Date, saved.GetLastAppUseDate(0).Date);
         Assert.True(saved.GetSurveyComplete());
-        Reopen();
+        ReopenTree();
         Assert.Equal(200, SeedUtils.GetSeedCount());
         Assert.Equal(3, ToolUtils.water.GetLevel());
         Assert.Equal("health" + health * 7 / 100, SpriteOf("Canvas/HealthBar"));
