@@ -134,8 +134,8 @@ public class InitNewOrCreate : MonoBehaviour
     }
 
     /// <summary>
-    /// Hiding swaps in the empty button sprite and disables clicks, rather than fading the button
-    /// out.
+    /// Hiding swaps in the empty button sprite, disables clicks and empties the texts and health
+    /// meter, rather than fading the button out.
     /// </summary>
     private void HideButton(int index)
     {
@@ -145,5 +145,8 @@ public class InitNewOrCreate : MonoBehaviour
             button.enabled = false;
             button.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/empty_button");
         }
+        GameObject.Find("Tree" + index + "/TextName").GetComponent<Text>().text = string.Empty;
+        GameObject.Find("Tree" + index + "/TextLocation").GetComponent<Text>().text = string.Empty;
+        GameObject.Find("Tree" + index + "/Health").GetComponent<RawImage>().texture = Resources.Load<Texture2D>("images/healthempty");
     }
 }

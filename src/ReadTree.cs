@@ -730,6 +730,7 @@ public class ReadTree
         // Tree2.txt, Prune2.txt, Journal2.txt and Screenshots2.txt.
         if (index < maxTrees && index >= 0)
         {
+            bool wasCreated = created[index] == "true";
             created[index] = "false";
             // Placeholder values that mark an unused slot.
             treeName[index] = "@@@";                            // Name for future error detection
@@ -766,8 +767,9 @@ public class ReadTree
             File.Delete(scFile);
 
 
-            // Decremented on every successful call, whether or not the slot was created.
-            nTrees--;
+            // Decremented only when the slot held a created tree.
+            if (wasCreated)
+                nTrees--;
             return true;
         }
 

@@ -46,6 +46,8 @@ public class TreeListSceneTests : GameTest
         Assert.Equal("Dublin", TextOf("Canvas/Tree0/TextLocation"));
         Assert.Equal("health3", Find("Canvas/Tree0/Health").GetComponent<RawImage>().texture.name);
         Assert.False(Enabled("Canvas/Tree" + broken));
+        Assert.Equal("", TextOf("Canvas/Tree" + broken + "/TextName"));
+        Assert.Equal("healthempty", Find("Canvas/Tree" + broken + "/Health").GetComponent<RawImage>().texture.name);
         Assert.Equal("empty_button", Sprite("Canvas/Tree2"));
         ReadTree saved = new ReadTree();
         saved.LoadTreeList();
@@ -89,6 +91,7 @@ public class TreeListSceneTests : GameTest
         ReadTree saved = new ReadTree();
         saved.LoadTreeList();
         Assert.Equal("false", saved.created[0]);
+        Assert.Equal(0, saved.nTrees);
     }
 
     [Fact]
@@ -113,6 +116,8 @@ public class TreeListSceneTests : GameTest
     public void NewTreeOpensUntilThereAreThree()
     {
         Start("Main");
+        Host.LongPress(Host.ScreenPoint("Canvas/Tree2"));
+        Host.Press(Host.ScreenPoint("Canvas/DeleteTree2"));   // a cross on an empty slot leaves the count alone
         Host.Click("Canvas/NewTree");
         Assert.Equal("NewTree", Scene);
         for (int i = 0; i < 3; i++) SaveTree("T" + i, "oak", "Dublin", 80);
