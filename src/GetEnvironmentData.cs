@@ -546,15 +546,15 @@ internal static class GetEnvironmentalData
 
 	/// <summary>
 	/// The location line holds the weather and AQI URL fragments. They are appended to the base
-	/// URLs from the "weather" and "AQI" lines.
+	/// URLs from the "weather" and "AQI" lines. False when the location has no line.
 	/// </summary>
-	static void SetupScrapeDataVariables(string location)
+	static bool SetupScrapeDataVariables(string location)
 	{
 		var delimiter = ';';
 
 		var locationString = GetScrapeElement(location);
 		if (locationString == null)
-			return;
+			return false;
 		
 		locationWeatherURL = String.Copy(locationString[0]);
 		locationAQIURL = String.Copy(locationString[1]);
@@ -607,6 +607,7 @@ internal static class GetEnvironmentalData
 		maxCOKey = keyString[0];
 		keyString = GetScrapeElement("minCO");
 		minCOKey = keyString[0];
+		return true;
 	}
 
 	/// <summary>
@@ -636,7 +637,8 @@ internal static class GetEnvironmentalData
 			return sslPolicyErrors == SslPolicyErrors.None;
 		};
 
-		SetupScrapeDataVariables (location);
+		if (!SetupScrapeDataVariables (location))
+			return null;
 
 		List<float> enviroData;
 

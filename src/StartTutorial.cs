@@ -16,6 +16,8 @@ public class StartTutorial : MonoBehaviour
         if (GlobalControl.Instance.currentLocation.Equals(string.Empty))
             return;
 
+        GlobalControl.Instance.currentSkipVideo = GameObject.Find("SkipVideo").GetComponent<Toggle>().isOn;
+        GlobalControl.Instance.currentHideIcons = GameObject.Find("HideIcons").GetComponent<Toggle>().isOn;
         ReadTree r = new ReadTree();
         r.LoadTreeList();
         r.SetSkipVideo(GlobalControl.Instance.currentSkipVideo);

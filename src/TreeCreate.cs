@@ -306,31 +306,35 @@ public class TreeCreate : MonoBehaviour {
 		MyDataFile mData = new MyDataFile();
 		string[] weatherData = mData.LoadData(MyFileUtils.GetFilePath(),
 												GlobalControl.Instance.currentFile);
-		int weatherDataCount = weatherData.Length;
-		string finalWeatherDataLine = weatherData.Last();
-
-		string[] tempArray = finalWeatherDataLine.Split (' ');
-		string updatedFinalWeatherLine = string.Empty;
-		// The first 22 fields of the last weather line are kept as they are. The computed values
-		// are then appended from field 22 on, in the order GetLastLineOfTreeFile reads them:
-		// growth factor at 22, minTemp at 23 … CO at 36.
-		for (int i2 = 0; i2 < 22; i2++) 
+		// A tree with no data line yet has no weather line to update.
+		if (weatherData != null)
 		{
-			updatedFinalWeatherLine += tempArray [i2] + " ";
-		}
+			int weatherDataCount = weatherData.Length;
+			string finalWeatherDataLine = weatherData.Last();
+
+			string[] tempArray = finalWeatherDataLine.Split (' ');
+			string updatedFinalWeatherLine = string.Empty;
+			// The first 22 fields of the last weather line are kept as they are. The computed values
+			// are then appended from field 22 on, in the order GetLastLineOfTreeFile reads them:
+			// growth factor at 22, minTemp at 23 … CO at 36.
+			for (int i2 = 0; i2 < 22; i2++) 
+			{
+				updatedFinalWeatherLine += tempArray [i2] + " ";
+			}
 		
-		string tempOut =updatedFinalWeatherLine;
+			string tempOut =updatedFinalWeatherLine;
 
-		tempOut += gValues.growthFactor.ToString() + " " + minTemp.ToString() + " " + maxTemp.ToString() + " " + minHumidity.ToString() + " " + maxHumidity.ToString() + " " 
-			+ minAQI.ToString() + " " + maxAQI.ToString() + " " + rainfall.ToString() + " " + sunshine.ToString() + " "
-			+ PM25.ToString() + " " + PM10.ToString() + " " + O3.ToString() + " "
-			+ SO2.ToString() + " " + NO2.ToString() + " " + CO.ToString() + " "
-			+ GrowthUtils.GetCurrentHealthValue().ToString("0.00") + " " + gValues.humidityHealth.ToString() + " " + gValues.temperatureHealth.ToString() + " "
-			+ gValues.airQualityHealth.ToString() + " " + gValues.sunshineHealth.ToString() + " " + gValues.rainfallHealth.ToString();
+			tempOut += gValues.growthFactor.ToString() + " " + minTemp.ToString() + " " + maxTemp.ToString() + " " + minHumidity.ToString() + " " + maxHumidity.ToString() + " " 
+				+ minAQI.ToString() + " " + maxAQI.ToString() + " " + rainfall.ToString() + " " + sunshine.ToString() + " "
+				+ PM25.ToString() + " " + PM10.ToString() + " " + O3.ToString() + " "
+				+ SO2.ToString() + " " + NO2.ToString() + " " + CO.ToString() + " "
+				+ GrowthUtils.GetCurrentHealthValue().ToString("0.00") + " " + gValues.humidityHealth.ToString() + " " + gValues.temperatureHealth.ToString() + " "
+				+ gValues.airQualityHealth.ToString() + " " + gValues.sunshineHealth.ToString() + " " + gValues.rainfallHealth.ToString();
 
-		// Only the last line is replaced; all earlier days are written back unchanged.
-		weatherData[weatherDataCount-1] = string.Copy(tempOut);
-		mData.UpdateDataFile(weatherData, false);
+			// Only the last line is replaced; all earlier days are written back unchanged.
+			weatherData[weatherDataCount-1] = string.Copy(tempOut);
+			mData.UpdateDataFile(weatherData, false);
+		}
 
 
 		ReadTree r = new ReadTree();
@@ -590,8 +594,9 @@ public class TreeCreate : MonoBehaviour {
 		totalTreePrune = PruneFile.GetFileData(treePath, tempCurrentPrune, totalTree.Length);
 		
 		SetResetValues();
-		GetAllLinesOfTreeFile(treePath, tempCurrentFile, out historicalWeatherData);
-		historicalGrowthCount = ProcessTreeFileIntoGrowthData(historicalWeatherData, out historicalGrowthData);
+		// A tree with no data line yet has no history to replay.
+		if (GetAllLinesOfTreeFile(treePath, tempCurrentFile, out historicalWeatherData) > 0)
+			historicalGrowthCount = ProcessTreeFileIntoGrowthData(historicalWeatherData, out historicalGrowthData);
 		
 		SetWeatherIconIndex();			
 		sunshineIconIndex = currSunshineIconIndex;
@@ -1500,10 +1505,10 @@ public class TreeCreate : MonoBehaviour {
 
 		int fileSize = 0;
 
-		if (fileInfo != null) 
+		if (fileInfo.Exists) 
 			fileSize = System.Convert.ToInt32(fileInfo.Length);
 
-		// An empty file leaves the static weather values as they were and returns false.
+		// A missing or empty file leaves the static weather values as they were and returns false.
 		if (fileSize == 0)
 		{
 			return false;
@@ -1544,12 +1549,12 @@ public class TreeCreate : MonoBehaviour {
 
 	private int GetAllLinesOfTreeFile(string tPath, string tFile, out string[] weatherData) 
 	{
-		// This allocation is replaced by ReadAllLines; the returned length is the file's line
-		// count.
+		// This allocation is replaced by ReadAllLines, or by no lines for a missing file; the
+		// returned length is the file's line count.
 		weatherData = new string[sizeOfLifeExpectancyData];
 
 		string fp = tPath + "/" + tFile;
-		weatherData = File.ReadAllLines(fp);
+		weatherData = File.Exists(fp) ? File.ReadAllLines(fp) : new string[0];
 		int weatherDataCount = weatherData.Count();
 		
 		return weatherDataCount;

@@ -25,7 +25,7 @@ public class PlantingTests : GameTest
     void PlantAt(string location)
     {
         NewTreeToPickLocation();
-        GlobalControl.Instance.currentSkipVideo = true;
+        Host.Toggle("Canvas/SkipVideo", true);
         GlobalControl.Instance.currentLocation = location;
         Host.Click("Canvas/StartButton");
         for (int i = 0; i < 300 && Scene == "GetInternetData"; i++) Engine.Frame();
@@ -77,6 +77,7 @@ public class PlantingTests : GameTest
         Host.Click("Canvas/StartButton");
         Assert.Equal("PickLocation", Scene);
         Host.Tap(Host.ScreenPoint("Scene/Dublin"));
+        Host.Toggle("Canvas/HideIcons", true);
         Host.Click("Canvas/StartButton");
         Assert.Contains("tutorial.mp4", Handheld.moviesPlayed);
         Assert.Equal(100, GlobalControl.Instance.seeds);
@@ -84,6 +85,8 @@ public class PlantingTests : GameTest
         ReadTree saved = new ReadTree();
         saved.LoadTreeList();
         Assert.Equal("Dublin", saved.dataSource[0]);
+        Assert.True(saved.GetHideIcons());
+        Assert.False(saved.GetSkipVideo());
     }
 
     [Fact]
@@ -122,6 +125,9 @@ public class PlantingTests : GameTest
         Assert.Contains("Weather   Temperature 19.5C / 33C   Humidity 35% / 62%   Rainfall 0mm   Sunshine 11.18hrs", journal[1]);
         Assert.Contains(";AQI 168   PM25 72.35   PM10 111   O3 47.5   SO2 4   NO2 26   CO 650;", journal[2]);
         Assert.Equal("LSystemTree", Scene);
+        ReadTree saved = new ReadTree();
+        saved.LoadTreeList();
+        Assert.True(saved.GetSkipVideo());
 
         Start("Main");
         Engine.Start("GetInternetData");
@@ -137,7 +143,7 @@ public class PlantingTests : GameTest
         Directory.CreateDirectory(DataFile("Trees"));
         string earlier = string.Concat(Enumerable.Repeat(" 1", 36)) + " 95" + string.Concat(Enumerable.Repeat(" 1", 5)) + "\n";
         File.WriteAllText(TreeFile(), "2026-01-01" + earlier + "2026-01-02" + earlier);
-        GlobalControl.Instance.currentSkipVideo = true;
+        Host.Toggle("Canvas/SkipVideo", true);
         GlobalControl.Instance.currentLocation = "Singapore";
         Host.Click("Canvas/StartButton");
         Engine.Frames(60);
@@ -152,7 +158,7 @@ public class PlantingTests : GameTest
     public void WithoutAConnectionTheTreeOpensWithItsOldData()
     {
         NewTreeToPickLocation();
-        GlobalControl.Instance.currentSkipVideo = true;
+        Host.Toggle("Canvas/SkipVideo", true);
         GlobalControl.Instance.currentLocation = "Dublin";
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
         try
@@ -165,18 +171,23 @@ public class PlantingTests : GameTest
         finally { WebRequest.DefaultWebProxy = new WebProxy(Web.ProxyAddress); }
         Assert.False(File.Exists(TreeFile()));
         Assert.Equal("LSystemTree", Scene);
+        Engine.Frames(30);
+        Host.Click("Canvas/BackButton");
+        Assert.Equal("NewOrOld", Scene);
+        NoExceptions();
     }
 
     [Fact]
     public void UnknownLocationOrUnreachableAirQualityShowTheError()
     {
-        PlantAt("Reykjavik");
-        Assert.Equal("ErrorScene", Scene);
-        Assert.Equal("Failed to Collect AQI and Weather Data\n\nPlease Try Again", TextOf("Canvas/ErrorMessage"));
-        Assert.Contains(";Failed To Collect AQI and Weather Data;Health: unknown;unknown;15;1", Journal().Last());
         PlantAt("Lima");
         Assert.Equal("ErrorScene", Scene);
         Assert.Equal("Failed to Collect AQI Data\n\nPlease Try Again", TextOf("Canvas/ErrorMessage"));
+        PlantAt("Reykjavik");
+        Assert.Equal("ErrorScene", Scene);
+        Assert.Equal("Failed to Collect AQI and Weather Data\n\nPlease Try Again", TextOf("Canvas/ErrorMessage"));
+        Assert.Contains(";Failed To Collect AQI and Weather Data;Health: unknown;unknown;15;1", File.ReadAllLines(DataFile("Trees/Journal1.txt")).Last());
+        NoExceptions();
     }
 
     [Fact]
