@@ -685,9 +685,8 @@ public class TreeCreate : MonoBehaviour {
 		{
 			framesPerDayCount++;
 			// During replay, currentDay advances once every framesPerIterationInc (12) frames. The
-			// growth value is taken from historicalGrowthData[currentDay / 12]; for example,
-			// currentDay 24 reads entry 2.
-			growthFactor = historicalGrowthData[(int)(currentDay * framesFrequencyPerDay)];
+			// growth value is taken from historicalGrowthData[currentDay], one entry a day.
+			growthFactor = historicalGrowthData[currentDay];
 			
 			if (framesPerDayCount >= framesPerIterationInc) {
 				currentDay++;

@@ -81,9 +81,10 @@ public abstract class GameTest : IDisposable
 
     /// <summary>Plants Fern the oak in slot 0 at Dublin with 100 seeds, last used the given days ago, with a
     /// data line for each of the last days (today's last, as GetInternetData leaves it), the given pruned parts
-    /// and the planting in its journal; setup changes the list before it is saved. Then opens it as ReopenTree
-    /// does. Today's data is on file, so GetInternetData would only pass through.</summary>
-    protected void OpenTree(Action<ReadTree> setup = null, string weather = FineWeather, int days = 1, int lastUsed = 0, string pruned = "")
+    /// and the planting in its journal; setup changes the list before it is saved; the first idleDays lines have
+    /// growth factor 0. Then opens it as ReopenTree does. Today's data is on file, so GetInternetData would only
+    /// pass through.</summary>
+    protected void OpenTree(Action<ReadTree> setup = null, string weather = FineWeather, int days = 1, int lastUsed = 0, string pruned = "", int idleDays = 0)
     {
         ReadTree r = new ReadTree();
         r.LoadTreeList();
@@ -95,7 +96,7 @@ public abstract class GameTest : IDisposable
         r.ComposeAndSaveTreeListUpdate();
         string line = " 0.3 " + weather + " 90.00 18 18 18 18 18";
         File.WriteAllLines(DataFile("Trees/Tree0.txt"), Enumerable.Range(0, days).Reverse()
-            .Select(d => DateTime.Now.AddDays(-d).ToString("yyyy-MM-dd") + line + line));
+            .Select(d => DateTime.Now.AddDays(-d).ToString("yyyy-MM-dd") + string.Concat(Enumerable.Repeat(days - d <= idleDays ? line.Replace(" 0.3 ", " 0 ") : line, 2))));
         File.WriteAllText(DataFile("Trees/Prune0.txt"), pruned + "\n");
         File.WriteAllText(DataFile("Trees/Journal0.txt"), "2024-01-01-10:00:00;Planted;Health: 100% (+0%);100(+0);0;1\n");
         ReopenTree();

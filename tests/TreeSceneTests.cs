@@ -21,7 +21,7 @@ public class TreeSceneTests : GameTest
     public void TreeGrowsFromItsHistoryWithTheDaysBonusesAndTodaysWeather()
     {
         GrowthUtils.SetCurrentHealthValue(0);   // leaves take their colour when health changes
-        Open(days: 20);
+        OpenTree(r => r.SetSeeds(100, 0), days: 20, lastUsed: 1, idleDays: 2);   // it grows from its third day on
         Transform tree = Find("Tree").transform;
         float start = tree.Find("Base(Clone)0").localScale.x;
         Engine.Frames(200);
