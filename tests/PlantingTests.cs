@@ -103,11 +103,12 @@ public class PlantingTests : GameTest
     public void LoadingLabelCountsFramesUntilTheSceneLoads()
     {
         NewTreeToPickLocation();
-        Find("Canvas").GetComponent<LoadNextScene>().LoadNewSceneWithName("Nowhere");
-        Assert.Equal("Loading", TextOf("Canvas/Loading"));
-        Engine.Frames(12);
-        Assert.Equal("Loading...", TextOf("Canvas/Loading"));
         Host.Click("Canvas/Back");
+        Assert.Equal("Loading", TextOf("Canvas/Loading"));
+        Engine.Frames(11);
+        Assert.Equal("Loading...", TextOf("Canvas/Loading"));
+        Assert.Equal("PickLocation", Scene);
+        Engine.Frames(19);
         Assert.Equal("NewOrOld", Scene);
     }
 
@@ -166,7 +167,7 @@ public class PlantingTests : GameTest
             Host.Click("Canvas/StartButton");
             Engine.Frames(3);
             Assert.True(Find("Canvas/NoInternetDialog").GetComponent<Text>().enabled);
-            Engine.Frames(10);
+            Engine.Frames(40);
         }
         finally { WebRequest.DefaultWebProxy = new WebProxy(Web.ProxyAddress); }
         Assert.False(File.Exists(TreeFile()));

@@ -19,6 +19,9 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
         static int order;
         static string pendingScene;
+        /// <summary>Frames left until the pending scene loads: a background load (LoadSceneAsync) arrives at
+        /// the end of its 30th frame, about half a second; a plain load at the end of the frame it is asked in.</summary>
+        static int pendingFrames;
         static List<AsyncOperation> pendingOperations = new List<AsyncOperation>();
         static bool quitRequested;
         internal static HashSet<KeyCode> keysPending = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
@@ -294,6 +297,7 @@ namespace UnityEngine
         internal static void RequestScene(string name, AsyncOperation op)
         {
             pendingScene = name;
+            pendingFrames = op != null ? 30 : 1;
             if (op != null) pendingOperations.Add(op);
         }
 
@@ -344,7 +348,7 @@ namespace UnityEngine
                 Quit();
                 return false;
             }
-            bool loaded = pendingScene != null;
+            bool loaded = pendingScene != null && --pendingFrames <= 0;
             if (loaded) SwitchScene();
             keysUp.Clear();
             Time.Advance();
