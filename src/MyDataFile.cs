@@ -68,8 +68,8 @@ public class MyDataFile
         {
             foreach (string line in dataToWrite)
             {
-                // Lines are appended with no separator between them.
-                File.AppendAllText(Application.persistentDataPath + "/" + totalFilePath + ".txt", line);
+                // Each line is appended with its line break, as WriteAllLines writes them.
+                File.AppendAllText(Application.persistentDataPath + "/" + totalFilePath + ".txt", line + Environment.NewLine);
             }
             return true;
         }

@@ -47,7 +47,7 @@ public class DataFileTests : GameTest
 
         Assert.True(f.UpdateDataFile(new[] { "a", "b" }));
         Assert.True(f.UpdateDataFile(new[] { "c", "d" }, true));
-        Assert.Equal("a\nb\ncd", File.ReadAllText(DataFile("Rules/oak.txt")).Replace("\r", ""));
+        Assert.Equal("a\nb\nc\nd\n", File.ReadAllText(DataFile("Rules/oak.txt")).Replace("\r", ""));
         Assert.Null(f.LoadData("Rules", "pine"));
     }
 
