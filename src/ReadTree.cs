@@ -138,8 +138,8 @@ public class ReadTree
             foreach (string line in dataRead)
             {
                 // Splits on single spaces. Only subStrings[1] is used as the value, so a value
-                // containing spaces keeps only its first word, except for applastuse. A key line
-                // with no value throws, and the method returns false.
+                // containing spaces keeps only its first word, except for treename and
+                // applastuse. A key line with no value throws, and the method returns false.
                 string[] subStrings = line.Split(' ');
                 if (subStrings.Length > 0)          
                 {
@@ -162,7 +162,9 @@ public class ReadTree
                     {
                         if (treeCount < maxTrees)                        // Extra sanity check
                         {
-                            treeName[treeCount] = string.Copy(subStrings[1]);
+                            // The name is the rest of the line, so a name of several words
+                            // comes back whole.
+                            treeName[treeCount] = line.Substring(subStrings[0].Length + 1);
 
                         }
                     }

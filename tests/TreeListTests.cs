@@ -28,7 +28,7 @@ public class TreeListTests : GameTest
     public void EntriesAndSettingsRoundTripThroughFile()
     {
         ReadTree r = Loaded();
-        Assert.True(r.SetTreeListEntry(1, "Fred", "oak", 0.25f));
+        Assert.True(r.SetTreeListEntry(1, "Fred the Oak", "oak", 0.25f));
         r.SetHealth(70, 1);
         r.SetSeeds(4, 1);
         r.SetDataSource(1, "Paris");
@@ -43,7 +43,7 @@ public class TreeListTests : GameTest
         float rnd;
         int health, seeds;
         Assert.Equal("Tree1.txt", back.GetTreeListEntry(1, out name, out rnd, out prune, out journal, out shots, out health, out seeds));
-        Assert.Equal(("Fred", 0.25f, "Prune1.txt", "Journal1.txt", "Screenshots1.txt", 70, 4), (name, rnd, prune, journal, shots, health, seeds));
+        Assert.Equal(("Fred the Oak", 0.25f, "Prune1.txt", "Journal1.txt", "Screenshots1.txt", 70, 4), (name, rnd, prune, journal, shots, health, seeds));
         Assert.Equal(("oak", "Paris", 1), (back.GetTreeType(1), back.GetDataSource(1), back.nTrees));
         Assert.Equal((true, 3, "a@b.c", true, false), (back.GetHideIcons(), back.GetWhichEmail(), back.GetEmail(), back.GetSurveyComplete(), back.GetSkipVideo()));
     }
