@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -63,19 +64,19 @@ public class ReadLSystemRules
         if (parts.Length > 0)
           {
           if (parts[0].Equals(ruleComponents[0], StringComparison.OrdinalIgnoreCase))
-              rev = Convert.ToSingle(parts[1]);
+              rev = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
           else if (parts[0].Equals(ruleComponents[1], StringComparison.OrdinalIgnoreCase))
             iterations = Convert.ToInt32(parts[1]);
           else if (parts[0].Equals(ruleComponents[2], StringComparison.OrdinalIgnoreCase))
-            length = Convert.ToSingle(parts[1]);
+            length = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
           else if (parts[0].Equals(ruleComponents[3], StringComparison.OrdinalIgnoreCase))
-            width = Convert.ToSingle(parts[1]);
+            width = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
           else if (parts[0].Equals(ruleComponents[4], StringComparison.OrdinalIgnoreCase))
-            yaw = Convert.ToSingle(parts[1]);
+            yaw = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
           else if (parts[0].Equals(ruleComponents[5], StringComparison.OrdinalIgnoreCase))
-            pitch = Convert.ToSingle(parts[1]);
+            pitch = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
           else if (parts[0].Equals(ruleComponents[6], StringComparison.OrdinalIgnoreCase))
-            roll = Convert.ToSingle(parts[1]);
+            roll = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
           else if (parts[0].Equals(ruleComponents[7], StringComparison.OrdinalIgnoreCase))
             axiom = string.Copy(parts[1]);
           else if (parts[0].Equals(ruleComponents[8], StringComparison.OrdinalIgnoreCase))
@@ -93,59 +94,59 @@ public class ReadLSystemRules
             }
           else if (parts[0].Equals(ruleComponents[10], StringComparison.OrdinalIgnoreCase))
             {
-            compression = Convert.ToSingle(parts[1]);
+            compression = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[11], StringComparison.OrdinalIgnoreCase))
             {
-            dormancyTemp = Convert.ToSingle(parts[1]);
+            dormancyTemp = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[12], StringComparison.OrdinalIgnoreCase))
             {
-            minIdealTemp = Convert.ToSingle(parts[1]);
+            minIdealTemp = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[13], StringComparison.OrdinalIgnoreCase))
             {
-            maxIdealTemp = Convert.ToSingle(parts[1]);
+            maxIdealTemp = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[14], StringComparison.OrdinalIgnoreCase))
             {
-            wiltTemp = Convert.ToSingle(parts[1]);
+            wiltTemp = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[15], StringComparison.OrdinalIgnoreCase))
             {
-            maxSunshine = Convert.ToSingle(parts[1]);
+            maxSunshine = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[16], StringComparison.OrdinalIgnoreCase))
             {
-            maxIdealSunshine = Convert.ToSingle(parts[1]);
+            maxIdealSunshine = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[17], StringComparison.OrdinalIgnoreCase))
             {
-            minIdealSunshine = Convert.ToSingle(parts[1]);
+            minIdealSunshine = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[18], StringComparison.OrdinalIgnoreCase))
             {
-            humidity100Percent = Convert.ToSingle(parts[1]);
+            humidity100Percent = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[19], StringComparison.OrdinalIgnoreCase))
             {
-            minIdealHumidity = Convert.ToSingle(parts[1]);
+            minIdealHumidity = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[20], StringComparison.OrdinalIgnoreCase))
             {
-            maxIdealHumidity = Convert.ToSingle(parts[1]);
+            maxIdealHumidity = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[21], StringComparison.OrdinalIgnoreCase))
             {
-            minIdealRain = Convert.ToSingle(parts[1]);
+            minIdealRain = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[22], StringComparison.OrdinalIgnoreCase))
             {
-            maxIdealRain = Convert.ToSingle(parts[1]);
+            maxIdealRain = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[23], StringComparison.OrdinalIgnoreCase))
             {
-            waterLogged = Convert.ToSingle(parts[1]);
+            waterLogged = Convert.ToSingle(parts[1], CultureInfo.InvariantCulture);
             }
           else if (parts[0].Equals(ruleComponents[24], StringComparison.OrdinalIgnoreCase))
             {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System;       // "Exception"
+using System.Globalization;
 
 /// <summary>
 /// Holds up to maxTrees trees as parallel arrays: one index is one tree in every per-tree array. It
@@ -146,7 +147,7 @@ public class ReadTree
                     lineInFileCount++;
                     if (subStrings[0].Equals(listComponents[0], StringComparison.OrdinalIgnoreCase))
                     {
-                        rev = Convert.ToSingle(subStrings[1]);
+                        rev = Convert.ToSingle(subStrings[1], CultureInfo.InvariantCulture);
                     }
 
                     // Extra "ntrees" values are capped at maxTrees. Per-tree lines beyond the
@@ -196,7 +197,7 @@ public class ReadTree
                     {
                         if (treeCount < maxTrees)
                         {
-                            random[treeCount] = Convert.ToSingle(subStrings[1]);
+                            random[treeCount] = Convert.ToSingle(subStrings[1], CultureInfo.InvariantCulture);
 
                         }
                     }
@@ -341,7 +342,7 @@ public class ReadTree
                      }
                     else if (subStrings[0].Equals(listComponents[21], StringComparison.OrdinalIgnoreCase))
                     {
-                       barTransparency = Convert.ToSingle(subStrings[1]);
+                       barTransparency = Convert.ToSingle(subStrings[1], CultureInfo.InvariantCulture);
                     }
                     else if (subStrings[0].Equals(listComponents[22], StringComparison.OrdinalIgnoreCase))
                      {
@@ -854,7 +855,7 @@ public class ReadTree
         int i;
         int stringsToWrite = 0;
 
-        dataToWrite[stringsToWrite] = listComponents[0] + " " + rev;
+        dataToWrite[stringsToWrite] = listComponents[0] + " " + rev.ToString(CultureInfo.InvariantCulture);
         stringsToWrite++;
         dataToWrite[stringsToWrite] = listComponents[1] + " " + nTrees;
         stringsToWrite++;
@@ -871,7 +872,7 @@ public class ReadTree
             stringsToWrite++;
             dataToWrite[stringsToWrite] = listComponents[5] + " " + treeType[i];
             stringsToWrite++;
-            dataToWrite[stringsToWrite] = listComponents[6] + " " + random[i];
+            dataToWrite[stringsToWrite] = listComponents[6] + " " + random[i].ToString(CultureInfo.InvariantCulture);
             stringsToWrite++;
             dataToWrite[stringsToWrite] = listComponents[7] + " " + pruneFile[i];
             stringsToWrite++;
@@ -913,7 +914,7 @@ public class ReadTree
         
         stringsToWrite++;
 
-        dataToWrite[stringsToWrite] = listComponents[21] + " " + barTransparency;
+        dataToWrite[stringsToWrite] = listComponents[21] + " " + barTransparency.ToString(CultureInfo.InvariantCulture);
         stringsToWrite++;
 
         if (hideIcons)

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Xunit;
 using Fix = DataActions.DataActionToFix;
@@ -32,6 +33,15 @@ public class GrowthTests : GameTest
         Assert.Equal((iterations, length, "X", rule, 1, true), (r.iterations, r.length, r.axiom, r.arule, r.numberOfRules, r.growth));
         Assert.Equal((dormancy, waterLogged), (r.dormancyTemp, r.waterLogged));
         Assert.DoesNotContain(log, l => l.StartsWith("DID NOT FIND"));
+    }
+
+    [Fact]
+    public void RulesReadTheSameUnderACommaDecimalLocale()
+    {
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.Equal((1.0f, 0.12f), (Rules("oak").length, Rules("oak").width)); }
+        finally { CultureInfo.CurrentCulture = before; }
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -46,6 +47,22 @@ public class TreeListTests : GameTest
         Assert.Equal(("Fred the Oak", 0.25f, "Prune1.txt", "Journal1.txt", "Screenshots1.txt", 70, 4), (name, rnd, prune, journal, shots, health, seeds));
         Assert.Equal(("oak", "Paris", 1), (back.GetTreeType(1), back.GetDataSource(1), back.nTrees));
         Assert.Equal((true, 3, "a@b.c", true, false), (back.GetHideIcons(), back.GetWhichEmail(), back.GetEmail(), back.GetSurveyComplete(), back.GetSkipVideo()));
+    }
+
+    [Fact]
+    public void DecimalsReadAndRoundTripUnderACommaDecimalLocale()
+    {
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            ReadTree r = Loaded();
+            Assert.Equal(0.5f, r.GetBarTransparency());
+            r.SetTreeListEntry(0, "Ash", "oak", -12.5f);
+            r.ComposeAndSaveTreeListUpdate();
+            Assert.Equal(-12.5f, Loaded().random[0]);
+        }
+        finally { CultureInfo.CurrentCulture = before; }
     }
 
     [Fact]
