@@ -111,7 +111,7 @@ public static class GrowthUtils
             // 47.5% with optimum 55 gives 0.9 + 0.5 * 0.1 = 0.95.
             values.humidityCalc = minPlantValue + (1.0f - ((optimumHumidity - midHumidity) / (optimumHumidity - minIdealHumidity))) * (1.0 - minPlantValue);
             // Gauge goes from 0.5 at the optimum to 0.33 at minIdealHumidity.
-            humidityRange = 0.33 + ((optimumHumidity - midHumidity) / (optimumHumidity - minIdealHumidity)) / 6.0f;
+            humidityRange = 0.5 - ((optimumHumidity - midHumidity) / (optimumHumidity - minIdealHumidity)) / 6.0f;
         }
         else
         {
@@ -161,7 +161,7 @@ public static class GrowthUtils
         else if (midTemp < optimumTemp)
         {
             values.temperatureCalc = minPlantValue + (1.0f - ((optimumTemp - midTemp) / (optimumTemp - minIdealTemp))) * (1.0 - minPlantValue);
-            temperatureRange = 0.33 + ((optimumTemp - midTemp) / (optimumTemp - minIdealTemp)) / 6.0f;
+            temperatureRange = 0.5 - ((optimumTemp - midTemp) / (optimumTemp - minIdealTemp)) / 6.0f;
         }
         else
         {
@@ -274,7 +274,7 @@ public static class GrowthUtils
         else if (rainfall < optimumRain)
         {
             values.rainfallCalc = minPlantValue + (1.0 - ((optimumRain - rainfall) / (optimumRain - minIdealRain))) * (1.0 - minPlantValue);
-            rainfallRange = 0.33 + ((optimumRain - rainfall) / (optimumRain - minIdealRain)) / 6.0f;
+            rainfallRange = 0.5 - ((optimumRain - rainfall) / (optimumRain - minIdealRain)) / 6.0f;
         }
         else
         {

@@ -88,6 +88,14 @@ public class GrowthTests : GameTest
     }
 
     [Fact]
+    public void GaugesSitAtAThirdOnTheBandsLowerEdge()
+    {
+        Grow(temp: 10, humidity: 40, rain: 2);
+        foreach (double range in new[] { GrowthUtils.temperatureRange, GrowthUtils.humidityRange, GrowthUtils.rainfallRange })
+            Assert.Equal(1 / 3.0, range, 4);
+    }
+
+    [Fact]
     public void ZeroFactorStopsGrowthAndBadAirOrFloodSwitchesTextures()
     {
         Grow();
