@@ -2332,7 +2332,7 @@ public class TreeCreate : MonoBehaviour {
 	private void SwitchBadIcon(bool badIcon)
 	{
 		// this swaps icons after a certain timeout within the livedata and settings frame, to indicate current weather that will affect the tree
-		// negatively
+		// negatively; a no-growth reading flashes its NO icons and an excessive one its X icons
 		
 		if (MyWindowManagement.liveDataOpen)
 		{
@@ -2342,11 +2342,11 @@ public class TreeCreate : MonoBehaviour {
 				
 				if (badIcon)
 				{
-					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite> ("images/256x256/XRedtemperature");
+					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite> ("images/256x256/" + (currTempIconIndex == noGrowth ? "NO" : "X") + "Redtemperature");
 				}
 				else
 				{
-					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite> ("images/256x256/Xtemperature");
+					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite> ("images/256x256/" + (currTempIconIndex == noGrowth ? "NO" : "X") + "temperature");
 				}
 			}
 			
@@ -2356,11 +2356,11 @@ public class TreeCreate : MonoBehaviour {
 				
 				if (badIcon)
 				{
-					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("images/256x256/XRedhumidity");
+					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("images/256x256/" + (currHumidityIconIndex == noGrowth ? "NO" : "X") + "Redhumidity");
 				}
 				else
 				{
-					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("images/256x256/Xhumidity");
+					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("images/256x256/" + (currHumidityIconIndex == noGrowth ? "NO" : "X") + "humidity");
 				}
 			}
 			
@@ -2370,11 +2370,11 @@ public class TreeCreate : MonoBehaviour {
 				
 				if (badIcon)
 				{
-					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("images/256x256/XRedsunshine");
+					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("images/256x256/" + (currSunshineIconIndex == noGrowth ? "NO" : "X") + "Redsunshine");
 				}
 				else
 				{
-					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("images/256x256/Xsunshine");
+					b.GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("images/256x256/" + (currSunshineIconIndex == noGrowth ? "NO" : "X") + "sunshine");
 				}
 			}
 			

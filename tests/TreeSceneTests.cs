@@ -46,7 +46,7 @@ public class TreeSceneTests : GameTest
     [Fact]
     public void BadReadingsShowRedAndFlashOnlyWhileLiveDataIsOpen()
     {
-        Open(weather: "10 20 50 70 20 40 0 6 -1 -1 20 3 15 0.4");
+        Open(weather: "0 3 50 70 20 40 0 6 -1 -1 20 3 15 0.4");
         Assert.Equal("NORedrainfall", SpriteOf("Canvas/DataPanelContent/Rain"));
         Assert.Equal(0f, AlphaOf("Canvas/AQIPanelContent/PM10"));
         Assert.Equal(0f, AlphaOf("Canvas/AQIPanelContent/PM25Label"));
@@ -55,8 +55,8 @@ public class TreeSceneTests : GameTest
         Assert.Equal("NORedrainfall", SpriteOf("Canvas/DataPanelContent/Rain"));
         Host.Click("Canvas/Data");
         var seen = new System.Collections.Generic.HashSet<string>();
-        for (int i = 0; i < 70; i++, Engine.Frames(1)) seen.Add(SpriteOf("Canvas/DataPanelContent/Rain"));
-        Assert.Equal(new[] { "NORedrainfall", "NOrainfall" }, seen);
+        for (int i = 0; i < 70; i++, Engine.Frames(1)) seen.Add(SpriteOf("Canvas/DataPanelContent/Rain") + " " + SpriteOf("Canvas/DataPanelContent/Temperature"));
+        Assert.Equal(new[] { "NORedrainfall NORedtemperature", "NOrainfall NOtemperature" }, seen);   // too cold flashes as too cold
         NoExceptions();
     }
 
