@@ -38,7 +38,7 @@ public class PickTree : MonoBehaviour
 
     private int count = 0;
 
-    private float randomFloat = 0;
+    static private float randomFloat = 0;
 
     // Read the data into memory for the stored tree
     public void SelectTree()

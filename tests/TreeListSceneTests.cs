@@ -66,6 +66,8 @@ public class TreeListSceneTests : GameTest
         Host.Press(Host.ScreenPoint("Canvas/Tree1"));
         Assert.Equal(1f, AlphaOf("Canvas/Tree1Border"));
         Assert.Equal(0f, AlphaOf("Canvas/Tree0Border"));
+        Host.Click("Canvas/NewTree");
+        Host.Click("Canvas/BackButton");   // the list is loaded again; the picked tree stays picked
         Host.Click("Canvas/OKButton");
         Assert.Equal("GetInternetData", Scene);
         Assert.Equal("Birch", GlobalControl.Instance.currentName);
