@@ -88,9 +88,9 @@ public class MendBadWeatherData : MonoBehaviour {
 	}
 
 	public void FixAQIData(float aqiIncrementF){
-		// Subtracting 0.5 before the cast changes the rounding. For example, 3.0 gives 2, and -1.0
-		// gives -1 because the cast truncates toward zero.
-		int aqiIncrement = (int)(aqiIncrementF - 0.5f);
+		// Rounds the step to the nearest whole number, halves away from zero. For example, 1.0
+		// gives 1, 2.6 gives 3 and -2.6 gives -3.
+		int aqiIncrement = (int)(aqiIncrementF < 0f ? aqiIncrementF - 0.5f : aqiIncrementF + 0.5f);
 		// Min and max shift together, and then each is clamped on its own to 0 to maxAQIValue, so
 		// clamping can narrow the range.
 		TreeCreate.minAQI += aqiIncrement;

@@ -290,6 +290,8 @@ public class TreeSceneTests : GameTest
         Assert.True(Find("Canvas/AQIPanelContent/O3").GetComponent<Button>().enabled);
         Host.Click("Canvas/AQIPanelContent/AirQualityIndex");
         Assert.False(Hidden("Canvas/DataPanelContent", "isHiddenData"));
+        Find("MendBadWeatherPlaceHolder").GetComponent<MendBadWeatherData>().FixAQIData(1);
+        Assert.Equal("41 AQI", TextOf("Canvas/DataPanelContent/AirQuality/Text"));
         Host.Click("Canvas/Data");
         Assert.True(Hidden("Canvas/DataPanelContent", "isHiddenData"));
         Assert.Equal(0f, AlphaOf("Canvas/DataHighlight"));
