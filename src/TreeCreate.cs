@@ -307,7 +307,7 @@ public class TreeCreate : MonoBehaviour {
 		string[] weatherData = mData.LoadData(MyFileUtils.GetFilePath(),
 												GlobalControl.Instance.currentFile);
 		// A tree with no data line yet has no weather line to update.
-		if (weatherData != null)
+		if (weatherData != null && weatherData.Length > 0)
 		{
 			int weatherDataCount = weatherData.Length;
 			string finalWeatherDataLine = weatherData.Last();

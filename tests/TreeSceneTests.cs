@@ -99,6 +99,20 @@ public class TreeSceneTests : GameTest
     }
 
     [Fact]
+    public void AnEmptyTreeFileOpensAndLeavingStillSavesTheList()
+    {
+        Open();
+        File.WriteAllText(DataFile("Trees/Tree0.txt"), "");
+        Host.Click("Canvas/BackButton");
+        Assert.Equal(200, Saved().GetSeeds(0));
+        ReopenTree();
+        Engine.Frames(30);
+        Host.Click("Canvas/BackButton");
+        Assert.Equal("NewOrOld", Scene);
+        NoExceptions();
+    }
+
+    [Fact]
     public void BackWithTheMenuOpenOnlyClosesTheMenu()
     {
         Open();
