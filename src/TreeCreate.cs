@@ -768,9 +768,10 @@ public class TreeCreate : MonoBehaviour {
 
 		SetHealthBar(GrowthUtils.GetCurrentHealthValue());
 
-		// Texture and colour change requests last only one frame. They are cleared after DrawTree
-		// has applied them.
-		BlossomLeafUpdateFlagsFalse();
+		// Texture and colour change requests are kept until DrawTree has applied them, and are
+		// cleared after it.
+		if (updateGrowthTime)
+			BlossomLeafUpdateFlagsFalse();
 
 	}
 	private void SetupShootValues() {
