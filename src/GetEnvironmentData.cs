@@ -219,6 +219,9 @@ internal static class GetEnvironmentalData
 		{
 			var cookedHtml = GetText(url);
 			doc.LoadHtml(cookedHtml);
+			// A page without its temperatures or rain line is taken as a failed load too.
+			if (GetScrapedData (doc, maxTempKey) == null || GetScrapedData (doc, minTempKey) == null || GetScrapedData (doc, rainKey) == null)
+				doc = null;
 		}
 		catch (Exception)
 		{
@@ -252,9 +255,9 @@ internal static class GetEnvironmentalData
 
 				TimeSpan ts1 = TimeSpan.Parse(sunriseString);
 				TimeSpan ts2 = TimeSpan.Parse(sunsetString);
-				// The 10 hours added assume sunrise and sunset are read as clock times without
-				// AM/PM. For example, 06:00 and 08:00 give 2 + 10 = 12 hours.
-				hours = Convert.ToSingle ((ts2 - ts1 + TimeSpan.FromHours (10)).TotalHours);
+				// The 12 hours added turn the PM sunset, read as a clock time without AM/PM, into
+				// the afternoon. For example, 06:00 and 08:00 give 2 + 12 = 14 hours.
+				hours = Convert.ToSingle ((ts2 - ts1 + TimeSpan.FromHours (12)).TotalHours);
 
 				// hours is the total time for sun up and sun down
 				float halfHours = hours * 0.5f;
@@ -278,8 +281,6 @@ internal static class GetEnvironmentalData
 
 				float maxSun = 1000;
 				float minCloud = 0, avgCloud = 0;
-				// startIndex and finishIndex are static, so when the rain block is skipped they
-				// hold the last call's values, or 0 on the first call.
 				for (int i = 0; i < cloudPercent.Length; i++)
 				{
 					string num = cloudPercent[i]
@@ -290,7 +291,7 @@ internal static class GetEnvironmentalData
 					if (num != null && num.Length > 0)
 					{
 						float cloudOpacity = float.Parse (num);
-						if (i >= startIndex && i <= finishIndex)
+						if (i >= startIndex && i < finishIndex)
 							avgCloud += cloudOpacity;
 						if (cloudOpacity > minCloud)
 							minCloud = cloudOpacity;
@@ -301,7 +302,7 @@ internal static class GetEnvironmentalData
 
 				// Mean cloud percent over the daylight slots is turned into a clear-sky fraction.
 				// For example, an average of 40% over 12 hours gives 0.6 × 12 = 7.2 hours of sun.
-				minSun = (100.0f - avgCloud / (finishIndex - startIndex + 1)) / 100.0f;
+				minSun = (100.0f - avgCloud / (finishIndex - startIndex)) / 100.0f;
 				amountOfSun = hours * minSun;
 			}
 			else
@@ -327,11 +328,9 @@ internal static class GetEnvironmentalData
 					if (hum != null && hum.Length > 0)
 					{
 						float num = float.Parse (hum);
-						// Because of the else-if, a value that raises the max is never tested
-						// against the min.
 						if (num > maxHum)
 							maxHum = num;
-						else if (num < minHum)
+						if (num < minHum)
 							minHum = num;
 					}
 				}
@@ -343,8 +342,7 @@ internal static class GetEnvironmentalData
 				maxHum = 50;
 			}
 
-			// Temperatures are read between "Min"/"Max" plus ':' and the next '&'. These throw if
-			// a key is missing.
+			// Temperatures are read between "Min"/"Max" plus ':' and the next '&'.
 			float min_ = FindFloatValue (minTempString, "Min", ':', '&');
 			float max_ = FindFloatValue (maxTempString, "Max", ':', '&');
 			result.Add (min_);
@@ -397,9 +395,9 @@ internal static class GetEnvironmentalData
 		}
 
 
-		// The level text has to equal " no data" exactly, with the leading space, to count as
-		// missing.
-		if (level.Equals (noValueFound))
+		// A missing level node, or a level text of " no data" exactly, with the leading space,
+		// counts as missing.
+		if (level == null || level.Equals (noValueFound))
 		{
 			resultList.Add (defaultBadAQIData);
 			return resultList;
@@ -725,9 +723,10 @@ internal static class GetEnvironmentalData
 			}
 		}
 
-		var dataSplit = www.text.Split(new[] {"\r\n", "\n"}, StringSplitOptions.None);
+		// A failed download reads as no lines.
+		var dataSplit = www.error != null ? new string[0] : www.text.Split(new[] {"\r\n", "\n"}, StringSplitOptions.None);
 
-		// A missing month line returns an empty list, and First() in the caller then throws.
+		// A missing month line gives the bad-weather sentinel, so the caller shows the error.
 		int findMonth = Convert.ToInt32 (DateTime.Now.ToString ("MM"));
 		int index = 1;
 		Debug.Log ("MONTH : " + findMonth);
@@ -749,12 +748,12 @@ internal static class GetEnvironmentalData
 			else
 				index++;
 		}
+		result.Add (defaultBadWeather);
 		return result;
 	}
 
 	/// <summary>
-	/// On failure this returns the error text, not HTML, so the parse still succeeds and the keys
-	/// simply find nothing.
+	/// Throws on a network or HTTP error, so the caller takes it as a failed load.
 	/// </summary>
 	static string GetText(string url)
 	{
@@ -769,7 +768,7 @@ internal static class GetEnvironmentalData
 			if (webRequest.isNetworkError || webRequest.isHttpError)
 			{
 				Debug.Log("HTML ERROR : " + webRequest.error);
-				return webRequest.error;
+				throw new WebException(webRequest.error);
 			}
 			else
 			{

@@ -123,7 +123,7 @@ public class PlantingTests : GameTest
         Assert.Equal("72.35", day[10]);
         Assert.True(File.Exists(DataFile("Trees/" + GlobalControl.Instance.currentPrune)));
         string[] journal = Journal();
-        Assert.Contains("Weather   Temperature 19.5C / 33C   Humidity 35% / 62%   Rainfall 0mm   Sunshine 11.18hrs", journal[1]);
+        Assert.Contains("Weather   Temperature 19.5C / 33C   Humidity 35% / 62%   Rainfall 0mm   Sunshine 12.93hrs", journal[1]);
         Assert.Contains(";AQI 168   PM25 72.35   PM10 111   O3 47.5   SO2 4   NO2 26   CO 650;", journal[2]);
         Assert.Equal("LSystemTree", Scene);
         ReadTree saved = new ReadTree();
@@ -188,6 +188,21 @@ public class PlantingTests : GameTest
         Assert.Equal("ErrorScene", Scene);
         Assert.Equal("Failed to Collect AQI and Weather Data\n\nPlease Try Again", TextOf("Canvas/ErrorMessage"));
         Assert.Contains(";Failed To Collect AQI and Weather Data;Health: unknown;unknown;15;1", File.ReadAllLines(DataFile("Trees/Journal1.txt")).Last());
+        PlantAt("Nairobi");
+        Assert.Equal("ErrorScene", Scene);
+        Assert.Equal("Failed to Collect AQI Data\n\nPlease Try Again", TextOf("Canvas/ErrorMessage"));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void MissingOrIncompleteWeatherPagesShowTheError()
+    {
+        foreach (string location in new[] { "Oslo", "Quito", "Cairo" })
+        {
+            PlantAt(location);
+            Assert.Equal("ErrorScene", Scene);
+            Assert.Equal("Failed to Collect Weather Data\n\nPlease Try Again", TextOf("Canvas/ErrorMessage"));
+        }
         NoExceptions();
     }
 
