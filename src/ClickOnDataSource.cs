@@ -14,9 +14,8 @@ public class ClickOnDataSource : MonoBehaviour
     /// </summary>
     private void OnMouseDown()
     {
-        Debug.Log(this.gameObject);  // strip off the (*) from "testPlane (UnityEngine.GameObject)" 
-        string[] words = this.gameObject.ToString().Split(new string[] { " (" }, StringSplitOptions.None);
-        selectedObject = words[0];
+        Debug.Log(this.gameObject);
+        selectedObject = this.gameObject.name;  // the whole name, without the " (UnityEngine.GameObject)" of ToString
         showSelected = true;
         // set the global variable for later use
         GlobalControl.Instance.currentLocation = selectedObject;
