@@ -531,7 +531,7 @@ internal static class GetEnvironmentalData
 		GlobalControl.Instance.errorMessage = "Failed to Collect AQI and Weather Data\n\nPlease Try Again";
 		GlobalControl.Instance.nextScene = "NewOrOld";
 		JournalStringEntry stringEntry = new JournalStringEntry();
-		stringEntry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH:mm:ss");
+		stringEntry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
 		stringEntry.description = "Failed To Collect AQI and Weather Data";
 		stringEntry.health = "Health: unknown";
 		stringEntry.seed = "unknown";

@@ -229,7 +229,7 @@ public class GetInternetData : MonoBehaviour
 				// Add the journal entry
 				JournalStringEntry entry = new JournalStringEntry ();
 
-				entry.dateAndTime = DateTime.Now.ToString ("yyyy-MM-dd-HH:mm:ss");
+				entry.dateAndTime = DateTime.Now.ToString ("yyyy-MM-dd-HH\\:mm\\:ss");
 				
 				entry.description = "Weather   " +
 									"Temperature " + minTemp + "C / " + maxTemp + "C   " +
