@@ -99,7 +99,7 @@ public class FertilizerEffect : MonoBehaviour
                 else
                 {
                     currentToolData.text = tmpDesiredAQI.ToString("0") + " AQI (0 to " + GrowthUtils.unhealthySensitiveGroupsAQI[GrowthUtils.AQIIndex] + ")" + "\nYou have used up all the fertilizer";
-                    fertilizing = false;
+                    updateFertilizerData();
                 }
             }
         }
@@ -107,7 +107,8 @@ public class FertilizerEffect : MonoBehaviour
 
     public static void updateFertilizerData()
     {
-        // Adds the run in progress before FertilizerMode closes, so it is not lost.
+        // Adds the run in progress when the stock runs out or before FertilizerMode closes, so it
+        // is not lost.
         totalAmountOfFertilizer += amountOfFertilizer;
         amountOfFertilizer = 0;
         fertilizing = false;

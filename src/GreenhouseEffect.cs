@@ -119,14 +119,15 @@ public class GreenhouseEffect : MonoBehaviour
                                                               "\nAvg " + desiredTemp.ToString("0.0") + "C" + " (" + GrowthUtils.minIdealTemp + " to "
                                                               + GrowthUtils.maxIdealTemp + ")" +
                                                               "\nYou have used up all of your greenhouse time";
-                    greenhouseMode = false;
+                    updateGreenhouseData();
                 }
             }
         }
     }
 
     /// <summary>
-    /// Adds the run in progress to the totals and ends the mode, so a close elsewhere keeps it.
+    /// Adds the run in progress to the totals and ends the mode, so running out of time or a close
+    /// elsewhere keeps it.
     /// </summary>
     public static void updateGreenhouseData()
     {

@@ -91,7 +91,7 @@ public class LightBulbEffect : MonoBehaviour
 
             float avgSunshine = totalAmountOfLight + amountOfLight + TreeCreate.sunshine;
             // When the used amount goes over the bought level, lighting stops and a notice is
-            // shown. The overshoot of one increment stays in the amount.
+            // shown. The run, with its overshoot of one increment, is banked into the total.
             if ((totalAmountOfLight + amountOfLight) <= amountOfLightAvailable)
             {
                 currentToolData.text = avgSunshine.ToString("0.0") + "hrs sunshine (" + GrowthUtils.minIdealSunshine + " to " + GrowthUtils.maxIdealSunshine + ")";
@@ -99,14 +99,14 @@ public class LightBulbEffect : MonoBehaviour
             else
             {
                 currentToolData.text = avgSunshine.ToString("0.0") + "hrs sunshine (" + GrowthUtils.minIdealSunshine + " to " + GrowthUtils.maxIdealSunshine + ") You have used up the light";
-                lighting = false;
+                updateLightBulbData();
             }
         }
     }
 
     /// <summary>
-    /// Folds the running amount into the total and stops lighting, so a forced close counts the run
-    /// that is still going.
+    /// Folds the running amount into the total and stops lighting, so running out or a forced close
+    /// counts the run that is still going.
     /// </summary>
     public static void updateLightBulbData()
     {

@@ -118,14 +118,15 @@ public class TarpEffect : MonoBehaviour
             {
                 currentToolData.text = avgSunshine.ToString("0.0") + "hrs sunshine (" + GrowthUtils.minIdealSunshine + " to " + GrowthUtils.maxIdealSunshine
                 + ")\nAvg " + avgTemperature.ToString("0.0") + "C (" + GrowthUtils.minIdealTemp + " to " + GrowthUtils.maxIdealTemp + ") You have used up the shield";
-                shading = false;
+                updateTarpData();
+                backgroundLight.SetActive(false);
             }
         }
     }
 
     /// <summary>
-    /// Folds the running amounts into the totals and stops shading. Used whenever the shield is
-    /// closed, by its own button or by another tool.
+    /// Folds the running amounts into the totals and stops shading. Used whenever the shield runs
+    /// out or is closed, by its own button or by another tool.
     /// </summary>
     public static void updateTarpData()
     {

@@ -311,6 +311,29 @@ public class ToolTests : GameTest
         NoExceptions();
     }
 
+    /// <summary>A run that stops at the stock is banked, so clicking the tool again neither loses it nor leaves it uncharged.</summary>
+    [Theory]
+    [InlineData("Fertilizer", 310)]
+    [InlineData("LightBulb", 510)]
+    [InlineData("Greenhouse", 110)]
+    [InlineData("Tarp", 1260)]
+    public void ARunThatUsesUpTheStockIsChargedWhenTheToolIsClickedAgain(string tool, int frames)
+    {
+        OpenTree();
+        ToolUtils.Tool stock = (ToolUtils.Tool)typeof(ToolUtils).GetField(tool.ToLower()).GetValue(null);
+        stock.SetLevel(1);
+        Tool(tool);
+        Host.Mouse(tool);
+        Engine.Frames(frames);
+        Assert.Contains("You have used up", TextOf("Canvas/CurrentToolData"));
+        if (tool == "Tarp") Assert.Null(Find("BackgroundLight"));
+        Host.Mouse(tool);
+        Engine.Frames(5);
+        Tool(tool);
+        Assert.Equal(0, stock.GetLevel());
+        NoExceptions();
+    }
+
     [Fact]
     public void LeavesCannotBePruned()
     {
