@@ -59,6 +59,8 @@ public class FertilizerEffect : MonoBehaviour
                 {
                     fertilizing = true;
                     amountOfFertilizer = 0;
+                    // Back to the full rate, which reaching zero AQI in an earlier run set to zero.
+                    amountOfFertilizerInc = 0.033f;
                     fertilizerModel.SetActive(false);
                     spreadingFertilizer.SetActive(true);
                     // Budget in AQI points for the whole session, set again at each start.
@@ -89,7 +91,7 @@ public class FertilizerEffect : MonoBehaviour
                 {
                     tmpDesiredAQI = 0;
                     // Once AQI would drop below zero the increment is set to zero and stays zero
-                    // for this component.
+                    // until spreading starts again.
                     amountOfFertilizerInc = 0;
                 }
 

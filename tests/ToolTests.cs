@@ -335,6 +335,21 @@ public class ToolTests : GameTest
     }
 
     [Fact]
+    public void FertilizerSpreadsAgainInALaterSessionAfterTheAqiReachedZero()
+    {
+        OpenTree(weather: "10 20 50 70 0 4 8 6 10 12 20 3 15 0.4");
+        Tool("Fertilizer");
+        Use("Fertilizer", 120);
+        Assert.StartsWith("0 AQI", TextOf("Canvas/CurrentToolData"));
+        Tool("Fertilizer");
+        Tool("Fertilizer");
+        Use("Fertilizer", 20);
+        Tool("Fertilizer");
+        Assert.StartsWith("Used Fertilizer and reduced AQI effect by 1;", Last());
+        NoExceptions();
+    }
+
+    [Fact]
     public void LeavesCannotBePruned()
     {
         OpenTree(days: 20);
