@@ -98,6 +98,12 @@ public class FertilizerMode : MonoBehaviour
     private void CloseFertilizer()
     {
         this.currentToolData.text = string.Empty;
+        // A stock message still showing goes with the tool, since Update times it out only while open.
+        if (startTime != 0)
+        {
+            MyUIUtils.HideMessageBox();
+            startTime = 0.0f;
+        }
         MyGameObjectManagement.GetFertilizerButton().GetComponent<Image>().sprite = Resources.Load("images/fertilizer", typeof(Sprite)) as Sprite;
         fertilizerOn.SetActive(false);
         fertilizerModel.SetActive(false);

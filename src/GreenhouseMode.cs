@@ -126,6 +126,12 @@ public class GreenhouseMode : MonoBehaviour
     private void CloseGreenhouse()
     {
         currentToolData.text = string.Empty;
+        // A stock message still showing goes with the tool, since Update times it out only while open.
+        if (startTime != 0)
+        {
+            MyUIUtils.HideMessageBox();
+            startTime = 0;
+        }
         MyGameObjectManagement.GetGreenhouseButton().GetComponent<Image>().sprite = Resources.Load<Sprite>("images/greenhouse");
         greenhouseOn.SetActive(false);
         greenhouseModel.SetActive(false);

@@ -119,6 +119,12 @@ public class LightBulbMode : MonoBehaviour
     private void CloseLightBulb()
     {
         currentToolData.text = string.Empty;
+        // A stock message still showing goes with the tool, since Update times it out only while open.
+        if (startTime != 0)
+        {
+            MyUIUtils.HideMessageBox();
+            startTime = 0;
+        }
         MyGameObjectManagement.GetLightBulbButton().GetComponent<Image>().sprite = Resources.Load<Sprite>("images/lightBulb");
         lightBulbOn.SetActive(false);
         lightBulbModel.SetActive(false);

@@ -120,6 +120,12 @@ public class TarpMode : MonoBehaviour
     private void CloseTarp()
     {
         currentToolData.text = string.Empty;
+        // A stock message still showing goes with the tool, since Update times it out only while open.
+        if (startTime != 0)
+        {
+            MyUIUtils.HideMessageBox();
+            startTime = 0;
+        }
         MyGameObjectManagement.GetTarpButton().GetComponent<Image>().sprite = Resources.Load<Sprite>("images/shield");
         tarpOn.SetActive(false);
         tarpModel.SetActive(false);

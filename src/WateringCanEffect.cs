@@ -91,7 +91,7 @@ public class WateringCanEffect : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		int val = 1;
+		int val = 0;
 		if(TreeCreate.currentTool == TreeCreate.Tools.WateringCanTool)
 		{
 			if(watering)

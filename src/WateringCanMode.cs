@@ -123,6 +123,12 @@ public class WateringCanMode : MonoBehaviour {
 	private void CloseWateringCan()
 	{
         currentToolData.text = String.Empty;
+		// A stock message still showing goes with the tool, since Update times it out only while open.
+		if (startTime != 0f)
+		{
+			MyUIUtils.HideMessageBox();
+			startTime = 0f;
+		}
 		MyGameObjectManagement.GetWateringCanButton().GetComponent<Image>().sprite = Resources.Load<Sprite>("images/WateringCanUpright");
 		wateringCanEffect.SetActive(false);
 		wateringCanOn.SetActive(false);
