@@ -59,6 +59,8 @@ public class FertilizerEffect : MonoBehaviour
                 {
                     fertilizing = true;
                     amountOfFertilizer = 0;
+                    // Back to the full rate, which reaching zero AQI in an earlier run set to zero.
+                    amountOfFertilizerInc = 0.033f;
                     fertilizerModel.SetActive(false);
                     spreadingFertilizer.SetActive(true);
                     // Budget in AQI points for the whole session, set again at each start.
@@ -89,7 +91,7 @@ public class FertilizerEffect : MonoBehaviour
                 {
                     tmpDesiredAQI = 0;
                     // Once AQI would drop below zero the increment is set to zero and stays zero
-                    // for this component.
+                    // until spreading starts again.
                     amountOfFertilizerInc = 0;
                 }
 
@@ -99,7 +101,7 @@ public class FertilizerEffect : MonoBehaviour
                 else
                 {
                     currentToolData.text = tmpDesiredAQI.ToString("0") + " AQI (0 to " + GrowthUtils.unhealthySensitiveGroupsAQI[GrowthUtils.AQIIndex] + ")" + "\nYou have used up all the fertilizer";
-                    fertilizing = false;
+                    updateFertilizerData();
                 }
             }
         }
@@ -107,7 +109,8 @@ public class FertilizerEffect : MonoBehaviour
 
     public static void updateFertilizerData()
     {
-        // Adds the run in progress before FertilizerMode closes, so it is not lost.
+        // Adds the run in progress when the stock runs out or before FertilizerMode closes, so it
+        // is not lost.
         totalAmountOfFertilizer += amountOfFertilizer;
         amountOfFertilizer = 0;
         fertilizing = false;

@@ -311,6 +311,44 @@ public class ToolTests : GameTest
         NoExceptions();
     }
 
+    /// <summary>A run that stops at the stock is banked, so clicking the tool again neither loses it nor leaves it uncharged.</summary>
+    [Theory]
+    [InlineData("Fertilizer", 310)]
+    [InlineData("LightBulb", 510)]
+    [InlineData("Greenhouse", 110)]
+    [InlineData("Tarp", 1260)]
+    public void ARunThatUsesUpTheStockIsChargedWhenTheToolIsClickedAgain(string tool, int frames)
+    {
+        OpenTree();
+        ToolUtils.Tool stock = (ToolUtils.Tool)typeof(ToolUtils).GetField(tool.ToLower()).GetValue(null);
+        stock.SetLevel(1);
+        Tool(tool);
+        Host.Mouse(tool);
+        Engine.Frames(frames);
+        Assert.Contains("You have used up", TextOf("Canvas/CurrentToolData"));
+        if (tool == "Tarp") Assert.Null(Find("BackgroundLight"));
+        Host.Mouse(tool);
+        Engine.Frames(5);
+        Tool(tool);
+        Assert.Equal(0, stock.GetLevel());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void FertilizerSpreadsAgainInALaterSessionAfterTheAqiReachedZero()
+    {
+        OpenTree(weather: "10 20 50 70 0 4 8 6 10 12 20 3 15 0.4");
+        Tool("Fertilizer");
+        Use("Fertilizer", 120);
+        Assert.StartsWith("0 AQI", TextOf("Canvas/CurrentToolData"));
+        Tool("Fertilizer");
+        Tool("Fertilizer");
+        Use("Fertilizer", 20);
+        Tool("Fertilizer");
+        Assert.StartsWith("Used Fertilizer and reduced AQI effect by 1;", Last());
+        NoExceptions();
+    }
+
     [Fact]
     public void LeavesCannotBePruned()
     {
