@@ -72,8 +72,9 @@ public class CameraController : MonoBehaviour
         Debug.Log("CameraController : tapHandler ");
         TouchScript.Gestures.TapGesture gesture = sender as TouchScript.Gestures.TapGesture;
         TouchScript.Hit.TouchHit hit;
-        gesture.GetTargetHitResult(out hit);
-        Debug.Log("CameraController : TAPPED Object " + hit.Transform.name + " Point " + hit.Point);
+        // A tap on empty space gives no hit result, and so no transform to name.
+        if (gesture.GetTargetHitResult(out hit))
+            Debug.Log("CameraController : TAPPED Object " + hit.Transform.name + " Point " + hit.Point);
 
         Vector2 point = gesture.NormalizedScreenPosition;  // Normalized xy 
         Vector2 tappedPoint = gesture.ScreenPosition;     // Screen xy hit point

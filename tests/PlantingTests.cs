@@ -51,12 +51,15 @@ public class PlantingTests : GameTest
         Assert.Equal("Sydney", TextOf("Canvas/Location"));
         Host.Tap(Host.ScreenPoint("Canvas/Title"));
         Assert.Equal("Sydney", TextOf("Canvas/Location"));
+        Assert.Equal(1, Host.Tap(new Vector2(1060, 1900)));   // on nothing: only the camera rig's gesture takes it
+        Assert.Equal("Sydney", TextOf("Canvas/Location"));
         Host.Mouse("Scene/Dublin");
         Assert.Equal("Dublin", GlobalControl.Instance.currentLocation);
         Host.Drag(540, 0);
         Assert.Equal(100f, Find("CameraRig/Pivot").transform.localEulerAngles.y, 3);
         Host.Pinch(1.1f);
         Assert.Equal(1.5f, Find("CameraRig/Pivot/Camera").transform.localPosition.z, 3);
+        NoExceptions();
     }
 
     [Fact]

@@ -132,7 +132,7 @@ namespace UnityEngine
             {
                 foreach (T g in gestures)
                 {
-                    g.Touch(point, hit != null ? hit.transform : g.transform, world);
+                    g.Touch(point, hit != null ? hit.transform : null, world);
                     action(g);
                 }
             });
