@@ -160,9 +160,10 @@ public class OpenSettings : MonoBehaviour {
 
         MyUIUtils.HideButton("CloseSettings");
 
-        // Defaults to no email; if both toggles are on, user-defined wins because it is checked
-        // last.
-        GlobalControl.Instance.whichEmail = GlobalStrings.EmailSetting.NONE;
+        // Defaults to no email, or keeps a device-defined choice, which has no toggle shown; if both
+        // toggles are on, user-defined wins because it is checked last.
+        if (GlobalControl.Instance.whichEmail != GlobalStrings.EmailSetting.DEVICE_DEFINED)
+            GlobalControl.Instance.whichEmail = GlobalStrings.EmailSetting.NONE;
         toggle = MyUIUtils.HideToggle("Facebook");
         if (toggle.isOn)
         {

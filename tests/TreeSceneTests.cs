@@ -204,6 +204,17 @@ public class TreeSceneTests : GameTest
     }
 
     [Fact]
+    public void SettingsClosedUnchangedKeepTheDeviceEmail()
+    {
+        OpenTree(r => r.SetWhichEmail(GlobalStrings.EmailSetting.DEVICE_DEFINED));
+        Host.Click("Canvas/Menu");
+        Host.Click("Canvas/MenuPanelContent/SettingsButton");
+        Host.Click("SettingsPage/CloseSettings");
+        Assert.Equal(GlobalStrings.EmailSetting.DEVICE_DEFINED, Saved().GetWhichEmail());
+        NoExceptions();
+    }
+
+    [Fact]
     public void JournalListsTheLinesNewestFirstAndCloseDestroysTheRows()
     {
         Open();
