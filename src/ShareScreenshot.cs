@@ -48,7 +48,7 @@ public class ShareScreenshot : MonoBehaviour {
 	{
 		DSTMask.SetActive(true);
 		
-		MyWindowManagement.albumOpen = true;
+		MyWindowManagement.albumOpen = false;
 		MyUIUtils.HideButton("CloseScreenshotGallery");
 		MyUIUtils.HideButton("DeleteScreenshot");
 		MyUIUtils.HideButton("ShareScreenshotGallery");

@@ -41,6 +41,7 @@ public class ShowScreenshots : MonoBehaviour
     private static FBUtils fbUtils;
     private static Text fbComments;
     private static Text fbLikes;
+    private static Texture2D shownTexture;
 
 
 
@@ -129,7 +130,7 @@ public class ShowScreenshots : MonoBehaviour
         DSTMask.SetActive(true);
 
         albumIsOpen = false;
-        MyWindowManagement.albumOpen = true;
+        MyWindowManagement.albumOpen = false;
         
         MyUIUtils.HideRawImage("ScreenshotGalleryImage");
         MyUIUtils.HideButton("CloseScreenshotGallery");
@@ -206,8 +207,15 @@ public class ShowScreenshots : MonoBehaviour
 
         RawImage rawImage = GameObject.Find("ScreenshotGalleryImage").GetComponent<RawImage>();
 
+        // Each display makes its own texture, so the one made for the display before is released.
+        if (shownTexture != null)
+        {
+            Destroy(shownTexture);
+        }
+
         // The size is only provisional; LoadImage resizes the texture to the PNG it decodes.
         Texture2D myTexture = new Texture2D(Screen.width, Screen.height);
+        shownTexture = myTexture;
         
 
         if (currentFileIndex == -1)
@@ -332,8 +340,7 @@ public class ShowScreenshots : MonoBehaviour
     {
         if (currentFileIndex > -1)
         {
-            // Only this branch falls through to the save below; the other branch returns as soon
-            // as it finds the post, so that change is kept in memory only.
+            // Both branches go on to the save below.
             if (post.Equals(postId[currentFileIndex])) // If the post is currently displayed
             {
                 if (like > likes[currentFileIndex])
@@ -360,7 +367,7 @@ public class ShowScreenshots : MonoBehaviour
                             JournalFile.AddJournalEntryForFBPostLikesSeedInc(SeedUtils.incrementForFBLikes * (like - likes[i]));
                         }
                         likes[i] = like;
-                        return;
+                        break;
                     }
 
                     i++;
@@ -403,7 +410,7 @@ public class ShowScreenshots : MonoBehaviour
                             JournalFile.AddJournalEntryForFBPostCommentsSeedInc(SeedUtils.incrementForFBComments * (comment - comments[i]));
                         }
                         comments[i] = comment;
-                        return;
+                        break;
                     }
 
                     i++;
@@ -421,7 +428,7 @@ public class ShowScreenshots : MonoBehaviour
         if (currentFileIndex > -1)
         {
             // The displayed name is a full path, while files holds bare names, so the loop below
-            // compares postedFile against names only.
+            // compares postedFile against each name's full path.
             if (currentlyDisplayedScreenshot.Equals(postedFile))
             {
                 postId[currentFileIndex] = post;
@@ -439,11 +446,10 @@ public class ShowScreenshots : MonoBehaviour
                 int i = 0;
                 foreach (string s in files)
                 {
-                    if (s.Equals(postedFile))
+                    if ((screenshotsDirectory + "/" + s).Equals(postedFile))
                     {
-                        // This path returns before the save and before the seed award below.
                         postId[i] = post;
-                        return;
+                        break;
                     }
                     i++;
                 }
@@ -520,18 +526,19 @@ public class ShowScreenshots : MonoBehaviour
 
         string[] line;
         string currentTreeName;
-        int coordX;
+        string coordX;
         int coordZ;
         int provider;
         int step;
 
         foreach (string t in data)
         {
-            // Each line must have at least five fields with fields 1 to 4 numeric, or Convert
-            // throws and aborts the delete; link files written by this code always have eight.
+            // Each line must have at least five fields with fields 2 to 4 numeric (field 1 is the
+            // post id), or Convert throws and aborts the delete; link files written by this code
+            // always have eight.
             line              = t.Split(' ');
             currentTreeName = line[0];
-            coordX           = Convert.ToInt32(line[1]);
+            coordX           = line[1];
             coordZ           = Convert.ToInt32(line[2]);
             provider         = Convert.ToInt32(line[3]);
             step             = Convert.ToInt32(line[4]);

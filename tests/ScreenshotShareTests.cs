@@ -108,8 +108,10 @@ public class ScreenshotShareTests : GameTest
         Assert.Equal(New, Shown());
         Assert.Equal(1f, AlphaOf("ScreenshotGallery/ScreenshotGalleryImage"));
         Assert.Equal((true, false), (On("ScreenshotGallery/ScreenshotImageLeft"), On("ScreenshotGallery/ScreenshotImageRight")));
+        Texture newest = Find("ScreenshotGallery/ScreenshotGalleryImage").GetComponent<RawImage>().texture;
         Host.Click("ScreenshotGallery/ScreenshotImageLeft");
         Assert.Equal(Old, Shown());
+        Assert.True(newest == null);   // the picture shown before is released
         Assert.Equal((false, true), (On("ScreenshotGallery/ScreenshotImageLeft"), On("ScreenshotGallery/ScreenshotImageRight")));
         Host.Click("ScreenshotGallery/DeleteScreenshot");
         Assert.False(File.Exists(DataFile("screenshots/" + Old)));
@@ -118,6 +120,7 @@ public class ScreenshotShareTests : GameTest
         Assert.Equal((false, false), (On("ScreenshotGallery/ScreenshotImageLeft"), On("ScreenshotGallery/ScreenshotImageRight")));
         Host.Click("ScreenshotGallery/CloseScreenshotGallery");
         Assert.Null(Find("ScreenshotGallery"));
+        Assert.False(MyWindowManagement.albumOpen);
         NoExceptions();
     }
 
@@ -212,6 +215,23 @@ public class ScreenshotShareTests : GameTest
         NoExceptions();
     }
 
+    /// <summary>The album is opened again, on the newest capture, before the older one's post is made.</summary>
+    [Fact]
+    public void APostMadeWhileAnotherCaptureShowsIsSavedWithItsCapture()
+    {
+        Open(false, Old + " 0 0 0", New + " 0 0 0");
+        LogIn();
+        Host.Click("Canvas/ScreenshotImage");
+        Host.Click("ScreenshotGallery/ScreenshotImageLeft");
+        Host.Click("ScreenshotGallery/ShareScreenshotGallery");
+        Host.Click("Canvas/ScreenshotImage");
+        WaitForPost();
+        Assert.Equal(New, Shown());
+        Assert.Equal(new[] { Old + " 1_1 0 0 0 0 0 0", New + " 0 0 0 0 0 0 0" }, Shots());
+        Assert.Equal(150, SeedUtils.GetSeedCount());
+        NoExceptions();
+    }
+
     [Fact]
     public void ShareWhileLoggedOutAsksToLogInAndPostsNothing()
     {
@@ -268,6 +288,8 @@ public class ScreenshotShareTests : GameTest
         Assert.False(On("ScreenshotGallery/ShareScreenshotGallery"));
         Assert.Equal(100, SeedUtils.GetSeedCount());
         Assert.Equal(new[] { New + " 1_7 1 0 0 0 0 0" }, Shots());
+        Host.Click("ScreenshotGallery/DeleteScreenshot");
+        Assert.False(File.Exists(DataFile("Trees/Screenshots0.txt")));
         NoExceptions();
     }
 }
