@@ -90,7 +90,10 @@ public static class MyUIUtils {
 		if ( input == null ) { return null; }
 		input.enabled = true;
 		input.gameObject.GetComponentInChildren<UnityEngine.CanvasRenderer>().SetAlpha(1.0f);
-		input.gameObject.GetComponentInChildren<UnityEngine.UI.Text>().color = color;
+		// Both the placeholder and the typed text are coloured, not just the first text found.
+		foreach (UnityEngine.UI.Text text in input.gameObject.GetComponentsInChildren<UnityEngine.UI.Text>()) {
+			text.color = color;
+		}
 		return input;
 	}
 
@@ -99,7 +102,9 @@ public static class MyUIUtils {
 		if ( input == null ) { return null; }
 		input.enabled = false;
 		input.gameObject.GetComponentInChildren<UnityEngine.CanvasRenderer>().SetAlpha(0.0f);
-		input.gameObject.GetComponentInChildren<UnityEngine.UI.Text>().color = Color.clear;
+		foreach (UnityEngine.UI.Text text in input.gameObject.GetComponentsInChildren<UnityEngine.UI.Text>()) {
+			text.color = Color.clear;
+		}
 		return input;
 	}
 
@@ -149,6 +154,11 @@ public static class MyUIUtils {
 		toggle.enabled = true;
 		toggle.gameObject.GetComponentInChildren<UnityEngine.CanvasRenderer>().SetAlpha(1.0f);
 		toggle.gameObject.GetComponentInChildren<UnityEngine.UI.Text>().color = color;
+		// The checkmark has its own renderer, which the fade above does not reach; it shows as the
+		// toggle stands.
+		if ( toggle.graphic != null ) {
+			toggle.graphic.GetComponent<UnityEngine.CanvasRenderer>().SetAlpha(toggle.isOn ? 1.0f : 0.0f);
+		}
 		return toggle;
 	}
 
@@ -158,6 +168,9 @@ public static class MyUIUtils {
 		toggle.enabled = false;
 		toggle.gameObject.GetComponentInChildren<UnityEngine.CanvasRenderer>().SetAlpha(0.0f);
 		toggle.gameObject.GetComponentInChildren<UnityEngine.UI.Text>().color = Color.clear;
+		if ( toggle.graphic != null ) {
+			toggle.graphic.GetComponent<UnityEngine.CanvasRenderer>().SetAlpha(0.0f);
+		}
 		return toggle;
 	}
 

@@ -58,6 +58,7 @@ namespace UnityEngine.UI
     {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
+        public Graphic graphic;
         bool on;
         public bool isOn
         {
