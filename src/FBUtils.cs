@@ -265,6 +265,7 @@ public class FBUtils : MonoBehaviour
             string imageUrl = serverURL + "upload/" + filename;
             FB.FeedShare(string.Empty, null, "PocketPenjing", "PocketPenjing", "PocketPenjing", new Uri(imageUrl), "http://www.bonsai-app.example", this.ScreenshotCallback);
         }
+        w.Dispose();
     }
 
     IEnumerator ShowMessage(string message, float delay)

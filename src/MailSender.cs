@@ -58,8 +58,9 @@ public class MailSender
             }
         } finally
         {
-            // Runs on success, retry or rethrow, so the message is always disposed.
+            // Runs on success, retry or rethrow, so the message and the client are always disposed.
             email.Dispose();
+            sc.Dispose();
         }
 
         // Reached only when no exception escaped.

@@ -19,8 +19,9 @@ public class MyDisplayMessage : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        // Zero marks the hint as already hidden, so it is hidden only once.
-        if (startTime > 0)
+        // A negative time marks the hint as already hidden, so it is hidden only once; a start at
+        // time zero still counts.
+        if (startTime >= 0)
         {
             float checkTime = Time.time - startTime;
             // Hides the marker help button three seconds after this object starts.
@@ -29,7 +30,7 @@ public class MyDisplayMessage : MonoBehaviour {
                 Button markerHelp = MyGameObjectManagement.GetMarkerHelp();
                 markerHelp.gameObject.SetActive(false);
 
-                startTime = 0.0f;
+                startTime = -1.0f;
             }
         }
     }

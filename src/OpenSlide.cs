@@ -151,7 +151,7 @@ public class OpenSlide : MonoBehaviour {
             {
                 dm.text += "very good, but you could probably check some of the weather values. ";
             }
-            else if (health_value > 75)
+            else if (health_value > 80)
             {
                 dm.text += "good, but you need to check the weather values. ";
             }

@@ -73,7 +73,12 @@ public class OpenSurvey : MonoBehaviour {
 			return;
 		}
 		
-		// Clearing the timer stops Update from hiding a message box shown earlier.
+		// Clearing the timer stops Update from hiding a message box shown earlier, so that box is
+		// hidden now.
+		if (startTime > 0.0f)
+		{
+			MyUIUtils.HideMessageBox();
+		}
 		startTime = 0.0f;
 
 		surveyOpen = true;

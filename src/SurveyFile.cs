@@ -16,6 +16,7 @@ public static class SurveyFile
 
     /// <summary>
     /// Blocks the caller until the download finishes. Each line is "question;minimum;maximum".
+    /// A failed download gives null, not a list.
     /// </summary>
     public static List<SurveyStringEntry> GetFileData()
     {
@@ -33,6 +34,11 @@ public static class SurveyFile
             {
                 Debug.Log("SurveyFile.GetFileData() ERROR " + www.error);
             }
+        }
+
+        if (www.error != null)
+        {
+            return null;
         }
 
         string[] dataBlock = www.text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);    // result is string array

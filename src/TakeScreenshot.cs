@@ -45,6 +45,7 @@ public class TakeScreenshot : MonoBehaviour {
     private Animator menuContentPanel;
 
     private GameObject openPanel;
+    private Sprite thumbnail;
 
     void Start()
     {
@@ -119,10 +120,17 @@ public class TakeScreenshot : MonoBehaviour {
         button.enabled = true;
         button.GetComponentInChildren<CanvasRenderer>().SetAlpha(1f);
         
+        // Each capture makes its own thumbnail, so the one made for the capture before is released.
+        if (thumbnail != null)
+        {
+            Destroy(thumbnail.texture);
+            Destroy(thumbnail);
+        }
+
         Texture2D myTexture = new Texture2D(100, 100);
         byte[] myBackgroundBytes = File.ReadAllBytes(screenshotFilename);
         myTexture.LoadImage(myBackgroundBytes);
-        button.image.sprite = Sprite.Create(myTexture, new Rect(0.0f, 0.0f, myTexture.width, myTexture.height), new Vector2(0, 0), 100.0f);
+        thumbnail = button.image.sprite = Sprite.Create(myTexture, new Rect(0.0f, 0.0f, myTexture.width, myTexture.height), new Vector2(0, 0), 100.0f);
         MyUIUtils.ShowButton(button, Color.clear);
     }
     
@@ -309,19 +317,22 @@ public class TakeScreenshot : MonoBehaviour {
         MyUIUtils.ShowText("CurrentToolData", Color.white);
 
         // openPanel is set only when one of the flags was true, so the same priority order is used
-        // here to reopen it.
+        // here to reopen it with its highlight.
         if (shareWasOpen)
         {
             openPanel.SetActive(true);
             openPanel.GetComponentInChildren<CanvasRenderer>().SetAlpha(GlobalControl.Instance.currentBarTransparency);
+            MyUIUtils.ShowImage("ShareHighlight");
         } else if (dataWasOpen)
         {
             openPanel.SetActive(true);
             openPanel.GetComponentInChildren<CanvasRenderer>().SetAlpha(GlobalControl.Instance.currentBarTransparency);
+            MyUIUtils.ShowImage("DataHighlight");
         } else if (toolboxWasOpen)
         {
             openPanel.SetActive(true);
             openPanel.GetComponentInChildren<CanvasRenderer>().SetAlpha(GlobalControl.Instance.currentBarTransparency);
+            MyUIUtils.ShowImage("ToolBoxHighlight");
         } else if (menuWasOpen)
         {
             openPanel.SetActive(true);
