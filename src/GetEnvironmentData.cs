@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Security;
@@ -290,7 +291,7 @@ internal static class GetEnvironmentalData
 
 					if (num != null && num.Length > 0)
 					{
-						float cloudOpacity = float.Parse (num);
+						float cloudOpacity = float.Parse (num, CultureInfo.InvariantCulture);
 						if (i >= startIndex && i < finishIndex)
 							avgCloud += cloudOpacity;
 						if (cloudOpacity > minCloud)
@@ -327,7 +328,7 @@ internal static class GetEnvironmentalData
 
 					if (hum != null && hum.Length > 0)
 					{
-						float num = float.Parse (hum);
+						float num = float.Parse (hum, CultureInfo.InvariantCulture);
 						if (num > maxHum)
 							maxHum = num;
 						if (num < minHum)
@@ -410,7 +411,7 @@ internal static class GetEnvironmentalData
 		}
 		else
 		{
-			valueFloat = float.Parse (value);
+			valueFloat = float.Parse (value, CultureInfo.InvariantCulture);
 		}
 		resultList.Add (valueFloat);
 
@@ -445,7 +446,7 @@ internal static class GetEnvironmentalData
 	{
 		var unScraped = GetScrapedData (doc, searchKey);
 		if (unScraped != null)
-			return float.Parse (unScraped);
+			return float.Parse (unScraped, CultureInfo.InvariantCulture);
 		else
 			return defaultBadAQIData;
 	}
@@ -476,7 +477,7 @@ internal static class GetEnvironmentalData
 		string str2 = str.TrimStart (trimStart);
 		int end_ = str2.IndexOf (trimFinish);
 		string str3 = str2.Substring (0, end_);
-		float result = float.Parse (str3);
+		float result = float.Parse (str3, CultureInfo.InvariantCulture);
 		return result;
 	}
 
@@ -737,12 +738,12 @@ internal static class GetEnvironmentalData
 			{
 				Debug.Log ("Found Line : " + line);
 				var element = line.Split(';');
-				result.Add (float.Parse(element[1]));
-				result.Add (float.Parse(element[2]));
-				result.Add (float.Parse(element[3]));
-				result.Add (float.Parse(element[4]));
-				result.Add (float.Parse(element[5]));
-				result.Add (float.Parse(element[6]));
+				result.Add (float.Parse(element[1], CultureInfo.InvariantCulture));
+				result.Add (float.Parse(element[2], CultureInfo.InvariantCulture));
+				result.Add (float.Parse(element[3], CultureInfo.InvariantCulture));
+				result.Add (float.Parse(element[4], CultureInfo.InvariantCulture));
+				result.Add (float.Parse(element[5], CultureInfo.InvariantCulture));
+				result.Add (float.Parse(element[6], CultureInfo.InvariantCulture));
 				return result;
 			}
 			else

@@ -121,7 +121,7 @@ public static class JournalFile
   public static void AddJournalEntryForGoodHealthSeedInc(int inc)
     {
       JournalStringEntry entry = new JournalStringEntry();
-      entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH:mm:ss");
+      entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
       if (inc == SeedUtils.incrementForExcellentHealth)
         {
         entry.description = "Seed bonus for excellent health";
@@ -143,7 +143,7 @@ public static class JournalFile
   public static void AddJournalEntryForConsecutiveDaysSeedInc(int inc)
     {
     JournalStringEntry entry = new JournalStringEntry();
-    entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH:mm:ss");
+    entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
     entry.description = "Seed bonus for logging in every day";
     entry.health = "Health: " + GlobalControl.Instance.health + "%" + " (+0%)";
     entry.seed = SeedUtils.GetSeedCount() + " (+" + inc + ")";
@@ -155,7 +155,7 @@ public static class JournalFile
   public static void AddJournalEntryForFBPostSeedInc(int inc)
     {
     JournalStringEntry entry = new JournalStringEntry();
-    entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH:mm:ss");
+    entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
     entry.description = "Seed bonus for FB post";
     entry.health = "Health: " + GlobalControl.Instance.health + "%" + " (+0%)";
     entry.seed = SeedUtils.GetSeedCount() + " (+" + inc + ")";
@@ -167,7 +167,7 @@ public static class JournalFile
   public static void AddJournalEntryForFBPostLikesSeedInc(int likes)
     {
     JournalStringEntry entry = new JournalStringEntry();
-    entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH:mm:ss");
+    entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
     // The journal records the fixed incrementForFBLikes as the bonus; the likes count appears only
     // in the description.
     entry.description = "Seed bonus for FB likes " + likes;
@@ -181,7 +181,7 @@ public static class JournalFile
   public static void AddJournalEntryForFBPostCommentsSeedInc(int comments)
     {
     JournalStringEntry entry = new JournalStringEntry();
-    entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH:mm:ss");
+    entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
     // As with likes, the bonus shown is the fixed incrementForFBComments, not a value derived from
     // the count.
     entry.description = "Seed bonus for FB comments " + comments;

@@ -152,7 +152,7 @@ public class LoadLocationPins : MonoBehaviour
         GlobalControl.Instance.nextScene = "NewOrOld";
         JournalStringEntry jsa = new JournalStringEntry();
         {
-            jsa.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH:mm:ss");
+            jsa.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
             jsa.description = "Failed To Collect Location Data";
             jsa.health = "Health: unknown";
             jsa.seed = "unknown";

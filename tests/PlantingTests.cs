@@ -141,6 +141,19 @@ public class PlantingTests : GameTest
     }
 
     [Fact]
+    public void TodaysWeatherReadsTheSameUnderACommaDecimalLocale()
+    {
+        System.Globalization.CultureInfo before = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            PlantAt("Sydney");
+            Assert.Equal(new[] { "19,5", "33", "35", "62" }, File.ReadAllText(TreeFile()).Split(' ').Skip(2).Take(4));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = before; }
+    }
+
+    [Fact]
     public void MissingPollutantsAreLeftOutAndAGoodHistoryBringsSeeds()
     {
         NewTreeToPickLocation();
