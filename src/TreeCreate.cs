@@ -110,9 +110,9 @@ public class TreeCreate : MonoBehaviour {
 
 	public static bool flashTempIcon = false;
 	public static bool flashSunshineIcon = false;
-	public static bool flashRainIconIndex = false;
-	public static bool flashHumidityIconIndex = false;
-	public static bool flashAirIconIndex = false;
+	public static bool flashRainIcon = false;
+	public static bool flashHumidityIcon = false;
+	public static bool flashAirIcon = false;
 	public static bool flashIcons = false;
 	public static float flashCount = 0f;
 	public static float flashOff = 50f; 
