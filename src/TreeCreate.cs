@@ -284,7 +284,7 @@ public class TreeCreate : MonoBehaviour {
 	{
 		// update and save prune file
 		int i;
-		string pruneFilename = string.Empty;
+		string prunedIndices = string.Empty;
 
 		// The prune file stores the space-separated indices of pruned symbols, for example "12 40
 		// ". PruneFile.GetFileData reads it back against the same tree string length.
@@ -293,14 +293,14 @@ public class TreeCreate : MonoBehaviour {
 			// if branch then add index to file
 			if (totalTreePrune[i]) 
 			{
-				pruneFilename +=  i + " ";
+				prunedIndices +=  i + " ";
 			}
 		}
 
-		string treeFileName = string.Empty;
-		treeFileName = GlobalControl.Instance.currentPrune;
+		string pruneFileName = string.Empty;
+		pruneFileName = GlobalControl.Instance.currentPrune;
 
-		UpdateDataFile (pruneFilename, treePath, treeFileName);
+		UpdateDataFile (prunedIndices, treePath, pruneFileName);
 
 		// get weather data for updating with new growth factor and health
 		MyDataFile mData = new MyDataFile();
@@ -312,14 +312,14 @@ public class TreeCreate : MonoBehaviour {
 			int weatherDataCount = weatherData.Length;
 			string finalWeatherDataLine = weatherData.Last();
 
-			string[] tempArray = finalWeatherDataLine.Split (' ');
+			string[] fields = finalWeatherDataLine.Split (' ');
 			string updatedFinalWeatherLine = string.Empty;
 			// The first 22 fields of the last weather line are kept as they are. The computed values
 			// are then appended from field 22 on, in the order GetLastLineOfTreeFile reads them:
 			// growth factor at 22, minTemp at 23 … CO at 36.
 			for (int i2 = 0; i2 < 22; i2++) 
 			{
-				updatedFinalWeatherLine += tempArray [i2] + " ";
+				updatedFinalWeatherLine += fields [i2] + " ";
 			}
 		
 			string tempOut =updatedFinalWeatherLine;
@@ -459,30 +459,30 @@ public class TreeCreate : MonoBehaviour {
 		
 		quatUp = Quaternion.AngleAxis(45, vrot);
 		
-		ReadLSystemRules rc = new ReadLSystemRules();
-		bool readRule = rc.Load(treeType);
+		ReadLSystemRules lsRules = new ReadLSystemRules();
+		bool rulesLoaded = lsRules.Load(treeType);
 
-		if (readRule) 
+		if (rulesLoaded) 
 		{
 			
-			iterations = rc.iterations;
+			iterations = lsRules.iterations;
 			// This cap keeps every shadow digit inside iterationScale/iterationActive. Iteration j
 			// is written as one digit, so it must stay at or below 9.
 			if (iterations >= maxIterations)
 				iterations = maxIterations - 1;
 			
-			lineLength = rc.length;
-			lineThickness = rc.width;
+			lineLength = lsRules.length;
+			lineThickness = lsRules.width;
 			
 			// try different angles each time based on variation values
 			float tempRandValue = GlobalControl.Instance.currentRandomFloat;
-			rotAngles = new Vector3(rc.yaw - tempRandValue, rc.pitch + tempRandValue, rc.roll - tempRandValue);
+			rotAngles = new Vector3(lsRules.yaw - tempRandValue, lsRules.pitch + tempRandValue, lsRules.roll - tempRandValue);
 			
-			axiomv0 = rc.axiom;
-			rulev0 = rc.arule;
+			axiomv0 = lsRules.axiom;
+			rulev0 = lsRules.arule;
 			
 			rule = rulev0.Split(' ');
-			GrowthUtils.SetTreeGrowthLimits(rc);
+			GrowthUtils.SetTreeGrowthLimits(lsRules);
 		} 
 		
 		
@@ -570,14 +570,14 @@ public class TreeCreate : MonoBehaviour {
 		// it.
 		if ((daysOff > 0) && (previousHealth > SeedUtils.healthMinimumForSeedBonus)) {
 
-			int seedBonusDebugTest;
+			int healthSeedBonus;
 			if (previousHealth > SeedUtils.healthMaximumForSeedBonus) {
-				seedBonusDebugTest = SeedUtils.incrementForExcellentHealth;
+				healthSeedBonus = SeedUtils.incrementForExcellentHealth;
 			} else {
-				seedBonusDebugTest = SeedUtils.incrementForGoodHealth;
+				healthSeedBonus = SeedUtils.incrementForGoodHealth;
 			}
-			SeedUtils.IncrementSeedCount(seedBonusDebugTest);
-			JournalFile.AddJournalEntryForGoodHealthSeedInc(seedBonusDebugTest);
+			SeedUtils.IncrementSeedCount(healthSeedBonus);
+			JournalFile.AddJournalEntryForGoodHealthSeedInc(healthSeedBonus);
 		}
 		
 		// The growth factor is computed from the last saved weather and previous health, then
@@ -1515,32 +1515,32 @@ public class TreeCreate : MonoBehaviour {
 		}
 		else
 		{
-			string s = File.ReadAllLines(fp).Last();
+			string lastLine = File.ReadAllLines(fp).Last();
 
-			string[] array = s.Split (' ');
+			string[] fields = lastLine.Split (' ');
 
 			// Field positions must match those written in OnDisable. A line with fewer than 37
 			// fields throws here.
-			tempGrowthFactor = System.Convert.ToSingle(array[22]);
+			tempGrowthFactor = System.Convert.ToSingle(fields[22]);
 			
-			minTemp = Convert.ToSingle(array[23]);
-			maxTemp = Convert.ToSingle(array[24]);
-			minHumidity = Convert.ToInt32(array[25]);
-			maxHumidity = Convert.ToInt32(array[26]);
-			minAQI = Convert.ToInt32(array[27]);
-			maxAQI = Convert.ToInt32(array[28]);
-			rainfall = System.Convert.ToSingle(array[29]); 
-			sunshine = System.Convert.ToSingle(array[30]);
-			PM25 = Convert.ToSingle(array[31]);
-			PM10 = Convert.ToSingle(array[32]);
-			O3 = Convert.ToSingle(array[33]);
-			SO2 = Convert.ToSingle(array[34]);
-			NO2 = Convert.ToSingle(array[35]);
-			CO = Convert.ToSingle(array[36]);
+			minTemp = Convert.ToSingle(fields[23]);
+			maxTemp = Convert.ToSingle(fields[24]);
+			minHumidity = Convert.ToInt32(fields[25]);
+			maxHumidity = Convert.ToInt32(fields[26]);
+			minAQI = Convert.ToInt32(fields[27]);
+			maxAQI = Convert.ToInt32(fields[28]);
+			rainfall = System.Convert.ToSingle(fields[29]); 
+			sunshine = System.Convert.ToSingle(fields[30]);
+			PM25 = Convert.ToSingle(fields[31]);
+			PM10 = Convert.ToSingle(fields[32]);
+			O3 = Convert.ToSingle(fields[33]);
+			SO2 = Convert.ToSingle(fields[34]);
+			NO2 = Convert.ToSingle(fields[35]);
+			CO = Convert.ToSingle(fields[36]);
 
 			// Previous health is taken from field 16 and truncated to an int. It drives the seed
 			// bonus and the growth calculation.
-			previousHealth = (int)Convert.ToSingle(array[16]);
+			previousHealth = (int)Convert.ToSingle(fields[16]);
 		}
 		
 		return true;
@@ -1568,14 +1568,14 @@ public class TreeCreate : MonoBehaviour {
 		
 		int weatherDataCount = weatherData.Count();
 		
-		string[] tempString = weatherData [d].Split (' ');
+		string[] fields = weatherData [d].Split (' ');
 		
 		// The first line seeds entry 0. Its field 22 value overwrites the field 1 value just
 		// stored.
-		growthData[g] = System.Convert.ToSingle(tempString[1]);
+		growthData[g] = System.Convert.ToSingle(fields[1]);
 		
-		DateTime previousDate = DateTime.ParseExact (tempString [0], "yyyy-MM-dd", CultureInfo.InvariantCulture);
-		growthData [g] = System.Convert.ToSingle (tempString [22]);
+		DateTime previousDate = DateTime.ParseExact (fields [0], "yyyy-MM-dd", CultureInfo.InvariantCulture);
+		growthData [g] = System.Convert.ToSingle (fields [22]);
 		
 		d++;
 		// Each later line covers the days since the previous line's date. For example, lines dated
@@ -1585,19 +1585,19 @@ public class TreeCreate : MonoBehaviour {
 		
 		for (; d < weatherDataCount; ++d) 
 		{
-			tempString = weatherData [d].Split (' ');
-			DateTime gt = DateTime.ParseExact (tempString [0], "yyyy-MM-dd", CultureInfo.InvariantCulture);
+			fields = weatherData [d].Split (' ');
+			DateTime lineDate = DateTime.ParseExact (fields [0], "yyyy-MM-dd", CultureInfo.InvariantCulture);
 			
-			float gf = System.Convert.ToSingle (tempString [1]);
+			float lineGrowthFactor = System.Convert.ToSingle (fields [1]);
 			
-			int numOfDays = (int)(gt.Date - previousDate.Date).TotalDays;
+			int numOfDays = (int)(lineDate.Date - previousDate.Date).TotalDays;
 			
 			for (int i = 0; i < numOfDays; i++) {
-				growthData [g] = gf;
+				growthData [g] = lineGrowthFactor;
 				g++;
 			}
 			
-			previousDate = gt;
+			previousDate = lineDate;
 		}
 		
 		return g;
