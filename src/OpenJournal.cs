@@ -26,7 +26,7 @@ public class OpenJournal : MonoBehaviour {
 	public Transform journal;
 	public List<Entry> entryList;
 	private Animator menuContentPanel;
-	private GameObject go;
+	private GameObject menuPanelMask;
 	private GameObject DSTMask;
 	private string[] journalIcons;
 	private int mediumTextSize;
@@ -34,7 +34,7 @@ public class OpenJournal : MonoBehaviour {
 
 	void Start () {
 		menuContentPanel = MyGameObjectManagement.GetMenuAnimator ();
-		go = MyGameObjectManagement.GetMenuPanelMask ();
+		menuPanelMask = MyGameObjectManagement.GetMenuPanelMask ();
 
 		// set up array to save icon names
 		journalIcons = new string[JournalFile.numberOfIcons];
@@ -77,7 +77,7 @@ public class OpenJournal : MonoBehaviour {
 		// The window close runs both before and after the journal canvas is activated.
 		MyWindowManagement.CloseAllOpenWindows (MyWindowManagement.myWindow.journal);
 		menuContentPanel.SetBool ("isHiddenMenu", true);
-		go.SetActive (false);
+		menuPanelMask.SetActive (false);
 		MyGameObjectManagement.GetJournalCanvas ().SetActive (true);
 		MyWindowManagement.CloseAllOpenWindows (MyWindowManagement.myWindow.journal);
 		PopulateJournal ();

@@ -51,9 +51,9 @@ public class ReadLSystemRules
     {
     try
       {
-      TextAsset Textfile = Resources.Load("Rules/" + fileName) as TextAsset;
+      TextAsset textFile = Resources.Load("Rules/" + fileName) as TextAsset;
       // Splitting on both "\r\n" and "\n" handles files saved with either line ending.
-      string[] lines = Textfile.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+      string[] lines = textFile.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
       foreach (var line in lines)
         {

@@ -71,9 +71,9 @@ public class ShowRange : MonoBehaviour {
 		slider.minValue = 0.0f;
 		
 		// Names must match exactly. Any other name falls through to the rain graph.
-		string options = transform.name;
+		string buttonName = transform.name;
 		
-		if (options.Equals("Sunshine"))
+		if (buttonName.Equals("Sunshine"))
 		{
 			imageText = "images/256x256/MAXsunshine";
 			imageNameText = "images/badGoodRange";
@@ -93,7 +93,7 @@ public class ShowRange : MonoBehaviour {
 			MyUIUtils.HideText("RangeText5");
 			MyUIUtils.ShowText("RangeText6"	, UnityEngine.Color.black);
 		}
-		else if (options.Equals("Temperature"))
+		else if (buttonName.Equals("Temperature"))
 		{
 			imageText = "images/256x256/MAXtemperature";
 			imageNameText = "images/badGoodBadRange";
@@ -114,7 +114,7 @@ public class ShowRange : MonoBehaviour {
 			MyUIUtils.ShowText("RangeText5"	, UnityEngine.Color.black);
 			MyUIUtils.HideText("RangeText6");
 		}
-		else if (options.Equals("AirQuality"))
+		else if (buttonName.Equals("AirQuality"))
 		{
 			imageText = "images/256x256/MAXairquality";
 			label.text = "AQI";
@@ -135,7 +135,7 @@ public class ShowRange : MonoBehaviour {
 			MyUIUtils.HideText("RangeText6");
 
 		}
-		else if (options.Equals("Humidity"))
+		else if (buttonName.Equals("Humidity"))
 		{
 			imageText = "images/256x256/MAXhumidity";
 			imageNameText = "images/badGoodBadRange";
