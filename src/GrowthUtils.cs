@@ -331,7 +331,7 @@ public static class GrowthUtils
             TreeCreate.UpdateLeafTexture(currentLeafIndex);
         }
 
-        double healthFactor = (double)currentHealth * 0.01;
+        double healthFactor = currentHealth * 0.01;
         // A product of all factors, so any zero factor stops growth; the weights multiply to 1.0.
         values.growthFactor = values.humidityCalc * humidityWeight * values.temperatureCalc * temperatureWeight * values.airQualityCalc * aqiWeight * values.sunshineCalc * sunshineWeight * values.rainfallCalc * rainfallWeight * healthFactor;        
 
@@ -372,19 +372,19 @@ public static class GrowthUtils
     /// </summary>
     public static void SetTreeGrowthLimits(ReadLSystemRules lsRules)
     {
-        dormancyTemp = (float)lsRules.dormancyTemp;
-        minIdealTemp = (float)lsRules.minIdealTemp;
-        maxIdealTemp = (float)lsRules.maxIdealTemp;
-        wiltTemp = (float)lsRules.wiltTemp;
-        maxSunshine = (float)lsRules.maxSunshine;
-        maxIdealSunshine = (float)lsRules.maxIdealSunshine;
-        minIdealSunshine = (float)lsRules.minIdealSunshine;
-        humidity100Percent = (float)lsRules.humidity100Percent;
-        minIdealHumidity = (float)lsRules.minIdealHumidity;
-        maxIdealHumidity = (float)lsRules.maxIdealHumidity;
-        minIdealRain = (float)lsRules.minIdealRain;
-        maxIdealRain = (float)lsRules.maxIdealRain;
-        waterLogged = (float)lsRules.waterLogged;
+        dormancyTemp = lsRules.dormancyTemp;
+        minIdealTemp = lsRules.minIdealTemp;
+        maxIdealTemp = lsRules.maxIdealTemp;
+        wiltTemp = lsRules.wiltTemp;
+        maxSunshine = lsRules.maxSunshine;
+        maxIdealSunshine = lsRules.maxIdealSunshine;
+        minIdealSunshine = lsRules.minIdealSunshine;
+        humidity100Percent = lsRules.humidity100Percent;
+        minIdealHumidity = lsRules.minIdealHumidity;
+        maxIdealHumidity = lsRules.maxIdealHumidity;
+        minIdealRain = lsRules.minIdealRain;
+        maxIdealRain = lsRules.maxIdealRain;
+        waterLogged = lsRules.waterLogged;
         optimumTemp = (minIdealTemp + wiltTemp) * 0.5f;
         optimumSunshine = (minIdealSunshine + maxIdealSunshine) * 0.5f;
         optimumHumidity = (minIdealHumidity + maxIdealHumidity) * 0.5f;

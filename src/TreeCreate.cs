@@ -1039,7 +1039,7 @@ public class TreeCreate : MonoBehaviour {
 		if (changeLeafBaseColour || changeLeafTexture) {
 		 foreach (Renderer r in totalTreeGameObject[id].GetComponentsInChildren<Renderer> ()) {
 			if (changeLeafTexture)
-				r.material = (Material)leafMaterials[currentLeafMaterialIndex];
+				r.material = leafMaterials[currentLeafMaterialIndex];
 			
 			if (changeLeafBaseColour)
 				r.material.color = leafBaseColour;
@@ -1112,14 +1112,14 @@ public class TreeCreate : MonoBehaviour {
 					if (totalTreeGameObject[id].name.Equals ("Blossom", StringComparison.OrdinalIgnoreCase))
 					{
 						if (changeBlossomTexture)
-							r.material = (Material)blossomMaterials [currentBlossomMaterialIndex];
+							r.material = blossomMaterials [currentBlossomMaterialIndex];
 						
 						if (changeBlossomBaseColour)
 							r.material.color = blossomBaseColour;
 					} else {
 						
 						if (changeBlossomTexture)
-							r.material = (Material)blossomMaterials [currentBlossomMaterialIndex + maxBlossomMaterials];
+							r.material = blossomMaterials [currentBlossomMaterialIndex + maxBlossomMaterials];
 						
 						if (changeBlossomBaseColour)
 							r.material.color = blossomBaseColour;
