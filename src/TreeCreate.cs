@@ -1555,9 +1555,8 @@ public class TreeCreate : MonoBehaviour {
 
 		string fp = tPath + "/" + tFile;
 		weatherData = File.Exists(fp) ? File.ReadAllLines(fp) : new string[0];
-		int weatherDataCount = weatherData.Count();
 		
-		return weatherDataCount;
+		return weatherData.Count();
 	}
 	
 	private int ProcessTreeFileIntoGrowthData(string[] weatherData, out float[] growthData)
@@ -2458,9 +2457,7 @@ public class TreeCreate : MonoBehaviour {
 		float ga = (g + gg) * 0.5f;
 		float ba = (b + bb) * 0.5f;
 		
-		Color c = new Color (ra, ga, ba);
-
-		return c;
+		return new Color (ra, ga, ba);
 	}
 	
 	private Color CalculateBlossomBaseColourFromHealth(bool debugMode, float debugAQI, float debugHealth) {
@@ -2494,9 +2491,7 @@ public class TreeCreate : MonoBehaviour {
 		float ga = (g + gg) * 0.5f;
 		float ba = (b + bb) * 0.5f;
 
-		Color c = new Color (ra, ga, ba);
-		
-		return c;
+		return new Color (ra, ga, ba);
 	}
 
 	// debug
