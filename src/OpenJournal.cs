@@ -57,7 +57,7 @@ public class OpenJournal : MonoBehaviour {
 		journalIcons[JournalFile.surveyIcon] = "images/surveyIcon";
 		journalIcons[JournalFile.noIcon] = "images/No";
 
-		mediumTextSize = MyUIUtils.CalculateTextSize(1);
+		mediumTextSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 
 		DSTMask = MyGameObjectManagement.GetDSTPanelMask();
 	}

@@ -360,7 +360,7 @@ public class ReadTree
                         // Relies on "whichemail" appearing before "email" in the file, as
                         // ComposeAndSaveTreeListUpdate writes it. If whichEmail is still 0, any
                         // stored address is dropped.
-                        if (whichEmail != 0)        // Will be 0 if treeList file updated after loop above
+                        if (whichEmail != GlobalStrings.EmailSetting.NONE)        // Will be 0 if treeList file updated after loop above
                             email = string.Copy(subStrings[1]); 
                         else
                             email = string.Empty;   // Delete any email address, user has not been asked

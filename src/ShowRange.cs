@@ -26,13 +26,13 @@ public class ShowRange : MonoBehaviour {
 		
 		label = GameObject.Find("RangeLabel").GetComponent<Text>();
 		
-		// Size 1 is used for the button and label, and size 0 for the RangeText markers.
-		int size = MyUIUtils.CalculateTextSize(1);
+		// Medium text is used for the button and label, and small text for the RangeText markers.
+		int size = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 		
 		text.fontSize = size;
 		label.fontSize = size;
 		
-		size = MyUIUtils.CalculateTextSize(0);
+		size = MyUIUtils.CalculateTextSize(MyUIUtils.smallText);
 		
 		// All seven markers are shown once so their font size can be set; OnPressOpen hides the
 		// ones not needed.

@@ -1926,14 +1926,14 @@ public class TreeCreate : MonoBehaviour {
 	{
 		UnityEngine.UI.Text toolData = GameObject.Find ("CurrentToolData").GetComponent<UnityEngine.UI.Text>();
 
-		int fontSize = MyUIUtils.CalculateTextSize (1);
+		int fontSize = MyUIUtils.CalculateTextSize (MyUIUtils.mediumText);
 		toolData.fontSize = fontSize;
 	}
 
 	// sets the weather icons to the current growth index
 	private void SetWeatherIconsToDisplay(bool firstTime)
 	{
-		int fontSize = MyUIUtils.CalculateTextSize (1);
+		int fontSize = MyUIUtils.CalculateTextSize (MyUIUtils.mediumText);
 		
 		UnityEngine.UI.Text t = SetSunshineIconToDisplay (firstTime);
 		t.fontSize = fontSize;
