@@ -74,13 +74,13 @@ public class DeleteTree : MonoBehaviour
 
     public void SelectTree()
     {
-        string status;
+        string filename;
         int health;
-        int daysToWater;
+        int seedCount;
         ReadTree readTree = new ReadTree();
         readTree.LoadTreeList();
-        status = readTree.GetTreeListEntry(selectedTreeIndex, out nameOfTree,
-                            out randomFloat, out prune, out journal, out screenshots, out health, out daysToWater);
+        filename = readTree.GetTreeListEntry(selectedTreeIndex, out nameOfTree,
+                            out randomFloat, out prune, out journal, out screenshots, out health, out seedCount);
         // Records the slot that DeleteSelectedTree will remove.
         lastIndex = selectedTreeIndex;
     }
