@@ -50,17 +50,17 @@ public class DeleteTree : MonoBehaviour
                     button.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/" + readTree.treeType[i] + "_button");
                 }
                 // set the tree name 
-                Text Name = GameObject.Find("Tree" + i + "/TextName").GetComponent<Text>();
-                Name.text = readTree.treeName[i];
+                Text label = GameObject.Find("Tree" + i + "/TextName").GetComponent<Text>();
+                label.text = readTree.treeName[i];
                 // set up the link to the data source to be read
-                Name = GameObject.Find("Tree" + i + "/TextLocation").GetComponent<Text>();
+                label = GameObject.Find("Tree" + i + "/TextLocation").GetComponent<Text>();
                 RawImage healthMeter = GameObject.Find("Tree" + i + "/Health").GetComponent<RawImage>();
                 if (healthMeter)
                 {
                     // This screen always shows health7, whatever health value is saved.
                     healthMeter.GetComponent<RawImage>().texture = Resources.Load<Texture2D>("images/health7");
                 }
-                Name.text = readTree.dataSource[i];
+                label.text = readTree.dataSource[i];
             }
             else
             {   // not used...turn off the button
@@ -101,10 +101,10 @@ public class DeleteTree : MonoBehaviour
             Button button = GameObject.Find("Tree" + lastIndex).GetComponent<Button>();
             button.enabled = false;
             button.GetComponentInChildren<CanvasRenderer>().SetAlpha(0.0f);
-            Text Name = GameObject.Find("Tree" + lastIndex + "/TextName").GetComponent<Text>();
-            Name.text = string.Empty;
-            Name = GameObject.Find("Tree" + lastIndex + "/TextLocation").GetComponent<Text>();
-            Name.text = string.Empty;
+            Text label = GameObject.Find("Tree" + lastIndex + "/TextName").GetComponent<Text>();
+            label.text = string.Empty;
+            label = GameObject.Find("Tree" + lastIndex + "/TextLocation").GetComponent<Text>();
+            label.text = string.Empty;
             RawImage healthMeter = GameObject.Find("Tree" + lastIndex + "/Health").GetComponent<RawImage>();
             if (healthMeter)
             {

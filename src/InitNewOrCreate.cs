@@ -49,15 +49,15 @@ public class InitNewOrCreate : MonoBehaviour
                         button.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/" + readTree.treeType[i] + "_button");
 
                         // set the tree name and data source 
-                        Text Name = GameObject.Find("Tree" + i + "/TextName").GetComponent<Text>();
-                        if (Name != null)
+                        Text label = GameObject.Find("Tree" + i + "/TextName").GetComponent<Text>();
+                        if (label != null)
                         {
-                            Name.text = readTree.treeName[i];
+                            label.text = readTree.treeName[i];
                             // set up the link to the data source to be read
-                            Name = GameObject.Find("Tree" + i + "/TextLocation").GetComponent<Text>();
-                            if (Name != null)
+                            label = GameObject.Find("Tree" + i + "/TextLocation").GetComponent<Text>();
+                            if (label != null)
                             {
-                                Name.text = readTree.dataSource[i];
+                                label.text = readTree.dataSource[i];
                                 RawImage healthMeter = GameObject.Find("Tree" + i + "/Health").GetComponent<RawImage>();
                                 if (healthMeter)
                                 {
