@@ -111,7 +111,7 @@ public class InitNewOrCreate : MonoBehaviour
         // set pretty fonts
         button = GameObject.Find("NewTree").GetComponent<Button>();
         Text t = button.GetComponentInChildren<Text>();
-        int textSize = MyUIUtils.CalculateTextSize(1);
+        int textSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
         t.fontSize = textSize;
         // set up new tree and ok buttons also
         if (currentSceneName.Equals("NewOrOld"))
