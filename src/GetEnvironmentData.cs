@@ -30,14 +30,14 @@ public class EnvironmentClass
 	float maxPM25;
 	float minPM10;
 	float maxPM10;
-	float minO3Key;
-	float maxO3Key;
-	float minNO2Key;
-	float maxNO2Key;
-	float minSO2Key;
-	float maxSO2Key;
-	float minCOKey;
-	float maxCOKey;
+	float minO3;
+	float maxO3;
+	float minNO2;
+	float maxNO2;
+	float minSO2;
+	float maxSO2;
+	float minCO;
+	float maxCO;
 
 	string location;
 
@@ -78,20 +78,20 @@ public class EnvironmentClass
 			maxPM25 = data[8];
 			minPM10 = data[9];
 			maxPM10 = data[10];
-			minO3Key = data[11];
-			maxO3Key = data[12];
-			minNO2Key = data[13];
-			maxNO2Key = data[14];
-			minSO2Key = data[15];
-			maxSO2Key = data[16];
-			minCOKey = data[17];
-			maxCOKey = data[18];
+			minO3 = data[11];
+			maxO3 = data[12];
+			minNO2 = data[13];
+			maxNO2 = data[14];
+			minSO2 = data[15];
+			maxSO2 = data[16];
+			minCO = data[17];
+			maxCO = data[18];
 		}
 		else
 		{
 			// A -1 here makes the averaged pollutant below zero, and the journal leaves negative
 			// pollutants out.
-			minPM25 = maxPM25 = minPM10 = maxPM10 = minO3Key = maxO3Key = minNO2Key = maxNO2Key = minSO2Key = maxSO2Key = minCOKey = maxCOKey = -1f;
+			minPM25 = maxPM25 = minPM10 = maxPM10 = minO3 = maxO3 = minNO2 = maxNO2 = minSO2 = maxSO2 = minCO = maxCO = -1f;
 		}
 		return true;
 	}
@@ -120,19 +120,19 @@ public class EnvironmentClass
 	}
 	public KeyValuePair<float, float> GetEnvironmentO3()
 	{
-		return new KeyValuePair<float, float> (minO3Key, maxO3Key);
+		return new KeyValuePair<float, float> (minO3, maxO3);
 	}
 	public KeyValuePair<float, float> GetEnvironmentSO2()
 	{
-		return new KeyValuePair<float, float> (minSO2Key, maxSO2Key);
+		return new KeyValuePair<float, float> (minSO2, maxSO2);
 	}
 	public KeyValuePair<float, float> GetEnvironmentNO2()
 	{
-		return new KeyValuePair<float, float> (minNO2Key, maxNO2Key);
+		return new KeyValuePair<float, float> (minNO2, maxNO2);
 	}
 	public KeyValuePair<float, float> GetEnvironmentCO()
 	{
-		return new KeyValuePair<float, float> (minCOKey, maxCOKey);
+		return new KeyValuePair<float, float> (minCO, maxCO);
 	}
 	public float GetEnvironmentRainfall()
 	{
