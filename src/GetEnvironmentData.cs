@@ -254,11 +254,11 @@ internal static class GetEnvironmentalData
 				string sunriseString = FindTimeValue (rainString, "Sunrise:", "AM");
 				string sunsetString = FindTimeValue (rainString, "Sunset:", "PM");
 
-				TimeSpan ts1 = TimeSpan.Parse(sunriseString);
-				TimeSpan ts2 = TimeSpan.Parse(sunsetString);
+				TimeSpan sunrise = TimeSpan.Parse(sunriseString);
+				TimeSpan sunset = TimeSpan.Parse(sunsetString);
 				// The 12 hours added turn the PM sunset, read as a clock time without AM/PM, into
 				// the afternoon. For example, 06:00 and 08:00 give 2 + 12 = 14 hours.
-				hours = Convert.ToSingle ((ts2 - ts1 + TimeSpan.FromHours (12)).TotalHours);
+				hours = Convert.ToSingle ((sunset - sunrise + TimeSpan.FromHours (12)).TotalHours);
 
 				// hours is the total time for sun up and sun down
 				float halfHours = hours * 0.5f;
@@ -284,14 +284,14 @@ internal static class GetEnvironmentalData
 				float minCloud = 0, avgCloud = 0;
 				for (int i = 0; i < cloudPercent.Length; i++)
 				{
-					string num = cloudPercent[i]
+					string cloud = cloudPercent[i]
 						.Replace ("Cloud", string.Empty)
 						.Replace ("\r\n", string.Empty)
 						.Replace ("\n", string.Empty);
 
-					if (num != null && num.Length > 0)
+					if (cloud != null && cloud.Length > 0)
 					{
-						float cloudOpacity = float.Parse (num, CultureInfo.InvariantCulture);
+						float cloudOpacity = float.Parse (cloud, CultureInfo.InvariantCulture);
 						if (i >= startIndex && i < finishIndex)
 							avgCloud += cloudOpacity;
 						if (cloudOpacity > minCloud)
@@ -328,11 +328,11 @@ internal static class GetEnvironmentalData
 
 					if (hum != null && hum.Length > 0)
 					{
-						float num = float.Parse (hum, CultureInfo.InvariantCulture);
-						if (num > maxHum)
-							maxHum = num;
-						if (num < minHum)
-							minHum = num;
+						float humidity = float.Parse (hum, CultureInfo.InvariantCulture);
+						if (humidity > maxHum)
+							maxHum = humidity;
+						if (humidity < minHum)
+							minHum = humidity;
 					}
 				}
 			}
@@ -344,10 +344,10 @@ internal static class GetEnvironmentalData
 			}
 
 			// Temperatures are read between "Min"/"Max" plus ':' and the next '&'.
-			float min_ = FindFloatValue (minTempString, "Min", ':', '&');
-			float max_ = FindFloatValue (maxTempString, "Max", ':', '&');
-			result.Add (min_);
-			result.Add (max_);
+			float minTemp = FindFloatValue (minTempString, "Min", ':', '&');
+			float maxTemp = FindFloatValue (maxTempString, "Max", ':', '&');
+			result.Add (minTemp);
+			result.Add (maxTemp);
 			result.Add (rain);
 			result.Add (amountOfSun);
 			result.Add (minHum);
@@ -444,9 +444,9 @@ internal static class GetEnvironmentalData
 
 	static float ScrapeAndConvertData (HtmlDocument doc, string searchKey)
 	{
-		var unScraped = GetScrapedData (doc, searchKey);
-		if (unScraped != null)
-			return float.Parse (unScraped, CultureInfo.InvariantCulture);
+		var scraped = GetScrapedData (doc, searchKey);
+		if (scraped != null)
+			return float.Parse (scraped, CultureInfo.InvariantCulture);
 		else
 			return defaultBadAQIData;
 	}
@@ -473,25 +473,25 @@ internal static class GetEnvironmentalData
 	static float FindFloatValue (string text, string searchString, char trimStart = ' ', char trimFinish = ' ')
 	{
 		int index = text.IndexOf (searchString) + searchString.Length;
-		string str = text.Substring (index);
-		string str2 = str.TrimStart (trimStart);
-		int end_ = str2.IndexOf (trimFinish);
-		string str3 = str2.Substring (0, end_);
-		float result = float.Parse (str3, CultureInfo.InvariantCulture);
+		string afterLabel = text.Substring (index);
+		string trimmed = afterLabel.TrimStart (trimStart);
+		int end = trimmed.IndexOf (trimFinish);
+		string value = trimmed.Substring (0, end);
+		float result = float.Parse (value, CultureInfo.InvariantCulture);
 		return result;
 	}
 
 	/// <summary>
-	/// searchString2 is not used; the value ends at the first space after the label.
+	/// amOrPm is not used; the value ends at the first space after the label.
 	/// </summary>
-	static string FindTimeValue (string text, string searchString, string searchString2)
+	static string FindTimeValue (string text, string searchString, string amOrPm)
 	{
 		int index = text.IndexOf (searchString) + searchString.Length;
-		string str = text.Substring (index);
-		string str2 = str.TrimStart (' ');
-		int end_ = str2.IndexOf (' ');
-		string str3 = str2.Substring (0, end_);
-		return str3;
+		string afterLabel = text.Substring (index);
+		string trimmed = afterLabel.TrimStart (' ');
+		int end = trimmed.IndexOf (' ');
+		string value = trimmed.Substring (0, end);
+		return value;
 	}
 
 	/// <summary>
@@ -623,7 +623,7 @@ internal static class GetEnvironmentalData
 		GetScrapeDataSettings ();
 		// A handler is added on every call, so handlers pile up. Each one accepts chains where the
 		// only problem is unknown revocation status.
-		ServicePointManager.ServerCertificateValidationCallback += (ConnectionSettings, certificate, chain, sslPolicyErrors) => {
+		ServicePointManager.ServerCertificateValidationCallback += (sender, certificate, chain, sslPolicyErrors) => {
 			if (sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors)
 			{
 				foreach (X509ChainStatus status in chain.ChainStatus)
