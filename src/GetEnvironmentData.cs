@@ -460,8 +460,7 @@ internal static class GetEnvironmentalData
 		if (item != null)
 		{ 
 			// read from <a href="different page" class="that can change">value</a>
-			var data= item.InnerText;
-			return data;
+			return item.InnerText;
 		}
 		return null;
 	}
@@ -477,8 +476,7 @@ internal static class GetEnvironmentalData
 		string trimmed = afterLabel.TrimStart (trimStart);
 		int end = trimmed.IndexOf (trimFinish);
 		string value = trimmed.Substring (0, end);
-		float result = float.Parse (value, CultureInfo.InvariantCulture);
-		return result;
+		return float.Parse (value, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -490,8 +488,7 @@ internal static class GetEnvironmentalData
 		string afterLabel = text.Substring (index);
 		string trimmed = afterLabel.TrimStart (' ');
 		int end = trimmed.IndexOf (' ');
-		string value = trimmed.Substring (0, end);
-		return value;
+		return trimmed.Substring (0, end);
 	}
 
 	/// <summary>

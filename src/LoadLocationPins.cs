@@ -71,12 +71,9 @@ public class LoadLocationPins : MonoBehaviour
             // Needs a prefab named LocationPin in a Resources folder.
             GameObject pinObject = Instantiate(Resources.Load("LocationPin")) as GameObject;
             pinObject.transform.localPosition = new Vector3(location.x, location.y, location.z);
-            float p = location.pitch;
-            float y = location.yaw;
-            float r = location.roll;
             // Euler x takes yaw and y takes pitch, so the file's yaw field turns the pin about the
             // x axis.
-            pinObject.transform.localEulerAngles = new Vector3(y, p, r);
+            pinObject.transform.localEulerAngles = new Vector3(location.yaw, location.pitch, location.roll);
             pinObject.transform.localScale = new Vector3(location.xscale, location.yscale, location.zscale);
             // The pin is named after its location, which is what a tap or click later stores as
             // currentLocation.

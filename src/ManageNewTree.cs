@@ -24,13 +24,13 @@ public class ManageNewTree : MonoBehaviour
         b.enabled = true;
         // NameTree shows treeType + "Boarder", so each button's treeType must be the lowercase
         // name used here, such as "oak".
-        Image i = MyUIUtils.HideImage("oakBoarder");
+        MyUIUtils.HideImage("oakBoarder");
         b = GameObject.Find("Cherry").GetComponent<Button>();
         b.enabled = true;                                        
-        i = MyUIUtils.HideImage("cherryBoarder");
+        MyUIUtils.HideImage("cherryBoarder");
         b = GameObject.Find("Eucalyptus").GetComponent<Button>();
         b.enabled = true;
-        i = MyUIUtils.HideImage("eucalyptusBoarder");
+        MyUIUtils.HideImage("eucalyptusBoarder");
     }
 
     public void DisplayNewTreeDialog()
