@@ -85,19 +85,19 @@ public class CameraController : MonoBehaviour
         ray = Camera.main.ScreenPointToRay(new Vector3(tappedPoint.x, tappedPoint.y, 0));
         Debug.DrawRay(ray.origin, ray.direction * 200.0f, Color.red);
 
-        RaycastHit hit2;
-        bool hitted = Physics.Raycast(ray, out hit2);
+        RaycastHit raycastHit;
+        bool hitted = Physics.Raycast(ray, out raycastHit);
         // Only a physics hit changes the selection. A tap on empty space leaves the current
         // location and label as they were.
         if (hitted)
         {
-            Debug.Log("Hit something " + hit2.transform.name);
+            Debug.Log("Hit something " + raycastHit.transform.name);
             showSelected = true;
             // set the global variable for later use            
-            GlobalControl.Instance.currentLocation = hit2.transform.name;
+            GlobalControl.Instance.currentLocation = raycastHit.transform.name;
             // Set  the UI Text 
             Text toptext = GameObject.Find("Location").GetComponent<Text>();
-            toptext.text = hit2.transform.name;
+            toptext.text = raycastHit.transform.name;
         }
     }
 
