@@ -147,15 +147,15 @@ public class LoadLocationPins : MonoBehaviour
         Debug.Log("FindLocationData NOT FOUND");
         GlobalControl.Instance.errorMessage = "Failed to Collect Location Data" + "\n\n" + "Please Try Again";
         GlobalControl.Instance.nextScene = "NewOrOld";
-        JournalStringEntry jsa = new JournalStringEntry();
+        JournalStringEntry entry = new JournalStringEntry();
         {
-            jsa.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
-            jsa.description = "Failed To Collect Location Data";
-            jsa.health = "Health: unknown";
-            jsa.seed = "unknown";
-            jsa.icon = JournalFile.noIcon.ToString();
-            jsa.seedIcon = JournalFile.seedIcon.ToString();
-            JournalFile.AddEntryToJournalFile(GlobalControl.Instance.currentJournal, jsa);
+            entry.dateAndTime = System.DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
+            entry.description = "Failed To Collect Location Data";
+            entry.health = "Health: unknown";
+            entry.seed = "unknown";
+            entry.icon = JournalFile.noIcon.ToString();
+            entry.seedIcon = JournalFile.seedIcon.ToString();
+            JournalFile.AddEntryToJournalFile(GlobalControl.Instance.currentJournal, entry);
             SceneManager.LoadScene("ErrorScene");
         }
         return null;
