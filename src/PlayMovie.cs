@@ -29,7 +29,7 @@ public class PlayMovie : MonoBehaviour
 
     private IEnumerator PlayVideoCoroutine()
     {
-        // This coroutine is never started in the shown code; Update plays the movie instead.
+        // This coroutine is never started; Update plays the movie instead.
         Handheld.PlayFullScreenMovie(movieClip, Color.black, FullScreenMovieControlMode.CancelOnInput);
 
         // let movie play
