@@ -30,14 +30,14 @@ public class EnvironmentClass
 	float maxPM25;
 	float minPM10;
 	float maxPM10;
-	float minO3Key;
-	float maxO3Key;
-	float minNO2Key;
-	float maxNO2Key;
-	float minSO2Key;
-	float maxSO2Key;
-	float minCOKey;
-	float maxCOKey;
+	float minO3;
+	float maxO3;
+	float minNO2;
+	float maxNO2;
+	float minSO2;
+	float maxSO2;
+	float minCO;
+	float maxCO;
 
 	string location;
 
@@ -78,20 +78,20 @@ public class EnvironmentClass
 			maxPM25 = data[8];
 			minPM10 = data[9];
 			maxPM10 = data[10];
-			minO3Key = data[11];
-			maxO3Key = data[12];
-			minNO2Key = data[13];
-			maxNO2Key = data[14];
-			minSO2Key = data[15];
-			maxSO2Key = data[16];
-			minCOKey = data[17];
-			maxCOKey = data[18];
+			minO3 = data[11];
+			maxO3 = data[12];
+			minNO2 = data[13];
+			maxNO2 = data[14];
+			minSO2 = data[15];
+			maxSO2 = data[16];
+			minCO = data[17];
+			maxCO = data[18];
 		}
 		else
 		{
 			// A -1 here makes the averaged pollutant below zero, and the journal leaves negative
 			// pollutants out.
-			minPM25 = maxPM25 = minPM10 = maxPM10 = minO3Key = maxO3Key = minNO2Key = maxNO2Key = minSO2Key = maxSO2Key = minCOKey = maxCOKey = -1f;
+			minPM25 = maxPM25 = minPM10 = maxPM10 = minO3 = maxO3 = minNO2 = maxNO2 = minSO2 = maxSO2 = minCO = maxCO = -1f;
 		}
 		return true;
 	}
@@ -120,19 +120,19 @@ public class EnvironmentClass
 	}
 	public KeyValuePair<float, float> GetEnvironmentO3()
 	{
-		return new KeyValuePair<float, float> (minO3Key, maxO3Key);
+		return new KeyValuePair<float, float> (minO3, maxO3);
 	}
 	public KeyValuePair<float, float> GetEnvironmentSO2()
 	{
-		return new KeyValuePair<float, float> (minSO2Key, maxSO2Key);
+		return new KeyValuePair<float, float> (minSO2, maxSO2);
 	}
 	public KeyValuePair<float, float> GetEnvironmentNO2()
 	{
-		return new KeyValuePair<float, float> (minNO2Key, maxNO2Key);
+		return new KeyValuePair<float, float> (minNO2, maxNO2);
 	}
 	public KeyValuePair<float, float> GetEnvironmentCO()
 	{
-		return new KeyValuePair<float, float> (minCOKey, maxCOKey);
+		return new KeyValuePair<float, float> (minCO, maxCO);
 	}
 	public float GetEnvironmentRainfall()
 	{
@@ -254,11 +254,11 @@ internal static class GetEnvironmentalData
 				string sunriseString = FindTimeValue (rainString, "Sunrise:", "AM");
 				string sunsetString = FindTimeValue (rainString, "Sunset:", "PM");
 
-				TimeSpan ts1 = TimeSpan.Parse(sunriseString);
-				TimeSpan ts2 = TimeSpan.Parse(sunsetString);
+				TimeSpan sunrise = TimeSpan.Parse(sunriseString);
+				TimeSpan sunset = TimeSpan.Parse(sunsetString);
 				// The 12 hours added turn the PM sunset, read as a clock time without AM/PM, into
 				// the afternoon. For example, 06:00 and 08:00 give 2 + 12 = 14 hours.
-				hours = Convert.ToSingle ((ts2 - ts1 + TimeSpan.FromHours (12)).TotalHours);
+				hours = Convert.ToSingle ((sunset - sunrise + TimeSpan.FromHours (12)).TotalHours);
 
 				// hours is the total time for sun up and sun down
 				float halfHours = hours * 0.5f;
@@ -284,14 +284,14 @@ internal static class GetEnvironmentalData
 				float minCloud = 0, avgCloud = 0;
 				for (int i = 0; i < cloudPercent.Length; i++)
 				{
-					string num = cloudPercent[i]
+					string cloud = cloudPercent[i]
 						.Replace ("Cloud", string.Empty)
 						.Replace ("\r\n", string.Empty)
 						.Replace ("\n", string.Empty);
 
-					if (num != null && num.Length > 0)
+					if (cloud != null && cloud.Length > 0)
 					{
-						float cloudOpacity = float.Parse (num, CultureInfo.InvariantCulture);
+						float cloudOpacity = float.Parse (cloud, CultureInfo.InvariantCulture);
 						if (i >= startIndex && i < finishIndex)
 							avgCloud += cloudOpacity;
 						if (cloudOpacity > minCloud)
@@ -328,11 +328,11 @@ internal static class GetEnvironmentalData
 
 					if (hum != null && hum.Length > 0)
 					{
-						float num = float.Parse (hum, CultureInfo.InvariantCulture);
-						if (num > maxHum)
-							maxHum = num;
-						if (num < minHum)
-							minHum = num;
+						float humidity = float.Parse (hum, CultureInfo.InvariantCulture);
+						if (humidity > maxHum)
+							maxHum = humidity;
+						if (humidity < minHum)
+							minHum = humidity;
 					}
 				}
 			}
@@ -344,10 +344,10 @@ internal static class GetEnvironmentalData
 			}
 
 			// Temperatures are read between "Min"/"Max" plus ':' and the next '&'.
-			float min_ = FindFloatValue (minTempString, "Min", ':', '&');
-			float max_ = FindFloatValue (maxTempString, "Max", ':', '&');
-			result.Add (min_);
-			result.Add (max_);
+			float minTemp = FindFloatValue (minTempString, "Min", ':', '&');
+			float maxTemp = FindFloatValue (maxTempString, "Max", ':', '&');
+			result.Add (minTemp);
+			result.Add (maxTemp);
 			result.Add (rain);
 			result.Add (amountOfSun);
 			result.Add (minHum);
@@ -444,9 +444,9 @@ internal static class GetEnvironmentalData
 
 	static float ScrapeAndConvertData (HtmlDocument doc, string searchKey)
 	{
-		var unScraped = GetScrapedData (doc, searchKey);
-		if (unScraped != null)
-			return float.Parse (unScraped, CultureInfo.InvariantCulture);
+		var scraped = GetScrapedData (doc, searchKey);
+		if (scraped != null)
+			return float.Parse (scraped, CultureInfo.InvariantCulture);
 		else
 			return defaultBadAQIData;
 	}
@@ -460,8 +460,7 @@ internal static class GetEnvironmentalData
 		if (item != null)
 		{ 
 			// read from <a href="different page" class="that can change">value</a>
-			var data= item.InnerText;
-			return data;
+			return item.InnerText;
 		}
 		return null;
 	}
@@ -473,25 +472,23 @@ internal static class GetEnvironmentalData
 	static float FindFloatValue (string text, string searchString, char trimStart = ' ', char trimFinish = ' ')
 	{
 		int index = text.IndexOf (searchString) + searchString.Length;
-		string str = text.Substring (index);
-		string str2 = str.TrimStart (trimStart);
-		int end_ = str2.IndexOf (trimFinish);
-		string str3 = str2.Substring (0, end_);
-		float result = float.Parse (str3, CultureInfo.InvariantCulture);
-		return result;
+		string afterLabel = text.Substring (index);
+		string trimmed = afterLabel.TrimStart (trimStart);
+		int end = trimmed.IndexOf (trimFinish);
+		string value = trimmed.Substring (0, end);
+		return float.Parse (value, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
-	/// searchString2 is not used; the value ends at the first space after the label.
+	/// amOrPm is not used; the value ends at the first space after the label.
 	/// </summary>
-	static string FindTimeValue (string text, string searchString, string searchString2)
+	static string FindTimeValue (string text, string searchString, string amOrPm)
 	{
 		int index = text.IndexOf (searchString) + searchString.Length;
-		string str = text.Substring (index);
-		string str2 = str.TrimStart (' ');
-		int end_ = str2.IndexOf (' ');
-		string str3 = str2.Substring (0, end_);
-		return str3;
+		string afterLabel = text.Substring (index);
+		string trimmed = afterLabel.TrimStart (' ');
+		int end = trimmed.IndexOf (' ');
+		return trimmed.Substring (0, end);
 	}
 
 	/// <summary>
@@ -623,7 +620,7 @@ internal static class GetEnvironmentalData
 		GetScrapeDataSettings ();
 		// A handler is added on every call, so handlers pile up. Each one accepts chains where the
 		// only problem is unknown revocation status.
-		ServicePointManager.ServerCertificateValidationCallback += (ConnectionSettings, certificate, chain, sslPolicyErrors) => {
+		ServicePointManager.ServerCertificateValidationCallback += (sender, certificate, chain, sslPolicyErrors) => {
 			if (sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors)
 			{
 				foreach (X509ChainStatus status in chain.ChainStatus)
