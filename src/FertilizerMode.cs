@@ -39,8 +39,8 @@ public class FertilizerMode : MonoBehaviour
             fertilizerBtn.GetComponent<Image>().sprite = Resources.Load("images/fertilizerOn", typeof(Sprite)) as Sprite;
             Animator animator = GameObject.Find("ToolBoxPanelContent").GetComponent<Animator>();
             // Flips the toolbox panel's hidden state when the tool opens.
-            bool isOpen = animator.GetBool("isHidden");
-            animator.SetBool("isHidden", !isOpen);
+            bool isHidden = animator.GetBool("isHidden");
+            animator.SetBool("isHidden", !isHidden);
             
             TreeCreate.currentTool = TreeCreate.Tools.FertilizerTool;
             fertilizerEffect.SetActive(true);

@@ -30,9 +30,9 @@ public class TimeScaleMode : MonoBehaviour {
 			// The closed state loads the same sprite, so the icon does not change between states.
 			scaleBtn.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/TimeController");
 
-			Animator repeatingImageContentPanel = GameObject.Find("ToolBoxPanelContent").GetComponent<Animator>();
-			bool isHidden = repeatingImageContentPanel.GetBool("isHidden");
-			repeatingImageContentPanel.SetBool("isHidden", !isHidden);
+			Animator toolBoxPanelContent = GameObject.Find("ToolBoxPanelContent").GetComponent<Animator>();
+			bool isHidden = toolBoxPanelContent.GetBool("isHidden");
+			toolBoxPanelContent.SetBool("isHidden", !isHidden);
 			
 			TreeCreate.currentTool = TreeCreate.Tools.TimescaleTool;
 

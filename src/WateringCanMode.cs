@@ -44,10 +44,10 @@ public class WateringCanMode : MonoBehaviour {
 		{
 			canBtn.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/WateringCanPouring");
 
-			Animator repeatingImageContentPanel = GameObject.Find("ToolBoxPanelContent").GetComponent<Animator>();
-			bool isHidden = repeatingImageContentPanel.GetBool("isHidden");
+			Animator toolBoxPanelContent = GameObject.Find("ToolBoxPanelContent").GetComponent<Animator>();
+			bool isHidden = toolBoxPanelContent.GetBool("isHidden");
 			// Flipping the toolbox panel's isHidden collapses the toolbox once a tool is picked.
-			repeatingImageContentPanel.SetBool("isHidden", !isHidden);
+			toolBoxPanelContent.SetBool("isHidden", !isHidden);
 			
 			TreeCreate.currentTool = TreeCreate.Tools.WateringCanTool;
 			wateringCanEffect.SetActive(true);
