@@ -172,12 +172,12 @@ public class GreenhouseMode : MonoBehaviour
 
             // Time used is truncated to whole units before it is taken from stock, so 2.9 costs 2.
             // The result is floored at zero.
-            int levelOfTradingZone = ToolUtils.greenhouse.GetLevel() - (int)GreenhouseEffect.totalAmountOfTime;
-            if(levelOfTradingZone < 0)
+            int levelOfGreenhouse = ToolUtils.greenhouse.GetLevel() - (int)GreenhouseEffect.totalAmountOfTime;
+            if(levelOfGreenhouse < 0)
             {
-                levelOfTradingZone = 0;
+                levelOfGreenhouse = 0;
             }
-            ToolUtils.greenhouse.SetLevel(levelOfTradingZone);
+            ToolUtils.greenhouse.SetLevel(levelOfGreenhouse);
 
             // Cleared after charging so a second close without new use is skipped by the check
             // above.

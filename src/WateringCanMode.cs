@@ -141,20 +141,20 @@ public class WateringCanMode : MonoBehaviour {
 			MendDataScript.FixRainData(WateringCanEffect.totalAmountOfWater);
 			
 			// Health change is read after each fix and summed into one journal figure.
-			int healthScore = GrowthUtils.GetChangeInHealthValue();
+			int healthChange = GrowthUtils.GetChangeInHealthValue();
 			MendDataScript.FixHumidityData(WateringCanEffect.totalAmountOfHumidity);
 			
-			healthScore = healthScore + GrowthUtils.GetChangeInHealthValue();
+			healthChange = healthChange + GrowthUtils.GetChangeInHealthValue();
 			JournalStringEntry journalEntry = new JournalStringEntry();
 			journalEntry.dateAndTime = DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
 			journalEntry.description = "Used Watering Can and poured " + WateringCanEffect.totalAmountOfWater.ToString("0.00") + "mm of water and " +
 										"raised humidity by " + WateringCanEffect.totalAmountOfHumidity.ToString("0") + "%";
-			if (healthScore < 0) 
+			if (healthChange < 0) 
 			{
-				journalEntry.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (" + healthScore + "%)";
+				journalEntry.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (" + healthChange + "%)";
 			}
 			else {
-				journalEntry.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (+" + healthScore + "%)";
+				journalEntry.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (+" + healthChange + "%)";
 			}
 			journalEntry.seed = (SeedUtils.GetSeedCount()).ToString() + "(+0)";
 			journalEntry.icon = JournalFile.wateringCanToolIcon.ToString();
