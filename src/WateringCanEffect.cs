@@ -91,7 +91,7 @@ public class WateringCanEffect : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		int val = 0;
+		int emissionRate = 0;
 		if(TreeCreate.currentTool == TreeCreate.Tools.WateringCanTool)
 		{
 			if(watering)
@@ -113,9 +113,9 @@ public class WateringCanEffect : MonoBehaviour {
 				}
 
 				// Particle rate follows tilt: 30 degrees gives a rate of 3000.
-				val = (int)(rotationValue.z * 100);
+				emissionRate = (int)(rotationValue.z * 100);
 				var pse = ps.emission;
-				pse.rateOverTime = val;
+				pse.rateOverTime = emissionRate;
 				
 				// Amounts grow per frame, not per second, so pour totals depend on frame rate.
 				amountOfWater += amountOfWaterInc;
@@ -143,7 +143,7 @@ public class WateringCanEffect : MonoBehaviour {
 			else if(wateringCan != null && ps != null){
 				// Turn off and reset the rotation and value
 				var pse = ps.emission;
-				pse.rateOverTime = val;
+				pse.rateOverTime = emissionRate;
 				wateringCan.transform.rotation = Quaternion.identity;
 				tippingScale = tipping;
 				totalAmountOfWater += amountOfWater;
