@@ -19,7 +19,7 @@ public class GreenhouseEffect : MonoBehaviour
     public static GameObject greenhouse;
     public static float amountOfTime;
     public static float totalAmountOfTime;
-    private float amountOfTimeAvaiable;
+    private float amountOfTimeAvailable;
     private float amountOfTimeInc = 0.01f;
     public static float amountOfTemperature;
     public static float totalAmountOfTemperature;
@@ -64,7 +64,7 @@ public class GreenhouseEffect : MonoBehaviour
                     greenhouseMode = true;
                     // The greenhouse level is used straight as the time budget, in the same units
                     // as amountOfTimeInc.
-                    amountOfTimeAvaiable = ToolUtils.greenhouse.GetLevel();
+                    amountOfTimeAvailable = ToolUtils.greenhouse.GetLevel();
                     amountOfTime = 0;
                     amountOfTemperature = 0.0f;
                     amountOfHumidity = 0.0f;                    
@@ -107,7 +107,7 @@ public class GreenhouseEffect : MonoBehaviour
                 amountOfTime += amountOfTimeInc;
 
                 // The session stops once total time goes past the greenhouse level.
-                if (totalAmountOfTime + amountOfTime <= amountOfTimeAvaiable)
+                if (totalAmountOfTime + amountOfTime <= amountOfTimeAvailable)
                     currentToolData.text = "Avg " + desiredHumidity.ToString("0") + "% humidity" +  " (" + GrowthUtils.minIdealHumidity + " to " 
                                                               + GrowthUtils.maxIdealHumidity + ")" +
                                                               "\nAvg " + desiredTemp.ToString("0.0") + "C" + " (" + GrowthUtils.minIdealTemp + " to " 

@@ -24,7 +24,7 @@ public class WateringCanEffect : MonoBehaviour {
     static float pastZero = 300f;
 
     /// <summary>
-    /// Static so the static updateWateringCanpData can stop pouring from the mode script.
+    /// Static so the static updateWateringCanData can stop pouring from the mode script.
     /// </summary>
     private static bool watering = false;
 	
@@ -157,7 +157,7 @@ public class WateringCanEffect : MonoBehaviour {
 	/// <summary>
 	/// Lets other scripts commit an in-progress pour before the totals are read.
 	/// </summary>
-	public static void updateWateringCanpData()
+	public static void updateWateringCanData()
 	{
 		totalAmountOfWater += amountOfWater;
 		totalAmountOfHumidity += amountOfHumidity;

@@ -114,7 +114,7 @@ public class WateringCanMode : MonoBehaviour {
 		}
 		else
 		{
-			WateringCanEffect.updateWateringCanpData();
+			WateringCanEffect.updateWateringCanData();
 			CloseWateringCan();
 			TreeCreate.currentTool = TreeCreate.Tools.NoTool;
 		}
@@ -180,7 +180,7 @@ public class WateringCanMode : MonoBehaviour {
 	public void CloseWateringCanAndSetFalse()
 	{
 		// Commits any pour still in progress before the totals are read and charged.
-		WateringCanEffect.updateWateringCanpData();
+		WateringCanEffect.updateWateringCanData();
         wateringCanMode = false;
         CloseWateringCan();
 	}
