@@ -78,20 +78,19 @@ public class ToolBox : MonoBehaviour {
 		
 		
 		Text textValue = GameObject.Find("RemainingGreenhouse").GetComponent<Text>();
-		// Stock is shown truncated to whole units, matching how tools deduct whole units on close.
-		textValue.text = ((int)ToolUtils.greenhouse.GetLevel()) + "hrs";
+		textValue.text = ToolUtils.greenhouse.GetLevel() + "hrs";
 		textValue.fontSize = fontSize;
 		textValue = GameObject.Find("RemainingWateringCan").GetComponent<Text>();
-		textValue.text =((int)ToolUtils.water.GetLevel()) + "mm";
+		textValue.text =ToolUtils.water.GetLevel() + "mm";
 		textValue.fontSize = fontSize;
 		textValue = GameObject.Find("RemainingLightBulb").GetComponent<Text>();
-		textValue.text = ((int)ToolUtils.lightbulb.GetLevel()) + "hrs";
+		textValue.text = ToolUtils.lightbulb.GetLevel() + "hrs";
 		textValue.fontSize = fontSize;
 		textValue = GameObject.Find("RemainingFertilizer").GetComponent<Text>();
-		textValue.text = ((int)ToolUtils.fertilizer.GetLevel()) + "g";
+		textValue.text = ToolUtils.fertilizer.GetLevel() + "g";
 		textValue.fontSize = fontSize;
 		textValue = GameObject.Find("RemainingTarp").GetComponent<Text>();
-		textValue.text = ((int)ToolUtils.tarp.GetLevel()) + "hrs";
+		textValue.text = ToolUtils.tarp.GetLevel() + "hrs";
 		textValue.fontSize = fontSize;
 
 		MyUIUtils.HideImage("DataHighlight");

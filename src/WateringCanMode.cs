@@ -164,7 +164,7 @@ public class WateringCanMode : MonoBehaviour {
 			
 			// Stock drops by whole millimetres: level 10 with 2.8 mm poured gives 10 - 2 = 8. It
 			// is clamped at zero.
-			int levelRemaining = (int)ToolUtils.water.GetLevel() - ((int)WateringCanEffect.totalAmountOfWater);
+			int levelRemaining = ToolUtils.water.GetLevel() - ((int)WateringCanEffect.totalAmountOfWater);
 			if (levelRemaining < 0)
 			{
 				levelRemaining = 0;
