@@ -148,8 +148,8 @@ public class MyTaps : MonoBehaviour {
             }
         }
 
-        // Same value as nothingFound; returned when no hit matches any name.
-        return -1;
+        // Returned when no hit matches any name.
+        return nothingFound;
     }
 
 }

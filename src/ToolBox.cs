@@ -74,7 +74,7 @@ public class ToolBox : MonoBehaviour {
 		rangeContentPanel.SetBool("isHiddenRange", true);
 		
 		// One computed font size is applied to all five stock labels so they match.
-		int fontSize = MyUIUtils.CalculateTextSize(0);
+		int fontSize = MyUIUtils.CalculateTextSize(MyUIUtils.smallText);
 		
 		
 		Text textValue = GameObject.Find("RemainingGreenhouse").GetComponent<Text>();
