@@ -86,7 +86,6 @@ public class GreenhouseEffect : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Not used in the shown code.
         int tmpScale = 1; //default seem to work best
 
         if (TreeCreate.currentTool == TreeCreate.Tools.GreenhouseTool)
