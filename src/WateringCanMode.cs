@@ -44,10 +44,10 @@ public class WateringCanMode : MonoBehaviour {
 		{
 			canBtn.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/WateringCanPouring");
 
-			Animator repeatingImageContentPanel = GameObject.Find("ToolBoxPanelContent").GetComponent<Animator>();
-			bool isHidden = repeatingImageContentPanel.GetBool("isHidden");
+			Animator toolBoxPanelContent = GameObject.Find("ToolBoxPanelContent").GetComponent<Animator>();
+			bool isHidden = toolBoxPanelContent.GetBool("isHidden");
 			// Flipping the toolbox panel's isHidden collapses the toolbox once a tool is picked.
-			repeatingImageContentPanel.SetBool("isHidden", !isHidden);
+			toolBoxPanelContent.SetBool("isHidden", !isHidden);
 			
 			TreeCreate.currentTool = TreeCreate.Tools.WateringCanTool;
 			wateringCanEffect.SetActive(true);
@@ -114,7 +114,7 @@ public class WateringCanMode : MonoBehaviour {
 		}
 		else
 		{
-			WateringCanEffect.updateWateringCanpData();
+			WateringCanEffect.updateWateringCanData();
 			CloseWateringCan();
 			TreeCreate.currentTool = TreeCreate.Tools.NoTool;
 		}
@@ -141,20 +141,20 @@ public class WateringCanMode : MonoBehaviour {
 			MendDataScript.FixRainData(WateringCanEffect.totalAmountOfWater);
 			
 			// Health change is read after each fix and summed into one journal figure.
-			int healthScore = GrowthUtils.GetChangeInHealthValue();
+			int healthChange = GrowthUtils.GetChangeInHealthValue();
 			MendDataScript.FixHumidityData(WateringCanEffect.totalAmountOfHumidity);
 			
-			healthScore = healthScore + GrowthUtils.GetChangeInHealthValue();
+			healthChange = healthChange + GrowthUtils.GetChangeInHealthValue();
 			JournalStringEntry journalEntry = new JournalStringEntry();
 			journalEntry.dateAndTime = DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
 			journalEntry.description = "Used Watering Can and poured " + WateringCanEffect.totalAmountOfWater.ToString("0.00") + "mm of water and " +
 										"raised humidity by " + WateringCanEffect.totalAmountOfHumidity.ToString("0") + "%";
-			if (healthScore < 0) 
+			if (healthChange < 0) 
 			{
-				journalEntry.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (" + healthScore + "%)";
+				journalEntry.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (" + healthChange + "%)";
 			}
 			else {
-				journalEntry.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (+" + healthScore + "%)";
+				journalEntry.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (+" + healthChange + "%)";
 			}
 			journalEntry.seed = (SeedUtils.GetSeedCount()).ToString() + "(+0)";
 			journalEntry.icon = JournalFile.wateringCanToolIcon.ToString();
@@ -164,7 +164,7 @@ public class WateringCanMode : MonoBehaviour {
 			
 			// Stock drops by whole millimetres: level 10 with 2.8 mm poured gives 10 - 2 = 8. It
 			// is clamped at zero.
-			int levelRemaining = (int)ToolUtils.water.GetLevel() - ((int)WateringCanEffect.totalAmountOfWater);
+			int levelRemaining = ToolUtils.water.GetLevel() - ((int)WateringCanEffect.totalAmountOfWater);
 			if (levelRemaining < 0)
 			{
 				levelRemaining = 0;
@@ -180,7 +180,7 @@ public class WateringCanMode : MonoBehaviour {
 	public void CloseWateringCanAndSetFalse()
 	{
 		// Commits any pour still in progress before the totals are read and charged.
-		WateringCanEffect.updateWateringCanpData();
+		WateringCanEffect.updateWateringCanData();
         wateringCanMode = false;
         CloseWateringCan();
 	}
