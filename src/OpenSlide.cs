@@ -127,7 +127,7 @@ public class OpenSlide : MonoBehaviour {
             // The sprite name follows the material index, e.g. index 2 loads Leaves2 from the
             // current tree's folder.
             pic.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/" + GlobalControl.Instance.currentTree + "/Leaves" + TreeCreate.currentLeafMaterialIndex);
-            ((Graphic)pic.GetComponent<Image>()).color = TreeCreate.leafBaseColour;
+            pic.GetComponent<Image>().color = TreeCreate.leafBaseColour;
         }
         else if (objectName.Contains("Blossom"))
         {
@@ -196,7 +196,7 @@ public class OpenSlide : MonoBehaviour {
                 pic.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/" + GlobalControl.Instance.currentTree + "/Bloom" + TreeCreate.currentBlossomMaterialIndex);
             }
 
-            ((Graphic)pic.GetComponent<Image>()).color = TreeCreate.blossomBaseColour;
+            pic.GetComponent<Image>().color = TreeCreate.blossomBaseColour;
         }
         else
         {
@@ -205,7 +205,7 @@ public class OpenSlide : MonoBehaviour {
             dm.text = "Please click on a leaf or blossom to analyse the health of the tree";
 
             pic.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/" + GlobalControl.Instance.currentTree + "/trunk01");
-            ((Graphic)pic.GetComponent<Image>()).color = Color.white;
+            pic.GetComponent<Image>().color = Color.white;
         }
         
         // Turned off last so the panel's close button can take clicks once the panel is filled.

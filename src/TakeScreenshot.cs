@@ -88,7 +88,7 @@ public class TakeScreenshot : MonoBehaviour {
         // list a capture whose PNG is not written yet.
         AddScreenshotToLinkFile(date);
         
-        Camera.main.GetComponent<AudioSource>().PlayOneShot(Resources.Load<AudioClip> ("Audio/camera-shutter") as AudioClip, 0.7f);
+        Camera.main.GetComponent<AudioSource>().PlayOneShot(Resources.Load<AudioClip> ("Audio/camera-shutter"), 0.7f);
         
         JournalStringEntry tmp = new JournalStringEntry();
             
