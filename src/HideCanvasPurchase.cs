@@ -8,9 +8,9 @@ using UnityEngine.UI;
 public class HideCanvasPurchase : MonoBehaviour {
 
 	void Start(){
-		// Scale 2 is passed here, while Settings, Slide and the journal use 1, so Purchases text
-		// gets a different size from the other panels.
-		int textSize = MyUIUtils.CalculateTextSize (2);
+		// largeText is passed here, while Settings, Slide and the journal use mediumText, so
+		// Purchases text gets a different size from the other panels.
+		int textSize = MyUIUtils.CalculateTextSize (MyUIUtils.largeText);
 
 		//Set all Purchases screen text & buttons to correct size & hide
 		Text availSeeds = GameObject.Find("AvailableSeeds").GetComponent<Text>();

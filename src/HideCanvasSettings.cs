@@ -10,7 +10,7 @@ public class HideCanvasSettings : MonoBehaviour {
 	void Start(){
 
 		//Use the standard text size
-		int textSize = MyUIUtils.CalculateTextSize(1);
+		int textSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 
 		//Set all text and button sizes on the Settings canvas
 		Toggle iconAudioToggle = MyUIUtils.HideToggle("IconsOffForScreenshot");

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class HideCanvasSlide : MonoBehaviour {
 
 	void Start(){
-		int textSize = MyUIUtils.CalculateTextSize(1);
+		int textSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 
 		//Set all Slide panel text & buttons to correct size & hide
 		MyUIUtils.HideImage("SlideImage");

@@ -24,7 +24,7 @@ public class OpenSettings : MonoBehaviour {
 
     void Start()
     {
-        int fontSize = MyUIUtils.CalculateTextSize(1);
+        int fontSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 
         Toggle emailToggle = MyGameObjectManagement.GetFacebookToggle();
         // Choosing either email source fills the address box from that source straight away.
@@ -39,7 +39,7 @@ public class OpenSettings : MonoBehaviour {
         });
         emailToggle.GetComponentInChildren<Text>().fontSize = fontSize;
 
-        fontSize = MyUIUtils.CalculateTextSize(2);
+        fontSize = MyUIUtils.CalculateTextSize(MyUIUtils.largeText);
         inputField = MyGameObjectManagement.GetEmailInputfield();
         Text[] textCompoents = inputField.GetComponentsInChildren<Text>();
         foreach (Text textFont in textCompoents)

@@ -43,7 +43,7 @@ public class OpenSurvey : MonoBehaviour {
 		startTime = 0.0f;
 		menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
 		go = MyGameObjectManagement.GetMenuPanelMask();
-		mediumTextSize = MyUIUtils.CalculateTextSize(1);
+		mediumTextSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 		DSTMask = MyGameObjectManagement.GetDSTPanelMask();
 	}
 
