@@ -212,9 +212,6 @@ public class FBUtils : MonoBehaviour
         bytesToPost = File.ReadAllBytes(originalFilename);
         texture.LoadImage(bytesToPost);
 
-        int origWidth = texture.width / 4;
-        int origHeight = texture.height / 4;
-
         // Fixed output size regardless of the source aspect ratio, so other shapes are stretched.
         TextureScale.Bilinear(texture, 476, 714);
 

@@ -225,8 +225,7 @@ public static class MyUIUtils {
 
 
 	public static UnityEngine.GameObject FindGameObject(string name) {
-		UnityEngine.GameObject obj = GameObject.Find( name );
-		return obj;
+		return GameObject.Find( name );
 	}
 
 	/// <summary>

@@ -87,7 +87,7 @@ public class OpenSettings : MonoBehaviour {
         settingsAreOpen = true;
         MyWindowManagement.settingsOpen = true;
 
-        Button dt = MyUIUtils.ShowButton("CloseSettings", Color.black);
+        MyUIUtils.ShowButton("CloseSettings", Color.black);
 
         Toggle hideIconsToggle = MyUIUtils.ShowToggle("IconsOffForScreenshot", Color.white);
         hideIconsToggle.isOn = hideIcons;

@@ -21,9 +21,6 @@ public class OpenSlide : MonoBehaviour {
 
         //DSTMask prevents clicks on the text, back buttons etc
         DSTMask = MyGameObjectManagement.GetDSTPanelMask();
-
-        String myDocumentsPath = Application.persistentDataPath;
-        String pathToWrite = myDocumentsPath + "/Debug";
     }
 
     public bool IsSlideOpen()
@@ -60,7 +57,7 @@ public class OpenSlide : MonoBehaviour {
         slideIsOpen = true;
         MyWindowManagement.slideOpen = true;
 
-        Button dt = MyUIUtils.ShowButton("SlideClose", Color.black);
+        MyUIUtils.ShowButton("SlideClose", Color.black);
 
         Image pic = MyUIUtils.ShowImage("SlideImage");
 

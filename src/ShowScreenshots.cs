@@ -94,7 +94,7 @@ public class ShowScreenshots : MonoBehaviour
         MyUIUtils.ShowRawImage("ScreenshotGalleryImage");
         MyUIUtils.ShowButton("CloseScreenshotGallery", Color.black);
 
-        Button tmp = MyUIUtils.ShowButton("ShareScreenshotGallery", Color.black);
+        MyUIUtils.ShowButton("ShareScreenshotGallery", Color.black);
 
         DisplayScreenshot();
 
@@ -147,7 +147,7 @@ public class ShowScreenshots : MonoBehaviour
         fbLikes.GetComponentInChildren<CanvasRenderer>().SetAlpha(0f);
         fbLikes.gameObject.SetActive(false);
         
-        Text data = MyUIUtils.HideText("ScreenshotData");
+        MyUIUtils.HideText("ScreenshotData");
 
         input.text = string.Empty;
 

@@ -145,9 +145,7 @@ public class TakeScreenshot : MonoBehaviour {
         // "screenshot1000000000.png".
         int cTime =  (int) (DateTime.UtcNow - currentTime).TotalSeconds;
 
-        string fileName = "screenshot" + cTime + ".png";
-
-        return fileName;
+        return "screenshot" + cTime + ".png";
     }
 
     /// <summary>
@@ -285,8 +283,7 @@ public class TakeScreenshot : MonoBehaviour {
             openPanel.SetActive(false);
         } else if (menuWasOpen)
         {
-            Animator tmp = MyGameObjectManagement.GetMenuAnimator();
-            openPanel = tmp.gameObject;
+            openPanel = MyGameObjectManagement.GetMenuAnimator().gameObject;
             openPanel.SetActive(false);
         }
     }
