@@ -3,7 +3,7 @@ using UnityEngine;
 public class HideCanvasMenu : MonoBehaviour
 {
     Animator menuContentPanel;          // Need this to get at the "opening" object
-    GameObject go;
+    GameObject menuPanelMask;
     // Use this for initialization
     void Start()
     {
@@ -12,8 +12,8 @@ public class HideCanvasMenu : MonoBehaviour
         menuContentPanel = MyGameObjectManagement.GetMenuAnimator();        // Animation controlles
         menuContentPanel.gameObject.SetActive(false);
 
-        go = MyGameObjectManagement.GetMenuPanelMask();
-        go.SetActive(false);
+        menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
+        menuPanelMask.SetActive(false);
 
     }
 
@@ -23,7 +23,6 @@ public class HideCanvasMenu : MonoBehaviour
         // Exit when "esc" key is hit
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            // This local go is separate from the field go, which holds the menu mask.
             GameObject go = GameObject.Find("Tree");
             TreeCreate tc = go.GetComponent<TreeCreate>();
             tc.ExitTheApp();

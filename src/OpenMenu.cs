@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public class OpenMenu : MonoBehaviour
 {
     private Animator menuContentPanel;
-    private GameObject go;
+    private GameObject menuPanelMask;
     private GameObject DSTMask;
 
     void Start()
@@ -19,7 +19,7 @@ public class OpenMenu : MonoBehaviour
         menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
 
         //The mask prevents clicking events in 3d space
-        go = MyGameObjectManagement.GetMenuPanelMask();
+        menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
 
         //DSTMask prevents clicks on the text, back buttons etc
         DSTMask = MyGameObjectManagement.GetDSTPanelMask();
@@ -28,7 +28,7 @@ public class OpenMenu : MonoBehaviour
     public void ToggleMenu()
     {
         //Slides the menu in or out when clicked
-        go.SetActive(true);
+        menuPanelMask.SetActive(true);
         // The panel is switched on before the animator is read or set, so the slide animation
         // plays even if the panel was left inactive.
         menuContentPanel.gameObject.SetActive(true);

@@ -18,7 +18,7 @@ public class OpenSettings : MonoBehaviour {
     private static float barTransparency = 0.5f;
 
     private Animator menuContentPanel;
-    private GameObject go;
+    private GameObject menuPanelMask;
     private GameObject DSTMask;
     private InputField inputField;
 
@@ -51,7 +51,7 @@ public class OpenSettings : MonoBehaviour {
         menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
 
         //The mask prevents clicking events in 3d space
-        go = MyGameObjectManagement.GetMenuPanelMask();
+        menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
 
         //DSTMask prevents clicks on the text, back buttons etc
         DSTMask = MyGameObjectManagement.GetDSTPanelMask();
@@ -74,7 +74,7 @@ public class OpenSettings : MonoBehaviour {
         }
 
         menuContentPanel.SetBool("isHiddenMenu", true);
-        go.SetActive(false);
+        menuPanelMask.SetActive(false);
         MyGameObjectManagement.GetSettingsPage().SetActive(true);
 
         ReadTree globalSettings = new ReadTree();

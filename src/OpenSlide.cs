@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// health value and AQI value.
 /// </summary>
 public class OpenSlide : MonoBehaviour {
-    private GameObject go;
+    private GameObject menuPanelMask;
     private GameObject DSTMask;
     private bool slideIsOpen = false;
     private string debugPath;
@@ -17,7 +17,7 @@ public class OpenSlide : MonoBehaviour {
     void Start()
     {
         //The mask prevents clicking events in 3d space
-        go = MyGameObjectManagement.GetMenuPanelMask();
+        menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
 
         //DSTMask prevents clicks on the text, back buttons etc
         DSTMask = MyGameObjectManagement.GetDSTPanelMask();
@@ -52,7 +52,7 @@ public class OpenSlide : MonoBehaviour {
             }
         }
 
-        go.SetActive(false);
+        menuPanelMask.SetActive(false);
         MyGameObjectManagement.GetSlidePage().SetActive(true);
         slideIsOpen = true;
         MyWindowManagement.slideOpen = true;

@@ -29,7 +29,7 @@ public class OpenSurvey : MonoBehaviour {
 	private static bool surveyOpen = false;
 
 	private Animator menuContentPanel;
-	private GameObject go;
+	private GameObject menuPanelMask;
 	private GameObject DSTMask;
 	private int mediumTextSize;
 	private int totalSeeds;
@@ -42,7 +42,7 @@ public class OpenSurvey : MonoBehaviour {
 	void Start () {
 		startTime = 0.0f;
 		menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
-		go = MyGameObjectManagement.GetMenuPanelMask();
+		menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
 		mediumTextSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 		DSTMask = MyGameObjectManagement.GetDSTPanelMask();
 	}
@@ -65,7 +65,7 @@ public class OpenSurvey : MonoBehaviour {
 
 		// The menu is hidden even when the email check below fails.
 		menuContentPanel.SetBool("isHiddenMenu", true);
-		go.SetActive(false);
+		menuPanelMask.SetActive(false);
 
 		if (String.IsNullOrEmpty(email))
 		{

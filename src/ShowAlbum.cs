@@ -4,12 +4,12 @@ using UnityEngine.UI;
 public class ShowAlbum : MonoBehaviour {
 	
 	private Animator menuContentPanel;
-	private GameObject go;
+	private GameObject menuPanelMask;
 	private ShowScreenshots ss;
 
 	void Start () {
 		menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
-		go = MyGameObjectManagement.GetMenuPanelMask();
+		menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
 		ss = GameObject.Find("ScreenshotPlaceholder").GetComponent<ShowScreenshots>();
 	}
 	
@@ -19,7 +19,7 @@ public class ShowAlbum : MonoBehaviour {
 	public void OnButtonPress()
 	{
 		menuContentPanel.SetBool("isHiddenMenu", true);
-		go.SetActive(false);
+		menuPanelMask.SetActive(false);
 		
 		ss.OnButtonPress();
 	}
