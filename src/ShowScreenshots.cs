@@ -524,26 +524,26 @@ public class ShowScreenshots : MonoBehaviour
         List<string> tmpLines = new List<string>();
         int size = 0;
 
-        string[] line;
-        string currentTreeName;
-        string coordX;
-        int coordZ;
-        int provider;
-        int step;
+        string[] lineSplit;
+        string screenshotName;
+        string linePostId;
+        int lineLikes;
+        int lineComments;
+        int firstPadding;
 
-        foreach (string t in data)
+        foreach (string line in data)
         {
             // Each line must have at least five fields with fields 2 to 4 numeric (field 1 is the
             // post id), or Convert throws and aborts the delete; link files written by this code
             // always have eight.
-            line              = t.Split(' ');
-            currentTreeName = line[0];
-            coordX           = line[1];
-            coordZ           = Convert.ToInt32(line[2]);
-            provider         = Convert.ToInt32(line[3]);
-            step             = Convert.ToInt32(line[4]);
+            lineSplit      = line.Split(' ');
+            screenshotName = lineSplit[0];
+            linePostId     = lineSplit[1];
+            lineLikes      = Convert.ToInt32(lineSplit[2]);
+            lineComments   = Convert.ToInt32(lineSplit[3]);
+            firstPadding   = Convert.ToInt32(lineSplit[4]);
         
-            if (targetString.Equals(currentTreeName))
+            if (targetString.Equals(screenshotName))
             {
                 // The image is deleted before the link file is rewritten; if that fails, the link
                 // file is left unchanged.
@@ -556,7 +556,7 @@ public class ShowScreenshots : MonoBehaviour
             }
             else
             {
-                tmpLines.Add(t);
+                tmpLines.Add(line);
                 size++;
             }
         }
@@ -570,9 +570,9 @@ public class ShowScreenshots : MonoBehaviour
                 
                 int i = 0;
 
-                foreach (string a in tmpLines)
+                foreach (string keptLine in tmpLines)
                 {
-                    newLines[i] = a;
+                    newLines[i] = keptLine;
                     i++;
                 }
 
