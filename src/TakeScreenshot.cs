@@ -64,7 +64,7 @@ public class TakeScreenshot : MonoBehaviour {
         
         // The name uses Unix seconds, so two captures within one second get the same name and the
         // same link-file line twice.
-        string date = GetFileName();
+        string fileName = GetFileName();
 		
 		ReadTree readTree = new ReadTree();
 		readTree.LoadTreeList();
@@ -76,30 +76,30 @@ public class TakeScreenshot : MonoBehaviour {
 			HideIcons();
 		}
         
-        screenshotFilename = screenshotsDirectory + "/" + String.Copy(date);
+        screenshotFilename = screenshotsDirectory + "/" + String.Copy(fileName);
         
         // This path is relative and is resolved by the platform; screenshotFilename must point at
         // the same file or the readiness check never sees it.
-        ScreenCapture.CaptureScreenshot("screenshots/" +date);
+        ScreenCapture.CaptureScreenshot("screenshots/" +fileName);
 
         StartCoroutine(TestScreenshotFileReady());
 
         // The link entry is written right away, before the file exists; the album can therefore
         // list a capture whose PNG is not written yet.
-        AddScreenshotToLinkFile(date);
+        AddScreenshotToLinkFile(fileName);
         
         Camera.main.GetComponent<AudioSource>().PlayOneShot(Resources.Load<AudioClip> ("Audio/camera-shutter"), 0.7f);
         
-        JournalStringEntry tmp = new JournalStringEntry();
+        JournalStringEntry journalEntry = new JournalStringEntry();
             
-        tmp.dateAndTime = DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
-        tmp.description = "Take screenshot";
-        tmp.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (+0%)";
-        tmp.seed = SeedUtils.GetSeedCount() + "(+" + SeedUtils.GetLastSeedIncrement() + ")";
-        tmp.icon = JournalFile.screenshotIcon.ToString();
-        tmp.seedIcon = JournalFile.seedIcon.ToString();
+        journalEntry.dateAndTime = DateTime.Now.ToString("yyyy-MM-dd-HH\\:mm\\:ss");
+        journalEntry.description = "Take screenshot";
+        journalEntry.health = "Health: " + GrowthUtils.GetCurrentHealthValue() + "% (+0%)";
+        journalEntry.seed = SeedUtils.GetSeedCount() + "(+" + SeedUtils.GetLastSeedIncrement() + ")";
+        journalEntry.icon = JournalFile.screenshotIcon.ToString();
+        journalEntry.seedIcon = JournalFile.seedIcon.ToString();
         
-        JournalFile.AddEntryToJournalFile(GlobalControl.Instance.currentJournal, tmp);
+        JournalFile.AddEntryToJournalFile(GlobalControl.Instance.currentJournal, journalEntry);
         
     }
 
@@ -140,12 +140,12 @@ public class TakeScreenshot : MonoBehaviour {
 
         int FilesLength = Files.Length;
 
-        var currentTime = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+        var epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
         // Seconds since 1970 UTC as an int, e.g. 1,000,000,000 seconds gives
         // "screenshot1000000000.png".
-        int cTime =  (int) (DateTime.UtcNow - currentTime).TotalSeconds;
+        int unixSeconds =  (int) (DateTime.UtcNow - epoch).TotalSeconds;
 
-        return "screenshot" + cTime + ".png";
+        return "screenshot" + unixSeconds + ".png";
     }
 
     /// <summary>
