@@ -13,8 +13,8 @@ public class HideCanvasSettings : MonoBehaviour {
 		int textSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 
 		//Set all text and button sizes on the Settings canvas
-		Toggle iconAudioToggle = MyUIUtils.HideToggle("IconsOffForScreenshot");
-		iconAudioToggle.GetComponentInChildren<Text>().fontSize = textSize;
+		Toggle hideIconsToggle = MyUIUtils.HideToggle("IconsOffForScreenshot");
+		hideIconsToggle.GetComponentInChildren<Text>().fontSize = textSize;
 
 		Toggle videoToggle = MyUIUtils.HideToggle("VideoOnOff");
 		videoToggle.GetComponentInChildren<Text>().fontSize = textSize;

@@ -34,10 +34,10 @@ public class OpenMenu : MonoBehaviour
         menuContentPanel.gameObject.SetActive(true);
         // The animator flag is the only record of whether the menu is showing; a true value here
         // means the menu was hidden and this click opens it.
-        bool b = menuContentPanel.GetBool("isHiddenMenu");
-        menuContentPanel.SetBool("isHiddenMenu", !b);
+        bool wasHidden = menuContentPanel.GetBool("isHiddenMenu");
+        menuContentPanel.SetBool("isHiddenMenu", !wasHidden);
 
-        if (b == true)
+        if (wasHidden == true)
         {
             MyWindowManagement.menuOpen = true;
             MyWindowManagement.CloseAllOpenWindows(MyWindowManagement.myWindow.menu);

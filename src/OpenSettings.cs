@@ -94,38 +94,38 @@ public class OpenSettings : MonoBehaviour {
         Toggle skipVideoToggle = MyUIUtils.ShowToggle("VideoOnOff", Color.white);
         skipVideoToggle.isOn = skipVideo;
 
-        Toggle webviewGroupList;
+        Toggle emailToggle;
         switch (GlobalControl.Instance.whichEmail)
         {
             case GlobalStrings.EmailSetting.NONE:
-                webviewGroupList = MyUIUtils.ShowToggle("Facebook", Color.white);
-                webviewGroupList.isOn = false;
-                webviewGroupList = MyUIUtils.ShowToggle("UserDefined", Color.white);
-                webviewGroupList.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("Facebook", Color.white);
+                emailToggle.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("UserDefined", Color.white);
+                emailToggle.isOn = false;
                 inputField.text = string.Empty;
                 break;
             case GlobalStrings.EmailSetting.FACEBOOK_DEFINED:
-                webviewGroupList = MyUIUtils.ShowToggle("Facebook", Color.white);
-                webviewGroupList.isOn = true;
-                webviewGroupList = MyUIUtils.ShowToggle("UserDefined", Color.white);
-                webviewGroupList.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("Facebook", Color.white);
+                emailToggle.isOn = true;
+                emailToggle = MyUIUtils.ShowToggle("UserDefined", Color.white);
+                emailToggle.isOn = false;
                 inputField.text = MyEmailUtils.GetFacebookDefinedEmailAddress();
                 break;
             case GlobalStrings.EmailSetting.USER_DEFINED:
-                webviewGroupList = MyUIUtils.ShowToggle("Facebook", Color.white);
-                webviewGroupList.isOn = false;
-                webviewGroupList = MyUIUtils.ShowToggle("UserDefined", Color.white);
+                emailToggle = MyUIUtils.ShowToggle("Facebook", Color.white);
+                emailToggle.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("UserDefined", Color.white);
                 inputField.text = MyEmailUtils.GetUserDefinedEmailAddress();
-                webviewGroupList.isOn = true;
+                emailToggle.isOn = true;
                 break;
             // Device-defined shows neither email toggle and leaves the address box as it was.
             case GlobalStrings.EmailSetting.DEVICE_DEFINED:
                 break;
             default:
-                webviewGroupList = MyUIUtils.ShowToggle("Facebook", Color.white);
-                webviewGroupList.isOn = false;
-                webviewGroupList = MyUIUtils.ShowToggle("UserDefined", Color.white);
-                webviewGroupList.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("Facebook", Color.white);
+                emailToggle.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("UserDefined", Color.white);
+                emailToggle.isOn = false;
                 inputField.text = string.Empty;
                 break;
         }

@@ -61,17 +61,17 @@ public class OpenSlide : MonoBehaviour {
 
         Image pic = MyUIUtils.ShowImage("SlideImage");
 
-        Text dm = MyUIUtils.ShowText("SlideData", Color.white);
+        Text slideData = MyUIUtils.ShowText("SlideData", Color.white);
         if (objectName.Contains("Leaf"))
         {
             // Material index 0 is the healthy look; any other index gets the warning text.
             if (TreeCreate.currentLeafMaterialIndex == 0)
             {
-                dm.text = "Leaf shows no signs of extreme ill health. The overall health of the plant is ";
+                slideData.text = "Leaf shows no signs of extreme ill health. The overall health of the plant is ";
             }
             else
             {
-                dm.text = "Leaf shows signs of yellowing due to poor air quality use fertilizer. The overall health of the plant is ";
+                slideData.text = "Leaf shows signs of yellowing due to poor air quality use fertilizer. The overall health of the plant is ";
             }
 
             int health_value = GrowthUtils.GetCurrentHealthValue();
@@ -81,44 +81,44 @@ public class OpenSlide : MonoBehaviour {
             // counts as poor.
             if (health_value > 95)
             {
-                dm.text += "excellent. ";
+                slideData.text += "excellent. ";
             }
             else if (health_value > 90)
             {
-                dm.text += "very good, but you could probably check some of the weather values. ";
+                slideData.text += "very good, but you could probably check some of the weather values. ";
             }
             else if (health_value > 80)
             {
-                dm.text += "good, but you need to check the weather values. ";
+                slideData.text += "good, but you need to check the weather values. ";
             }
             else if (health_value > 60)
             {
-                dm.text += "fair, you urgently need to check the weather values. ";
+                slideData.text += "fair, you urgently need to check the weather values. ";
             }
             else
             {
-                dm.text += "poor, your tree will not grow, you urgently need to check the weather values. ";
+                slideData.text += "poor, your tree will not grow, you urgently need to check the weather values. ";
             }
 
             if (aqi_value > 95)
             {
-                dm.text += "The AQI is excellent. ";
+                slideData.text += "The AQI is excellent. ";
             }
             else if (aqi_value > 90)
             {
-                dm.text += "The AQI is very good, but you could probably check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is very good, but you could probably check the AQI value and make improvements by using fertilizer.";
             }
             else if (aqi_value > 80)
             {
-                dm.text += "The AQI is good, but you need to check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is good, but you need to check the AQI value and make improvements by using fertilizer.";
             }
             else if (aqi_value > 60)
             {
-                dm.text += "The AQI is fair, but you urgently need to check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is fair, but you urgently need to check the AQI value and make improvements by using fertilizer.";
             }
             else
             {
-                dm.text += "The AQI is poor, your tree will not grow, you urgently need to check the AQI and use fertilizer.";
+                slideData.text += "The AQI is poor, your tree will not grow, you urgently need to check the AQI and use fertilizer.";
             }
 
             // The sprite name follows the material index, e.g. index 2 loads Leaves2 from the
@@ -130,11 +130,11 @@ public class OpenSlide : MonoBehaviour {
         {
             if (TreeCreate.currentBlossomMaterialIndex == 0)
             {
-                dm.text = "Blossom shows no signs of extreme ill health. The overall health of the plant is ";
+                slideData.text = "Blossom shows no signs of extreme ill health. The overall health of the plant is ";
             }
             else
             {
-                dm.text = "Blossom shows signs of blossom end rot due to too much water, use the shield. The overall health of the plant is ";
+                slideData.text = "Blossom shows signs of blossom end rot due to too much water, use the shield. The overall health of the plant is ";
             }
 
             int health_value = GrowthUtils.GetCurrentHealthValue();
@@ -142,44 +142,44 @@ public class OpenSlide : MonoBehaviour {
 
             if (health_value > 95)
             {
-                dm.text += "excellent. ";
+                slideData.text += "excellent. ";
             }
             else if (health_value > 90)
             {
-                dm.text += "very good, but you could probably check some of the weather values. ";
+                slideData.text += "very good, but you could probably check some of the weather values. ";
             }
             else if (health_value > 80)
             {
-                dm.text += "good, but you need to check the weather values. ";
+                slideData.text += "good, but you need to check the weather values. ";
             }
             else if (health_value > 60)
             {
-                dm.text += "fair, you urgently need to check the weather values. ";
+                slideData.text += "fair, you urgently need to check the weather values. ";
             }
             else
             {
-                dm.text += "poor, your tree will not grow, you urgently need to check the weather values. ";
+                slideData.text += "poor, your tree will not grow, you urgently need to check the weather values. ";
             }
 
             if (aqi_value > 95)
             {
-                dm.text += "The AQI is excellent. ";
+                slideData.text += "The AQI is excellent. ";
             }
             else if (aqi_value > 90)
             {
-                dm.text += "The AQI is very good, but you could probably check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is very good, but you could probably check the AQI value and make improvements by using fertilizer.";
             }
             else if (aqi_value > 80)
             {
-                dm.text += "The AQI is good, but you need to check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is good, but you need to check the AQI value and make improvements by using fertilizer.";
             }
             else if (aqi_value > 60)
             {
-                dm.text += "The AQI is fair, but you urgently need to check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is fair, but you urgently need to check the AQI value and make improvements by using fertilizer.";
             }
             else
             {
-                dm.text += "The AQI is poor, your tree will not grow, you urgently need to check the AQI and use fertilizer.";
+                slideData.text += "The AQI is poor, your tree will not grow, you urgently need to check the AQI and use fertilizer.";
             }
 
             // Blossom objects whose names contain "Low" show the multiple-bloom picture instead of
@@ -199,7 +199,7 @@ public class OpenSlide : MonoBehaviour {
         {
             // Any other hit, such as the trunk, still opens the panel with a prompt and the trunk
             // picture.
-            dm.text = "Please click on a leaf or blossom to analyse the health of the tree";
+            slideData.text = "Please click on a leaf or blossom to analyse the health of the tree";
 
             pic.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/" + GlobalControl.Instance.currentTree + "/trunk01");
             pic.GetComponent<Image>().color = Color.white;

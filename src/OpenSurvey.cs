@@ -223,7 +223,7 @@ public class OpenSurvey : MonoBehaviour {
 
 			Toggle[] ts;
 			ts = se.GetComponentsInChildren<Toggle>();
-			int count2 = 0;
+			int answerIndex = 0;
 
 			bool gotInnerAnswer = false;
 
@@ -234,12 +234,12 @@ public class OpenSurvey : MonoBehaviour {
 				{
 					gotAnswer = true;
 					gotInnerAnswer = true;
-					message += "" + count2;
+					message += "" + answerIndex;
 					// Only the first toggle that is on counts.
 					break;
 				}
 
-				count2++;
+				answerIndex++;
 			}
 
 			// One unanswered question aborts the whole survey.

@@ -5,12 +5,12 @@ public class ShowAlbum : MonoBehaviour {
 	
 	private Animator menuContentPanel;
 	private GameObject menuPanelMask;
-	private ShowScreenshots ss;
+	private ShowScreenshots showScreenshots;
 
 	void Start () {
 		menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
 		menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
-		ss = GameObject.Find("ScreenshotPlaceholder").GetComponent<ShowScreenshots>();
+		showScreenshots = GameObject.Find("ScreenshotPlaceholder").GetComponent<ShowScreenshots>();
 	}
 	
 	/// <summary>
@@ -21,6 +21,6 @@ public class ShowAlbum : MonoBehaviour {
 		menuContentPanel.SetBool("isHiddenMenu", true);
 		menuPanelMask.SetActive(false);
 		
-		ss.OnButtonPress();
+		showScreenshots.OnButtonPress();
 	}
 }
