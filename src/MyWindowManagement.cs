@@ -123,9 +123,9 @@ public class MyWindowManagement : MonoBehaviour {
 			if ( DSTMask.activeSelf ) {
 				// Open tools are closed before the toolbox animation hides, so no tool stays
 				// active behind a hidden toolbox.
-				GameObject tool = GameObject.Find( "ToolBoxPlaceHolder" );
-				ToolBox check = tool.GetComponent<ToolBox>();
-				check.CloseAnyOpenTools();
+				GameObject toolBoxHolder = GameObject.Find( "ToolBoxPlaceHolder" );
+				ToolBox toolBox = toolBoxHolder.GetComponent<ToolBox>();
+				toolBox.CloseAnyOpenTools();
 				toolbox.SetBool("isHidden", true);
 				toolboxOpen = false;
 			}

@@ -59,9 +59,9 @@ public class Share : MonoBehaviour {
 		//Close data panel if open
 		dataContentPanel.SetBool("isHiddenData", true);
 		
-		ToolBox t = GameObject.Find("ToolBoxPlaceHolder").GetComponent<ToolBox>();
+		ToolBox toolBox = GameObject.Find("ToolBoxPlaceHolder").GetComponent<ToolBox>();
 		// Open tools are closed before the toolbox panel itself is hidden.
-		t.CloseAnyOpenTools();
+		toolBox.CloseAnyOpenTools();
 		
 		//Close toolbox panel if open
 		toolboxContentPanel.SetBool("isHidden", true);
