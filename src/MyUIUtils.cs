@@ -14,12 +14,12 @@ public static class MyUIUtils {
 	public const int verySmallText = 4;
 
 	public static UnityEngine.UI.Button ShowButton(string name, UnityEngine.Color color) {
-		GameObject but = GameObject.Find( name );
-		if ( but == null ) { return null; }
-		Button butt = but.GetComponent<Button>();
-		if ( butt == null ) { return null; }
-		ShowButton( butt, color );
-		return butt;
+		GameObject buttonObject = GameObject.Find( name );
+		if ( buttonObject == null ) { return null; }
+		Button button = buttonObject.GetComponent<Button>();
+		if ( button == null ) { return null; }
+		ShowButton( button, color );
+		return button;
 	}
 		
 	/// <summary>
@@ -41,12 +41,12 @@ public static class MyUIUtils {
 	}
 		
 	public static UnityEngine.UI.Button HideButton(string name) {
-		GameObject but = GameObject.Find( name );
-		if ( but == null ) { return null; }
-		Button butt = but.GetComponent<Button>();
-		if ( butt == null ) { return null; }
-		HideButton( butt );
-		return butt;
+		GameObject buttonObject = GameObject.Find( name );
+		if ( buttonObject == null ) { return null; }
+		Button button = buttonObject.GetComponent<Button>();
+		if ( button == null ) { return null; }
+		HideButton( button );
+		return button;
 	}
 
 	/// <summary>
@@ -180,8 +180,8 @@ public static class MyUIUtils {
 		slider.enabled = true;
 		// A slider is drawn by several child graphics, so every renderer is faded, not just the
 		// first.
-		CanvasRenderer[] a = slider.gameObject.GetComponentsInChildren<UnityEngine.CanvasRenderer>();
-		foreach (CanvasRenderer r in a) {
+		CanvasRenderer[] renderers = slider.gameObject.GetComponentsInChildren<UnityEngine.CanvasRenderer>();
+		foreach (CanvasRenderer r in renderers) {
 			r.SetAlpha(1.0f);
 		}
 		return slider;
@@ -191,8 +191,8 @@ public static class MyUIUtils {
 		UnityEngine.UI.Slider slider = GameObject.Find( name ).GetComponent<UnityEngine.UI.Slider>();
 		if ( slider == null ) { return null; }
 		slider.enabled = false;
-		CanvasRenderer[] a = slider.gameObject.GetComponentsInChildren<UnityEngine.CanvasRenderer>();
-		foreach (CanvasRenderer r in a) {
+		CanvasRenderer[] renderers = slider.gameObject.GetComponentsInChildren<UnityEngine.CanvasRenderer>();
+		foreach (CanvasRenderer r in renderers) {
 			r.SetAlpha(0.0f);
 		}
 		return slider;
@@ -236,29 +236,29 @@ public static class MyUIUtils {
 	/// </summary>
 	public static int CalculateTextSize(int style)
 	{
-		float rt;
+		float ratio;
 		switch (style ) {
 		case verySmallText:
-			rt = 0.020f;
+			ratio = 0.020f;
 			break;
 		case smallText: 
-			rt = 0.030f;
+			ratio = 0.030f;
 			break;
 		case mediumText: 
-			rt = 0.035f;
+			ratio = 0.035f;
 			break;
 		case largeText: 
-			rt = 0.045f;
+			ratio = 0.045f;
 			break;
 		case veryLargeText: 
-			rt = 0.055f;
+			ratio = 0.055f;
 			break;
 		default:
-			rt = 0.040f;
+			ratio = 0.040f;
 			break;
 		}
 		// The cast truncates rather than rounds, so a very narrow screen can give a size of 0.
-		return (int)(Screen.width * rt );
+		return (int)(Screen.width * ratio );
     }
 
 }
