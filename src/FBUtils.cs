@@ -138,12 +138,12 @@ public class FBUtils : MonoBehaviour
     {
         if (FB.IsLoggedIn) 
         {
-            string aToken = string.Empty;
+            string permissionList = string.Empty;
             AccessToken token = AccessToken.CurrentAccessToken;
             foreach (string perm in token.Permissions) 
             {
-                aToken += perm;
-                aToken += " ";
+                permissionList += perm;
+                permissionList += " ";
             }
         }
 
@@ -218,13 +218,13 @@ public class FBUtils : MonoBehaviour
         bytesToPost = texture.EncodeToPNG();
         UnityEngine.Object.Destroy(texture);
 
-        string localPath = string.Empty;
+        string fileName = string.Empty;
         // Keeps only the part after the last '/'; with no slash LastIndexOf gives -1 and the whole
         // path is kept.
-        int removeLength = originalFilename.LastIndexOf('/');
-        localPath = string.Copy(originalFilename.Substring(removeLength + 1));
+        int lastSlash = originalFilename.LastIndexOf('/');
+        fileName = string.Copy(originalFilename.Substring(lastSlash + 1));
 
-        StartCoroutine(PostImageToServerAndFB(localPath));
+        StartCoroutine(PostImageToServerAndFB(fileName));
     }
 
     /// <summary>
