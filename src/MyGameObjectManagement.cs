@@ -494,9 +494,9 @@ public static class MyGameObjectManagement {
     
     static GameObject lightBulbOn;
     
-    public static void SetLightBulbOn(GameObject lightBulbToggle) {
-        if (lightBulbToggle != null) {
-            lightBulbOn = lightBulbToggle;
+    public static void SetLightBulbOn(GameObject lightBulbGO) {
+        if (lightBulbGO != null) {
+            lightBulbOn = lightBulbGO;
         }
     }
     
