@@ -80,11 +80,11 @@ public class ShowScreenshots : MonoBehaviour
         // returns; the album opens on a later press.
         if (panelBackground.activeSelf)
         {
-            bool isOpen = anim.GetBool("isHiddenMenu");
+            bool isHidden = anim.GetBool("isHiddenMenu");
 
-            if (isOpen == false)
+            if (isHidden == false)
             {
-                anim.SetBool("isHiddenMenu", !isOpen);
+                anim.SetBool("isHiddenMenu", !isHidden);
                 return;
             }
 
@@ -504,13 +504,13 @@ public class ShowScreenshots : MonoBehaviour
 
         // Strips both '/' and '\\' separators so only the bare file name is compared with the
         // first field of each line.
-        string[] path = filename.Split('/');
+        string[] slashParts = filename.Split('/');
         
-        string lastPart = path.Last();
+        string lastPart = slashParts.Last();
 
-        string[] path2 = lastPart.Split('\\');
+        string[] backslashParts = lastPart.Split('\\');
 
-        string targetString = path2.Last();
+        string targetString = backslashParts.Last();
         
         MyDataFile myDataFile = new MyDataFile();
         
@@ -521,7 +521,7 @@ public class ShowScreenshots : MonoBehaviour
             return false;
         }
 
-        List<string> tmpLines = new List<string>();
+        List<string> keptLines = new List<string>();
         int size = 0;
 
         string[] lineSplit;
@@ -556,7 +556,7 @@ public class ShowScreenshots : MonoBehaviour
             }
             else
             {
-                tmpLines.Add(line);
+                keptLines.Add(line);
                 size++;
             }
         }
@@ -566,11 +566,11 @@ public class ShowScreenshots : MonoBehaviour
             // With no entries left the link file is removed instead of written empty.
             if (size > 0)
             {
-                string[] newLines = new string[tmpLines.Count];
+                string[] newLines = new string[keptLines.Count];
                 
                 int i = 0;
 
-                foreach (string keptLine in tmpLines)
+                foreach (string keptLine in keptLines)
                 {
                     newLines[i] = keptLine;
                     i++;
