@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public class OpenMenu : MonoBehaviour
 {
     private Animator menuContentPanel;
-    private GameObject go;
+    private GameObject menuPanelMask;
     private GameObject DSTMask;
 
     void Start()
@@ -19,7 +19,7 @@ public class OpenMenu : MonoBehaviour
         menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
 
         //The mask prevents clicking events in 3d space
-        go = MyGameObjectManagement.GetMenuPanelMask();
+        menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
 
         //DSTMask prevents clicks on the text, back buttons etc
         DSTMask = MyGameObjectManagement.GetDSTPanelMask();
@@ -28,16 +28,16 @@ public class OpenMenu : MonoBehaviour
     public void ToggleMenu()
     {
         //Slides the menu in or out when clicked
-        go.SetActive(true);
+        menuPanelMask.SetActive(true);
         // The panel is switched on before the animator is read or set, so the slide animation
         // plays even if the panel was left inactive.
         menuContentPanel.gameObject.SetActive(true);
         // The animator flag is the only record of whether the menu is showing; a true value here
         // means the menu was hidden and this click opens it.
-        bool b = menuContentPanel.GetBool("isHiddenMenu");
-        menuContentPanel.SetBool("isHiddenMenu", !b);
+        bool wasHidden = menuContentPanel.GetBool("isHiddenMenu");
+        menuContentPanel.SetBool("isHiddenMenu", !wasHidden);
 
-        if (b == true)
+        if (wasHidden == true)
         {
             MyWindowManagement.menuOpen = true;
             MyWindowManagement.CloseAllOpenWindows(MyWindowManagement.myWindow.menu);

@@ -18,13 +18,13 @@ public class OpenSettings : MonoBehaviour {
     private static float barTransparency = 0.5f;
 
     private Animator menuContentPanel;
-    private GameObject go;
+    private GameObject menuPanelMask;
     private GameObject DSTMask;
     private InputField inputField;
 
     void Start()
     {
-        int fontSize = MyUIUtils.CalculateTextSize(1);
+        int fontSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 
         Toggle emailToggle = MyGameObjectManagement.GetFacebookToggle();
         // Choosing either email source fills the address box from that source straight away.
@@ -39,7 +39,7 @@ public class OpenSettings : MonoBehaviour {
         });
         emailToggle.GetComponentInChildren<Text>().fontSize = fontSize;
 
-        fontSize = MyUIUtils.CalculateTextSize(2);
+        fontSize = MyUIUtils.CalculateTextSize(MyUIUtils.largeText);
         inputField = MyGameObjectManagement.GetEmailInputfield();
         Text[] textCompoents = inputField.GetComponentsInChildren<Text>();
         foreach (Text textFont in textCompoents)
@@ -51,7 +51,7 @@ public class OpenSettings : MonoBehaviour {
         menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
 
         //The mask prevents clicking events in 3d space
-        go = MyGameObjectManagement.GetMenuPanelMask();
+        menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
 
         //DSTMask prevents clicks on the text, back buttons etc
         DSTMask = MyGameObjectManagement.GetDSTPanelMask();
@@ -74,7 +74,7 @@ public class OpenSettings : MonoBehaviour {
         }
 
         menuContentPanel.SetBool("isHiddenMenu", true);
-        go.SetActive(false);
+        menuPanelMask.SetActive(false);
         MyGameObjectManagement.GetSettingsPage().SetActive(true);
 
         ReadTree globalSettings = new ReadTree();
@@ -87,45 +87,45 @@ public class OpenSettings : MonoBehaviour {
         settingsAreOpen = true;
         MyWindowManagement.settingsOpen = true;
 
-        Button dt = MyUIUtils.ShowButton("CloseSettings", Color.black);
+        MyUIUtils.ShowButton("CloseSettings", Color.black);
 
         Toggle hideIconsToggle = MyUIUtils.ShowToggle("IconsOffForScreenshot", Color.white);
         hideIconsToggle.isOn = hideIcons;
         Toggle skipVideoToggle = MyUIUtils.ShowToggle("VideoOnOff", Color.white);
         skipVideoToggle.isOn = skipVideo;
 
-        Toggle webviewGroupList;
+        Toggle emailToggle;
         switch (GlobalControl.Instance.whichEmail)
         {
             case GlobalStrings.EmailSetting.NONE:
-                webviewGroupList = MyUIUtils.ShowToggle("Facebook", Color.white);
-                webviewGroupList.isOn = false;
-                webviewGroupList = MyUIUtils.ShowToggle("UserDefined", Color.white);
-                webviewGroupList.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("Facebook", Color.white);
+                emailToggle.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("UserDefined", Color.white);
+                emailToggle.isOn = false;
                 inputField.text = string.Empty;
                 break;
             case GlobalStrings.EmailSetting.FACEBOOK_DEFINED:
-                webviewGroupList = MyUIUtils.ShowToggle("Facebook", Color.white);
-                webviewGroupList.isOn = true;
-                webviewGroupList = MyUIUtils.ShowToggle("UserDefined", Color.white);
-                webviewGroupList.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("Facebook", Color.white);
+                emailToggle.isOn = true;
+                emailToggle = MyUIUtils.ShowToggle("UserDefined", Color.white);
+                emailToggle.isOn = false;
                 inputField.text = MyEmailUtils.GetFacebookDefinedEmailAddress();
                 break;
             case GlobalStrings.EmailSetting.USER_DEFINED:
-                webviewGroupList = MyUIUtils.ShowToggle("Facebook", Color.white);
-                webviewGroupList.isOn = false;
-                webviewGroupList = MyUIUtils.ShowToggle("UserDefined", Color.white);
+                emailToggle = MyUIUtils.ShowToggle("Facebook", Color.white);
+                emailToggle.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("UserDefined", Color.white);
                 inputField.text = MyEmailUtils.GetUserDefinedEmailAddress();
-                webviewGroupList.isOn = true;
+                emailToggle.isOn = true;
                 break;
             // Device-defined shows neither email toggle and leaves the address box as it was.
             case GlobalStrings.EmailSetting.DEVICE_DEFINED:
                 break;
             default:
-                webviewGroupList = MyUIUtils.ShowToggle("Facebook", Color.white);
-                webviewGroupList.isOn = false;
-                webviewGroupList = MyUIUtils.ShowToggle("UserDefined", Color.white);
-                webviewGroupList.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("Facebook", Color.white);
+                emailToggle.isOn = false;
+                emailToggle = MyUIUtils.ShowToggle("UserDefined", Color.white);
+                emailToggle.isOn = false;
                 inputField.text = string.Empty;
                 break;
         }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// health value and AQI value.
 /// </summary>
 public class OpenSlide : MonoBehaviour {
-    private GameObject go;
+    private GameObject menuPanelMask;
     private GameObject DSTMask;
     private bool slideIsOpen = false;
     private string debugPath;
@@ -17,13 +17,10 @@ public class OpenSlide : MonoBehaviour {
     void Start()
     {
         //The mask prevents clicking events in 3d space
-        go = MyGameObjectManagement.GetMenuPanelMask();
+        menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
 
         //DSTMask prevents clicks on the text, back buttons etc
         DSTMask = MyGameObjectManagement.GetDSTPanelMask();
-
-        String myDocumentsPath = Application.persistentDataPath;
-        String pathToWrite = myDocumentsPath + "/Debug";
     }
 
     public bool IsSlideOpen()
@@ -55,26 +52,26 @@ public class OpenSlide : MonoBehaviour {
             }
         }
 
-        go.SetActive(false);
+        menuPanelMask.SetActive(false);
         MyGameObjectManagement.GetSlidePage().SetActive(true);
         slideIsOpen = true;
         MyWindowManagement.slideOpen = true;
 
-        Button dt = MyUIUtils.ShowButton("SlideClose", Color.black);
+        MyUIUtils.ShowButton("SlideClose", Color.black);
 
         Image pic = MyUIUtils.ShowImage("SlideImage");
 
-        Text dm = MyUIUtils.ShowText("SlideData", Color.white);
+        Text slideData = MyUIUtils.ShowText("SlideData", Color.white);
         if (objectName.Contains("Leaf"))
         {
             // Material index 0 is the healthy look; any other index gets the warning text.
             if (TreeCreate.currentLeafMaterialIndex == 0)
             {
-                dm.text = "Leaf shows no signs of extreme ill health. The overall health of the plant is ";
+                slideData.text = "Leaf shows no signs of extreme ill health. The overall health of the plant is ";
             }
             else
             {
-                dm.text = "Leaf shows signs of yellowing due to poor air quality use fertilizer. The overall health of the plant is ";
+                slideData.text = "Leaf shows signs of yellowing due to poor air quality use fertilizer. The overall health of the plant is ";
             }
 
             int health_value = GrowthUtils.GetCurrentHealthValue();
@@ -84,60 +81,60 @@ public class OpenSlide : MonoBehaviour {
             // counts as poor.
             if (health_value > 95)
             {
-                dm.text += "excellent. ";
+                slideData.text += "excellent. ";
             }
             else if (health_value > 90)
             {
-                dm.text += "very good, but you could probably check some of the weather values. ";
+                slideData.text += "very good, but you could probably check some of the weather values. ";
             }
             else if (health_value > 80)
             {
-                dm.text += "good, but you need to check the weather values. ";
+                slideData.text += "good, but you need to check the weather values. ";
             }
             else if (health_value > 60)
             {
-                dm.text += "fair, you urgently need to check the weather values. ";
+                slideData.text += "fair, you urgently need to check the weather values. ";
             }
             else
             {
-                dm.text += "poor, your tree will not grow, you urgently need to check the weather values. ";
+                slideData.text += "poor, your tree will not grow, you urgently need to check the weather values. ";
             }
 
             if (aqi_value > 95)
             {
-                dm.text += "The AQI is excellent. ";
+                slideData.text += "The AQI is excellent. ";
             }
             else if (aqi_value > 90)
             {
-                dm.text += "The AQI is very good, but you could probably check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is very good, but you could probably check the AQI value and make improvements by using fertilizer.";
             }
             else if (aqi_value > 80)
             {
-                dm.text += "The AQI is good, but you need to check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is good, but you need to check the AQI value and make improvements by using fertilizer.";
             }
             else if (aqi_value > 60)
             {
-                dm.text += "The AQI is fair, but you urgently need to check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is fair, but you urgently need to check the AQI value and make improvements by using fertilizer.";
             }
             else
             {
-                dm.text += "The AQI is poor, your tree will not grow, you urgently need to check the AQI and use fertilizer.";
+                slideData.text += "The AQI is poor, your tree will not grow, you urgently need to check the AQI and use fertilizer.";
             }
 
             // The sprite name follows the material index, e.g. index 2 loads Leaves2 from the
             // current tree's folder.
             pic.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/" + GlobalControl.Instance.currentTree + "/Leaves" + TreeCreate.currentLeafMaterialIndex);
-            ((Graphic)pic.GetComponent<Image>()).color = TreeCreate.leafBaseColour;
+            pic.GetComponent<Image>().color = TreeCreate.leafBaseColour;
         }
         else if (objectName.Contains("Blossom"))
         {
             if (TreeCreate.currentBlossomMaterialIndex == 0)
             {
-                dm.text = "Blossom shows no signs of extreme ill health. The overall health of the plant is ";
+                slideData.text = "Blossom shows no signs of extreme ill health. The overall health of the plant is ";
             }
             else
             {
-                dm.text = "Blossom shows signs of blossom end rot due to too much water, use the shield. The overall health of the plant is ";
+                slideData.text = "Blossom shows signs of blossom end rot due to too much water, use the shield. The overall health of the plant is ";
             }
 
             int health_value = GrowthUtils.GetCurrentHealthValue();
@@ -145,44 +142,44 @@ public class OpenSlide : MonoBehaviour {
 
             if (health_value > 95)
             {
-                dm.text += "excellent. ";
+                slideData.text += "excellent. ";
             }
             else if (health_value > 90)
             {
-                dm.text += "very good, but you could probably check some of the weather values. ";
+                slideData.text += "very good, but you could probably check some of the weather values. ";
             }
             else if (health_value > 80)
             {
-                dm.text += "good, but you need to check the weather values. ";
+                slideData.text += "good, but you need to check the weather values. ";
             }
             else if (health_value > 60)
             {
-                dm.text += "fair, you urgently need to check the weather values. ";
+                slideData.text += "fair, you urgently need to check the weather values. ";
             }
             else
             {
-                dm.text += "poor, your tree will not grow, you urgently need to check the weather values. ";
+                slideData.text += "poor, your tree will not grow, you urgently need to check the weather values. ";
             }
 
             if (aqi_value > 95)
             {
-                dm.text += "The AQI is excellent. ";
+                slideData.text += "The AQI is excellent. ";
             }
             else if (aqi_value > 90)
             {
-                dm.text += "The AQI is very good, but you could probably check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is very good, but you could probably check the AQI value and make improvements by using fertilizer.";
             }
             else if (aqi_value > 80)
             {
-                dm.text += "The AQI is good, but you need to check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is good, but you need to check the AQI value and make improvements by using fertilizer.";
             }
             else if (aqi_value > 60)
             {
-                dm.text += "The AQI is fair, but you urgently need to check the AQI value and make improvements by using fertilizer.";
+                slideData.text += "The AQI is fair, but you urgently need to check the AQI value and make improvements by using fertilizer.";
             }
             else
             {
-                dm.text += "The AQI is poor, your tree will not grow, you urgently need to check the AQI and use fertilizer.";
+                slideData.text += "The AQI is poor, your tree will not grow, you urgently need to check the AQI and use fertilizer.";
             }
 
             // Blossom objects whose names contain "Low" show the multiple-bloom picture instead of
@@ -196,16 +193,16 @@ public class OpenSlide : MonoBehaviour {
                 pic.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/" + GlobalControl.Instance.currentTree + "/Bloom" + TreeCreate.currentBlossomMaterialIndex);
             }
 
-            ((Graphic)pic.GetComponent<Image>()).color = TreeCreate.blossomBaseColour;
+            pic.GetComponent<Image>().color = TreeCreate.blossomBaseColour;
         }
         else
         {
             // Any other hit, such as the trunk, still opens the panel with a prompt and the trunk
             // picture.
-            dm.text = "Please click on a leaf or blossom to analyse the health of the tree";
+            slideData.text = "Please click on a leaf or blossom to analyse the health of the tree";
 
             pic.GetComponent<Image>().sprite = Resources.Load<Sprite>("images/" + GlobalControl.Instance.currentTree + "/trunk01");
-            ((Graphic)pic.GetComponent<Image>()).color = Color.white;
+            pic.GetComponent<Image>().color = Color.white;
         }
         
         // Turned off last so the panel's close button can take clicks once the panel is filled.

@@ -29,7 +29,7 @@ public class OpenSurvey : MonoBehaviour {
 	private static bool surveyOpen = false;
 
 	private Animator menuContentPanel;
-	private GameObject go;
+	private GameObject menuPanelMask;
 	private GameObject DSTMask;
 	private int mediumTextSize;
 	private int totalSeeds;
@@ -42,8 +42,8 @@ public class OpenSurvey : MonoBehaviour {
 	void Start () {
 		startTime = 0.0f;
 		menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
-		go = MyGameObjectManagement.GetMenuPanelMask();
-		mediumTextSize = MyUIUtils.CalculateTextSize(1);
+		menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
+		mediumTextSize = MyUIUtils.CalculateTextSize(MyUIUtils.mediumText);
 		DSTMask = MyGameObjectManagement.GetDSTPanelMask();
 	}
 
@@ -65,7 +65,7 @@ public class OpenSurvey : MonoBehaviour {
 
 		// The menu is hidden even when the email check below fails.
 		menuContentPanel.SetBool("isHiddenMenu", true);
-		go.SetActive(false);
+		menuPanelMask.SetActive(false);
 
 		if (String.IsNullOrEmpty(email))
 		{
@@ -223,7 +223,7 @@ public class OpenSurvey : MonoBehaviour {
 
 			Toggle[] ts;
 			ts = se.GetComponentsInChildren<Toggle>();
-			int count2 = 0;
+			int answerIndex = 0;
 
 			bool gotInnerAnswer = false;
 
@@ -234,12 +234,12 @@ public class OpenSurvey : MonoBehaviour {
 				{
 					gotAnswer = true;
 					gotInnerAnswer = true;
-					message += "" + count2;
+					message += "" + answerIndex;
 					// Only the first toggle that is on counts.
 					break;
 				}
 
-				count2++;
+				answerIndex++;
 			}
 
 			// One unanswered question aborts the whole survey.

@@ -4,13 +4,13 @@ using UnityEngine.UI;
 public class ShowAlbum : MonoBehaviour {
 	
 	private Animator menuContentPanel;
-	private GameObject go;
-	private ShowScreenshots ss;
+	private GameObject menuPanelMask;
+	private ShowScreenshots showScreenshots;
 
 	void Start () {
 		menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
-		go = MyGameObjectManagement.GetMenuPanelMask();
-		ss = GameObject.Find("ScreenshotPlaceholder").GetComponent<ShowScreenshots>();
+		menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
+		showScreenshots = GameObject.Find("ScreenshotPlaceholder").GetComponent<ShowScreenshots>();
 	}
 	
 	/// <summary>
@@ -19,8 +19,8 @@ public class ShowAlbum : MonoBehaviour {
 	public void OnButtonPress()
 	{
 		menuContentPanel.SetBool("isHiddenMenu", true);
-		go.SetActive(false);
+		menuPanelMask.SetActive(false);
 		
-		ss.OnButtonPress();
+		showScreenshots.OnButtonPress();
 	}
 }

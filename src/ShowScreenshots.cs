@@ -80,11 +80,11 @@ public class ShowScreenshots : MonoBehaviour
         // returns; the album opens on a later press.
         if (panelBackground.activeSelf)
         {
-            bool isOpen = anim.GetBool("isHiddenMenu");
+            bool isHidden = anim.GetBool("isHiddenMenu");
 
-            if (isOpen == false)
+            if (isHidden == false)
             {
-                anim.SetBool("isHiddenMenu", !isOpen);
+                anim.SetBool("isHiddenMenu", !isHidden);
                 return;
             }
 
@@ -94,7 +94,7 @@ public class ShowScreenshots : MonoBehaviour
         MyUIUtils.ShowRawImage("ScreenshotGalleryImage");
         MyUIUtils.ShowButton("CloseScreenshotGallery", Color.black);
 
-        Button tmp = MyUIUtils.ShowButton("ShareScreenshotGallery", Color.black);
+        MyUIUtils.ShowButton("ShareScreenshotGallery", Color.black);
 
         DisplayScreenshot();
 
@@ -147,7 +147,7 @@ public class ShowScreenshots : MonoBehaviour
         fbLikes.GetComponentInChildren<CanvasRenderer>().SetAlpha(0f);
         fbLikes.gameObject.SetActive(false);
         
-        Text data = MyUIUtils.HideText("ScreenshotData");
+        MyUIUtils.HideText("ScreenshotData");
 
         input.text = string.Empty;
 
@@ -504,13 +504,13 @@ public class ShowScreenshots : MonoBehaviour
 
         // Strips both '/' and '\\' separators so only the bare file name is compared with the
         // first field of each line.
-        string[] path = filename.Split('/');
+        string[] slashParts = filename.Split('/');
         
-        string lastPart = path.Last();
+        string lastPart = slashParts.Last();
 
-        string[] path2 = lastPart.Split('\\');
+        string[] backslashParts = lastPart.Split('\\');
 
-        string targetString = path2.Last();
+        string targetString = backslashParts.Last();
         
         MyDataFile myDataFile = new MyDataFile();
         
@@ -521,29 +521,29 @@ public class ShowScreenshots : MonoBehaviour
             return false;
         }
 
-        List<string> tmpLines = new List<string>();
+        List<string> keptLines = new List<string>();
         int size = 0;
 
-        string[] line;
-        string currentTreeName;
-        string coordX;
-        int coordZ;
-        int provider;
-        int step;
+        string[] lineSplit;
+        string screenshotName;
+        string linePostId;
+        int lineLikes;
+        int lineComments;
+        int firstPadding;
 
-        foreach (string t in data)
+        foreach (string line in data)
         {
             // Each line must have at least five fields with fields 2 to 4 numeric (field 1 is the
             // post id), or Convert throws and aborts the delete; link files written by this code
             // always have eight.
-            line              = t.Split(' ');
-            currentTreeName = line[0];
-            coordX           = line[1];
-            coordZ           = Convert.ToInt32(line[2]);
-            provider         = Convert.ToInt32(line[3]);
-            step             = Convert.ToInt32(line[4]);
+            lineSplit      = line.Split(' ');
+            screenshotName = lineSplit[0];
+            linePostId     = lineSplit[1];
+            lineLikes      = Convert.ToInt32(lineSplit[2]);
+            lineComments   = Convert.ToInt32(lineSplit[3]);
+            firstPadding   = Convert.ToInt32(lineSplit[4]);
         
-            if (targetString.Equals(currentTreeName))
+            if (targetString.Equals(screenshotName))
             {
                 // The image is deleted before the link file is rewritten; if that fails, the link
                 // file is left unchanged.
@@ -556,7 +556,7 @@ public class ShowScreenshots : MonoBehaviour
             }
             else
             {
-                tmpLines.Add(t);
+                keptLines.Add(line);
                 size++;
             }
         }
@@ -566,13 +566,13 @@ public class ShowScreenshots : MonoBehaviour
             // With no entries left the link file is removed instead of written empty.
             if (size > 0)
             {
-                string[] newLines = new string[tmpLines.Count];
+                string[] newLines = new string[keptLines.Count];
                 
                 int i = 0;
 
-                foreach (string a in tmpLines)
+                foreach (string keptLine in keptLines)
                 {
-                    newLines[i] = a;
+                    newLines[i] = keptLine;
                     i++;
                 }
 
