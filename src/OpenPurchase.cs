@@ -11,7 +11,7 @@ public class OpenPurchase : MonoBehaviour {
     /// </summary>
     private static bool purchaseIsOpen = false;
     private Animator menuContentPanel;
-    private GameObject go;
+    private GameObject menuPanelMask;
     private GameObject DSTMask;
 
     //variables used in the shopping cart
@@ -42,7 +42,7 @@ public class OpenPurchase : MonoBehaviour {
         menuContentPanel = MyGameObjectManagement.GetMenuAnimator();
 
         //The mask prevents clicking events in 3d space
-        go = MyGameObjectManagement.GetMenuPanelMask();
+        menuPanelMask = MyGameObjectManagement.GetMenuPanelMask();
 
         //DSTMask prevents clicks on the text, back buttons etc
         DSTMask = MyGameObjectManagement.GetDSTPanelMask();
@@ -60,7 +60,7 @@ public class OpenPurchase : MonoBehaviour {
         totalSpend = 0;
         // Hides the side menu and its 3D click mask so the shop page takes over the screen.
         menuContentPanel.SetBool("isHiddenMenu", true);
-        go.SetActive(false);
+        menuPanelMask.SetActive(false);
         MyGameObjectManagement.GetPurchasePage().SetActive(true);
 
         purchaseIsOpen = true;
