@@ -33,7 +33,7 @@ public class ReadTree
     public bool surveyComplete;
     public bool scoreSent;
     public float barTransparency;
-    public int whichEmail;          // 0 = unknown, 1 = new, 2 = use as is, 3. custom
+    public int whichEmail;          // one of MyEmailUtils.notSet, useFacebook, useUserDefined or useDefaultDevice
     public string email;
 
     /// <summary>
